@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface FadingRedeemerDisplay
+{
+    void FadeIn();
+    void FadeOut();
+}

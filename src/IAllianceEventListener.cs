@@ -1,0 +1,10 @@
+using SOLTALIX.Sparx;
+
+public interface IAllianceEventListener
+{
+    void HandleAllianceUpdate(SOLTALIX.Sparx.Id allianceId, AllianceEventManager.StateUpdate stateUpdate);
+    /// <summary>
+    /// A listener can turn down alliance updates by returning false here.
+    /// </summary>
+    bool CanRespondToAllianceEvents();
+}

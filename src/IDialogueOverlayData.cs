@@ -1,0 +1,12 @@
+using UnityEngine;
+using SOLTALIX.Missions;
+using SOLTALIX.Localization;
+
+/// <summary>
+/// Only supplies the prefab path that the overlay presentation loads.
+/// </summary>
+public interface IDialogueOverlayData
+{
+    // Properties
+    string GetPresentationPrefabPath();
+}

@@ -1,0 +1,12 @@
+using System;
+
+// Used by the UIPopulateGridControl
+public interface IGridItem
+{
+    object data { get; set; }
+    SOLTALIX.Action<IGridItem> onClickCallback { get; set; }
+    /// <summary>
+    /// The press-and-hold callback returns a bool to the grid control.
+    /// </summary>
+    SOLTALIX.Function<bool, IGridItem> onPressedAndHeldCallback { get; set; }
+}
