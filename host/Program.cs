@@ -1,0 +1,28 @@
+// The short example that does the engine's part: it puts the game's start in the first scene,
+// runs frames and prints what the game shows.
+//   dotnet run --project host -- <server.json>
+using System;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        if (args.Length > 0)
+        {
+            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, args[0]);
+        }
+
+        new GameObject("Main").AddComponent<GameStart>();
+        StandInEngine.RunFrames(30);
+
+        var login = EB.Sparx.Hub.Instance.LoginManager;
+        if (login.State != EB.Sparx.SubSystemState.Connected)
+        {
+            Console.Error.WriteLine("error: the game did not connect to its server (see the log above)");
+            return 1;
+        }
+        Console.WriteLine("Logged in as {0} (user {1}) on server {2}", login.LocalUser.Name, login.LocalUserId, login.ServerTag);
+        return 0;
+    }
+}

@@ -1,0 +1,53 @@
+namespace EB
+{
+    /// <summary>
+    /// Wraps a callback so that it does nothing once its owner object has been destroyed: a late
+    /// server answer or timer never reaches a window that is gone.
+    /// </summary>
+    public static class SafeAction
+    {
+        public static Action Wrap(UnityEngine.Object owner, Action action)
+        {
+            return () =>
+            {
+                if (owner != null && action != null)
+                {
+                    action();
+                }
+            };
+        }
+
+        public static Action<T> Wrap<T>(UnityEngine.Object owner, Action<T> action)
+        {
+            return (a) =>
+            {
+                if (owner != null && action != null)
+                {
+                    action(a);
+                }
+            };
+        }
+
+        public static Action<T1, T2> Wrap<T1, T2>(UnityEngine.Object owner, Action<T1, T2> action)
+        {
+            return (a, b) =>
+            {
+                if (owner != null && action != null)
+                {
+                    action(a, b);
+                }
+            };
+        }
+
+        public static Action<T1, T2, T3> Wrap<T1, T2, T3>(UnityEngine.Object owner, Action<T1, T2, T3> action)
+        {
+            return (a, b, c) =>
+            {
+                if (owner != null && action != null)
+                {
+                    action(a, b, c);
+                }
+            };
+        }
+    }
+}

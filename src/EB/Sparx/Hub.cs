@@ -1,0 +1,93 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace EB.Sparx
+{
+    /// <summary>
+    /// The game's client: it holds the managers and is the one place that talks to the game's
+    /// server. Login connects first; the other managers connect once it has.
+    /// </summary>
+    public class Hub
+    {
+        public static Hub Instance { get; private set; }
+
+        public LoginManager LoginManager { get; private set; }
+
+        private readonly List<SubSystem> _subSystems = new List<SubSystem>();
+
+        public Hub(Config config)
+        {
+            Instance = this;
+            LoginManager = Add(new LoginManager());
+            foreach (var subSystem in _subSystems)
+            {
+                subSystem.Initialize(config);
+            }
+        }
+
+        private T Add<T>(T subSystem) where T : SubSystem
+        {
+            _subSystems.Add(subSystem);
+            return subSystem;
+        }
+
+        public void Connect()
+        {
+            LoginManager.Connect();
+        }
+
+        /// <summary>
+        /// Called by the login manager once the user is logged in.
+        /// </summary>
+        public void OnLoggedIn()
+        {
+            foreach (var subSystem in _subSystems)
+            {
+                if (subSystem != LoginManager)
+                {
+                    subSystem.Connect();
+                }
+            }
+        }
+
+        public void Disconnect(bool isLogout)
+        {
+            for (int i = _subSystems.Count - 1; i >= 0; i--)
+            {
+                _subSystems[i].Disconnect(isLogout);
+            }
+        }
+
+        public void Dispose()
+        {
+            Disconnect(false);
+            foreach (var subSystem in _subSystems)
+            {
+                subSystem.Dispose();
+            }
+            if (Instance == this)
+            {
+                Instance = null;
+            }
+        }
+
+        /// <summary>
+        /// Sends one call to the game's server; the callback gets an error (null on success) and
+        /// the answer.
+        /// </summary>
+        public void Request(string name, Hashtable args, EB.Action<string, object> callback)
+        {
+            object answer;
+            try
+            {
+                answer = GameServer.Server.Handle(name, args);
+            }
+            catch (GameServer.ServerException e)
+            {
+                callback(e.Message, null);
+                return;
+            }
+            callback(null, answer);
+        }
+    }
+}

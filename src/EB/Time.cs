@@ -1,0 +1,13 @@
+namespace EB
+{
+    public static class Time
+    {
+        /// <summary>
+        /// Seconds since 1970 (UTC).
+        /// </summary>
+        public static int Now
+        {
+            get { return (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+        }
+    }
+}
