@@ -1,16 +1,24 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's start, on the first scene: it creates the hub with its managers and connects it to
-/// the game's server.
+/// The game's start, on the first scene: it creates the hub with its managers, connects it to the
+/// game's server, and creates the UI root with its camera and the window manager.
 /// </summary>
 public class GameStart : MonoBehaviour
 {
+    private const int UILayer = 5;
+
     private EB.Sparx.Hub _hub;
 
     void Awake()
     {
         _hub = new EB.Sparx.Hub(new EB.Sparx.Config());
+
+        GameObject uiRoot = new GameObject("UI Root");
+        uiRoot.layer = UILayer;
+        uiRoot.AddComponent<Camera>().cullingMask = 1 << UILayer;
+        uiRoot.AddComponent<UICamera>();
+        uiRoot.AddComponent<WindowManager>();
     }
 
     void Start()

@@ -31,7 +31,7 @@ public class HudAnnouncer : MonoBehaviour
 
         // A negative duration stores -1 so Update never times out. For example, at Time.time 10
         // with duration 3, the banner starts sliding out after 13.
-        _activeTime = (duration >= 0f) ? Time.time + duration : -1f;
+        _activeTime = (duration >= 0f) ? UnityEngine.Time.time + duration : -1f;
 
         SwitchState(State.TransitionIn);
     }
@@ -108,7 +108,7 @@ public class HudAnnouncer : MonoBehaviour
         // already expired.
         if (_activeTime >= 0f)
         {
-            if (Time.time > _activeTime)
+            if (UnityEngine.Time.time > _activeTime)
             {
                 // This disables the component, so the slide-out starts only once.
                 SwitchState(State.TransitionOut);

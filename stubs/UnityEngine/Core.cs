@@ -75,3 +75,19 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
     }
 }
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        /// <summary>The layers this camera draws, one bit a layer.</summary>
+        public int cullingMask = -1;
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+
+        public string text { get; private set; }
+    }
+}

@@ -205,6 +205,7 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             var copy = CopyObjects(original, map);
+            copy.name = original.name + "(Clone)";
             foreach (var pair in map)
             {
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);

@@ -58,6 +58,16 @@ namespace UnityEngine
             return (Object)original.MemberwiseClone();
         }
 
+        /// <summary>Every active object of the type in the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
+            foreach (var root in StandInEngine.roots.ToArray())
+                foreach (var c in root.GetComponentsInChildren<Component>())
+                    if (c is T t) found.Add(t);
+            return found.ToArray();
+        }
+
         /// <summary>Destroys at the end of the current frame, as the engine does.</summary>
         public static void Destroy(Object obj)
         {

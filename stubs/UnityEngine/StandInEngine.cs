@@ -58,13 +58,14 @@ namespace UnityEngine
 
         public static void SetTime(float time) { Time.time = time; }
 
-        /// <summary>A player's tap on the object: press, release and click, as the touch input sends them.</summary>
+        /// <summary>Raised for each touch, in place of the raycast that finds the touched object.</summary>
+        public static event System.Action<GameObject> Touched;
+
+        /// <summary>A player's tap on the object; the UI's input (NGUI's UICamera) takes it from there.</summary>
         public static bool Touch(GameObject target)
         {
             if (target == null || !target.activeInHierarchy) return false;
-            target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-            target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-            target.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+            if (Touched != null) Touched(target);
             return true;
         }
 

@@ -18,10 +18,7 @@ namespace Game.Tests
         [Fact]
         public void StartConnectsTheHubAsTheDocumentsUser()
         {
-            TestServer.Use("{\"login\":{\"serverTag\":\"qa-7\",\"user\":{\"id\":4242,\"name\":\"Bumblebee\"}}}");
-
-            new GameObject("Main").AddComponent<GameStart>();
-            StandInEngine.RunFrames(2);
+            TestGame.Start();
 
             var login = Hub.Instance.LoginManager;
             Assert.Equal(SubSystemState.Connected, login.State);
@@ -42,7 +39,7 @@ namespace Game.Tests
                 Assert.Contains("was not found", error.ToString());
 
                 StandInEngine.Reset();
-                Assert.Equal(1, Program.Main(new[] { TestServer.Write("{ not json") }));
+                Assert.Equal(1, Program.Main(new[] { TestGame.WriteDocument("{ not json") }));
                 Assert.Contains("is not a JSON object", error.ToString());
             }
             finally
