@@ -59,11 +59,23 @@ public class Window : MonoBehaviour
 
     public void CloseWindow()
     {
+        CloseWindow(null);
+    }
+
+    /// <summary>
+    /// The close data goes back to the opener as the initData of the info its callback gets.
+    /// </summary>
+    public void CloseWindow(WindowManager.WindowInitInfo closeData)
+    {
         if (state == State.CLOSING || state == State.CLOSED)
         {
             return;
         }
         state = State.CLOSING;
+        if (closeData != null)
+        {
+            windowInfo.initData = closeData;
+        }
         PlayTransition("Out", () =>
         {
             TeardownWindow();

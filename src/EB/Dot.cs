@@ -47,6 +47,12 @@ namespace EB
             return value is double || value is int || value is long ? System.Convert.ToSingle(value) : defaultValue;
         }
 
+        public static bool Bool(string key, object data, bool defaultValue)
+        {
+            var value = Find(key, data);
+            return value is bool ? (bool)value : defaultValue;
+        }
+
         public static Hashtable Object(string key, object data, Hashtable defaultValue)
         {
             return Find(key, data) as Hashtable ?? defaultValue;

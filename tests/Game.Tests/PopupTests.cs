@@ -125,5 +125,28 @@ namespace Game.Tests
             StandInEngine.RunFor(0.5f);
             Assert.False(widget.isRendering);
         }
+    
+        [Fact]
+        public void ButtonColorStatesRecolourTheButton()
+        {
+            var go = new GameObject("Tab");
+            go.SetActive(false);
+            var sprite = go.AddComponent<UISprite>();
+            go.AddComponent<UIButton>().isEnabled = false;
+            var states = go.AddComponent<SOLTALIX.UI.Social.ButtonColorStates>();
+            states.States = new[]
+            {
+                new SOLTALIX.UI.Social.ButtonColorState() { ID = "on", Normal = Color.green, Disabled = Color.red },
+                new SOLTALIX.UI.Social.ButtonColorState() { ID = "", Disabled = Color.black }
+            };
+            go.SetActive(true);
+
+            states.SwitchState("on");
+            Assert.Equal(Color.red, sprite.color);
+            go.GetComponent<UIButton>().isEnabled = true;
+            Assert.Equal(Color.green, sprite.color);
+            states.SwitchState("");
+            Assert.Equal(Color.green, sprite.color);
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace Game.Tests
     /// <summary>Starts the game as the host does, against a server document written for one test.</summary>
     public static class TestGame
     {
-        public const string DefaultServer = "{\"login\":{\"serverTag\":\"qa-7\",\"user\":{\"id\":4242,\"name\":\"Bumblebee\"}}}";
+        public const string DefaultServer = "{\"login\":{\"serverTag\":\"qa-7\",\"user\":{\"id\":4242,\"name\":\"Bumblebee\"}},\"tuning\":{}}";
 
         public static string WriteDocument(string json)
         {

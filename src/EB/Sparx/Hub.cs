@@ -19,6 +19,7 @@ namespace EB.Sparx
         {
             Instance = this;
             LoginManager = Add(new LoginManager());
+            Add(new Tuning());
             foreach (var subSystem in _subSystems)
             {
                 subSystem.Initialize(config);

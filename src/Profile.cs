@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's settings on this device: named numbers and the popups the player asked not to
+/// see again. They are kept in memory for the session.
+/// </summary>
+public class Profile
+{
+    private static Profile _instance;
+
+    public static Profile Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new Profile();
+            }
+            return _instance;
+        }
+    }
+
+    private readonly Dictionary<string, int> _intValues = new Dictionary<string, int>();
+    private readonly HashSet<string> _ignoredPopups = new HashSet<string>();
+
+    public int GetIntValue(string key, int defaultValue)
+    {
+        int value;
+        return _intValues.TryGetValue(key, out value) ? value : defaultValue;
+    }
+
+    public void SetIntValue(string key, int value, bool save)
+    {
+        _intValues[key] = value;
+    }
+
+    public void IgnorePopup(string popupName, bool ignore, bool save)
+    {
+        if (ignore)
+        {
+            _ignoredPopups.Add(popupName);
+        }
+        else
+        {
+            _ignoredPopups.Remove(popupName);
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System.Collections;
+
+/// <summary>
+/// Values the game's server tunes (its "tuning" section), fetched once the player is logged in.
+/// Until then, and for a value the server leaves out, the defaults hold.
+/// </summary>
+public class Tuning : EB.Sparx.SubSystem
+{
+    public static Tuning Instance { get; private set; }
+
+    public bool DisplayServerLabel { get; private set; }
+
+    /// <summary>
+    /// The gacha sets whose boxes the fragment display follows, separated by commas.
+    /// </summary>
+    public string GachaSetsToDisplay { get; private set; }
+
+    public float SystemMessageDuration { get; private set; }
+
+    public float SystemMessagePollingInterval { get; private set; }
+
+    public override void Initialize(EB.Sparx.Config config)
+    {
+        Instance = this;
+        Read(null);
+        base.Initialize(config);
+    }
+
+    public override void Connect()
+    {
+        EB.Sparx.Hub.Instance.Request("tuning", null, (error, data) =>
+        {
+            if (error != null)
+            {
+                EB.Debug.LogError("Tuning > {0}", error);
+                return;
+            }
+            Read(data as Hashtable);
+            State = EB.Sparx.SubSystemState.Connected;
+        });
+    }
+
+    private void Read(Hashtable data)
+    {
+        DisplayServerLabel = EB.Dot.Bool("displayServerLabel", data, false);
+        GachaSetsToDisplay = EB.Dot.String("gachaSetsToDisplay", data, string.Empty);
+        SystemMessageDuration = EB.Dot.Single("systemMessageDuration", data, 0f);
+        SystemMessagePollingInterval = EB.Dot.Single("systemMessagePollingInterval", data, 0f);
+    }
+}
