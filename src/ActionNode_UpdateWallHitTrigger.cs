@@ -26,7 +26,7 @@ public class ActionNode_UpdateWallHitTrigger : Node
 		_playerController = tick.Blackboard.Get<PlayerController>(PlayerControllerKey, null);
 		// Reset on wake so the first tick that finds a wall always writes the trigger.
 		_wasTouchingWall = false;
-		tick.Blackboard.Set<bool>(TriggerKey, false);
+		tick.Blackboard.SetFloat(TriggerKey, 0f);
 	}
 
 	protected override void OnSleep(BT.Tick tick)

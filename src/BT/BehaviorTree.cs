@@ -135,6 +135,7 @@ namespace BT
             if (root != null)
             {
                 root.Init(this, null);
+                this.NextId = GetNextId(root, this.NextId);
             }
         }
         

@@ -16,9 +16,8 @@ namespace BT
             {
                 for (int index = 0; index < array.Length; index++)
                 {
-                    // Picks j in [index, Length-1]. Example: Length 5 at index 2 scales
-                    // Random.value by 3, giving 2, 3 or 4.
-                    int j = index + Mathf.FloorToInt(Random.value * (array.Length - index));
+                    // Picks j in [index, Length-1]. Example: Length 5 at index 2 gives 2, 3 or 4.
+                    int j = Random.Range(index, array.Length);
                     T t = array[j];
                     array[j] = array[index];
                     array[index] = t;
