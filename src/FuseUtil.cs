@@ -27,4 +27,49 @@ public static class FuseUtil
     {
         return collection == null || collection.Count == 0;
     }
+
+    public static void SafeSetActive(GameObject go, bool active)
+    {
+        if (go != null)
+        {
+            go.SetActive(active);
+        }
+    }
+
+    public static void SafeSetActive(Component component, bool active)
+    {
+        if (component != null)
+        {
+            component.gameObject.SetActive(active);
+        }
+    }
+
+    public static bool SafeIsActive(GameObject go)
+    {
+        return go != null && go.activeSelf;
+    }
+
+    public static bool SafeIsActive(Component component)
+    {
+        return component != null && component.gameObject.activeSelf;
+    }
+
+    /// <summary>
+    /// The text may be a string id: one with an entry in the strings table shows its text.
+    /// </summary>
+    public static void SafeSetText(UILabel label, string text)
+    {
+        if (label != null)
+        {
+            label.text = EB.Localizer.GetString(text);
+        }
+    }
+
+    public static void SafeEnabled(Behaviour behaviour, bool enabled)
+    {
+        if (behaviour != null)
+        {
+            behaviour.enabled = enabled;
+        }
+    }
 }

@@ -52,9 +52,14 @@ public class TemplatePopup : Window
         }
         Background.width = Mathf.RoundToInt(_content.BGSize.x);
         Background.height = Mathf.RoundToInt(_content.BGSize.y);
-        UIEventListener.Get(CloseButton).onClick = (go) => CloseWindow();
+        TformUIUtil.SetButtonOnClickEvent(CloseButton, EB.SafeAction.Wrap<GameObject>(this, OnCloseClicked));
 
         _content.InitializeContent(popupParams, this, EB.SafeAction.Wrap(this, () => base.SetupWindow()));
+    }
+
+    private void OnCloseClicked(GameObject go)
+    {
+        CloseWindow();
     }
 
     protected override void TeardownWindow()

@@ -39,6 +39,13 @@ namespace Game.Tests
             Assert.Equal(550, background.height);
             Assert.Contains("Boss: a stronger bot", ScreenPrint.Render());
 
+            // While the UI is busy the button takes no touch.
+            var done = BlockingUiAction.Wrap(null, FuseBlockerFlag.BlockingCommunication, null);
+            TestGame.Touch(popup + "CloseButton");
+            Assert.NotNull(WindowManager.Instance.Peek(RobotsWindowLayer.Popup));
+            Assert.False(called);
+            done();
+
             TestGame.Touch(popup + "CloseButton");
 
             Assert.Null(WindowManager.Instance.Peek(RobotsWindowLayer.Popup));
