@@ -30,6 +30,10 @@ namespace EB
 
         public static string GetString(string id)
         {
+            if (string.IsNullOrEmpty(id))
+            {
+                return id;
+            }
             return Table[id] as string ?? id;
         }
 
