@@ -34,14 +34,14 @@ public class TemplatePopup : Window
     {
         TemplatePopupParams popupParams = windowInfo.initData != null ? windowInfo.initData.data as TemplatePopupParams : null;
         GameObject prefab = popupParams != null ? SOLTALIX.Assets.Load<GameObject>(popupParams.templateContentsPath) : null;
-        if (prefab == null)
+        _content = prefab != null ? EB.Util.FindComponent<TemplatePopupContent>(NGUITools.AddChild(ContentContainer, prefab)) : null;
+        if (_content == null)
         {
             EB.Debug.LogError("TemplatePopup > no contents to show");
             CloseWindow();
             return;
         }
 
-        _content = EB.Util.FindComponent<TemplatePopupContent>(NGUITools.AddChild(ContentContainer, prefab));
         if (string.IsNullOrEmpty(popupParams.headerString))
         {
             HeaderLabel.gameObject.SetActive(false);
