@@ -6,10 +6,8 @@ using UnityEngine;
 public class UICamera : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
-    public delegate void BoolDelegate(GameObject go, bool state);
 
     public static VoidDelegate onClick;
-    public static BoolDelegate onPress;
 
     void OnEnable() { StandInEngine.Touched += OnTouched; }
 
@@ -22,9 +20,7 @@ public class UICamera : MonoBehaviour
         if (button != null && !button.isEnabled) return;
 
         Notify(target, "OnPress", true);
-        if (onPress != null) onPress(target, true);
         Notify(target, "OnPress", false);
-        if (onPress != null) onPress(target, false);
         Notify(target, "OnClick", null);
         if (onClick != null) onClick(target);
     }

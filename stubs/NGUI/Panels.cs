@@ -87,13 +87,10 @@ public class UIScrollView : MonoBehaviour
 /// <summary>Scrolls its panel so that the chosen child sits in the middle.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
-    public Transform centeredObject { get; private set; }
-
     public void CenterOn(Transform target)
     {
         var panel = GetComponentInParent<UIPanel>();
         if (target == null || panel == null) return;
-        centeredObject = target;
         var offset = panel.transform.InverseTransformPoint(target.position);
         panel.transform.localPosition = panel.transform.localPosition - new Vector3(offset.x, offset.y, 0f);
         panel.clipOffset = panel.clipOffset + new Vector2(offset.x, offset.y);

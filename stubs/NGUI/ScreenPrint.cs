@@ -1,7 +1,6 @@
 // The renderer of this stand-in: it prints the active objects of the scene that carry widgets,
 // with what each shows (label text, sprite name, colour, alpha, whether it is drawn).
 using System.Globalization;
-using System.IO;
 using System.Text;
 using UnityEngine;
 
@@ -12,11 +11,6 @@ public static class ScreenPrint
         var text = new StringBuilder();
         foreach (var root in StandInEngine.SceneRoots) Write(text, root, 0);
         return text.Length > 0 ? text.ToString() : "(nothing on the screen)\n";
-    }
-
-    public static void Print(TextWriter writer)
-    {
-        writer.Write(Render());
     }
 
     static bool Write(StringBuilder text, GameObject go, int depth)

@@ -166,29 +166,11 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = FindMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) { routine.done = true; coroutines.Remove(routine); }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in coroutines.ToArray()) if (co.Runs(routine)) StopCoroutine(co);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in coroutines.ToArray()) co.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -198,8 +180,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     /// <summary>A running coroutine: a stack of iterators, so a yielded IEnumerator runs nested.</summary>
     public sealed class Coroutine : YieldInstruction
@@ -216,8 +196,6 @@ namespace UnityEngine
             _owner = owner;
             _stack.Push(routine);
         }
-
-        internal bool Runs(IEnumerator routine) { return _stack.Contains(routine); }
 
         internal bool Ready { get { return !done && (_waitFor == null || _waitFor.done) && Time.time >= _resumeAt; } }
 

@@ -290,9 +290,7 @@ namespace UnityEngine
             if (type.IsDefined(typeof(SerializableAttribute), false) && !(value is Delegate))
             {
                 var copy = Activator.CreateInstance(type, true);
-                foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-                        f.SetValue(copy, CopyValue(f.GetValue(value), map));
+                CopyFields(value, copy, map);
                 return copy;
             }
             return value;

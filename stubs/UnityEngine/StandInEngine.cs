@@ -31,7 +31,7 @@ namespace UnityEngine
             }
             foreach (var b in behaviours)
                 if (b.started && b.isActiveAndEnabled && !b.destroyed) b.CallMessage("Update");
-            foreach (var b in ActiveBehaviours())
+            foreach (var b in behaviours)
             {
                 foreach (var co in b.coroutines.ToArray())
                     if (co.lastFrame != Time.frameCount && co.Ready && b.gameObject.activeInHierarchy) co.Step();
