@@ -45,6 +45,14 @@ namespace EB
             return Run(WaitThen(null, action));
         }
 
+        /// <summary>
+        /// Calls the action once the milliseconds have passed.
+        /// </summary>
+        public static Coroutine SetTimeout(Action action, int milliseconds)
+        {
+            return Run(WaitThen(new WaitForSeconds(milliseconds / 1000f), action));
+        }
+
         private static IEnumerator WaitThen(object wait, Action action)
         {
             yield return wait;
