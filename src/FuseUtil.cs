@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public static class FuseUtil
 {
-    public static void SafeInvoke(EB.Action action)
+    public static void SafeInvoke(this EB.Action action)
     {
         if (action != null)
         {
@@ -36,7 +36,7 @@ public static class FuseUtil
         }
     }
 
-    public static void SafeSetActive(Component component, bool active)
+    public static void SafeSetActive(this Component component, bool active)
     {
         if (component != null)
         {

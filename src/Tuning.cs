@@ -19,6 +19,9 @@ public class Tuning : EB.Sparx.SubSystem
 
     public float SystemMessagePollingInterval { get; private set; }
 
+    // The social hub states the server has switched off, by name.
+    private ArrayList _disabledSocialHubStates;
+
     public override void Initialize(EB.Sparx.Config config)
     {
         Instance = this;
@@ -46,5 +49,11 @@ public class Tuning : EB.Sparx.SubSystem
         GachaSetsToDisplay = EB.Dot.String("gachaSetsToDisplay", data, string.Empty);
         SystemMessageDuration = EB.Dot.Single("systemMessageDuration", data, 0f);
         SystemMessagePollingInterval = EB.Dot.Single("systemMessagePollingInterval", data, 0f);
+        _disabledSocialHubStates = EB.Dot.Array("disabledSocialHubStates", data);
+    }
+
+    public bool IsSocialHubStateEnabled(string stateName)
+    {
+        return !_disabledSocialHubStates.Contains(stateName);
     }
 }

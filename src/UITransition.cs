@@ -65,6 +65,31 @@ public class UITransition : MonoBehaviour
             Apply();
         }
 
+        /// <summary>
+        /// Stops where it is; its onComplete is kept for a later jump to the end.
+        /// </summary>
+        public void Pause()
+        {
+            IsPlaying = false;
+        }
+
+        /// <summary>
+        /// Shows the end at once and stops; onComplete is called only when asked for. The second
+        /// flag is taken for the callers' form: these transitions have nothing else to finish.
+        /// </summary>
+        public void JumpToEnd(bool invokeOnComplete = false, bool finishChildren = false)
+        {
+            EB.Action onComplete = _onComplete;
+            _onComplete = null;
+            IsPlaying = false;
+            _time = Duration;
+            Apply();
+            if (invokeOnComplete)
+            {
+                FuseUtil.SafeInvoke(onComplete);
+            }
+        }
+
         public Track GetTrackWithName(string name)
         {
             return Tracks.Find(track => track.Name == name);
@@ -105,9 +130,49 @@ public class UITransition : MonoBehaviour
         get { return GetTransition("Out"); }
     }
 
+    public bool IsPlaying
+    {
+        get { return Transitions.Exists(transition => transition.IsPlaying); }
+    }
+
     public Transition GetTransition(string name)
     {
         return Transitions.Find(transition => transition.Name == name);
+    }
+
+    public List<Transition> GetPlayingTransitions()
+    {
+        return Transitions.FindAll(transition => transition.IsPlaying);
+    }
+
+    public void PlayTransitionByName(string name)
+    {
+        Play(GetTransition(name), null);
+    }
+
+    /// <summary>
+    /// Plays "In"; without one, onComplete is called at once.
+    /// </summary>
+    public void TransitionIn(EB.Action onComplete)
+    {
+        Play(In, onComplete);
+    }
+
+    public void TransitionOut(EB.Action onComplete)
+    {
+        Play(Out, onComplete);
+    }
+
+    private void Play(Transition transition, EB.Action onComplete)
+    {
+        if (transition != null)
+        {
+            transition.Play(onComplete);
+        }
+        else
+        {
+            FuseUtil.SafeInvoke(onComplete);
+        }
     }
 
     void Update()

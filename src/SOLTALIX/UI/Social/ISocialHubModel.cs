@@ -1,5 +1,5 @@
 using SOLTALIX.UI.Social;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,8 +15,8 @@ namespace SOLTALIX.UI.Social
 
 		public List<StateInfo> AvailableStates { get; protected set; }
 
-		public event Action OnStateChanged;
-		public Action<string> OnChatUpdated;
+		public event EB.Action OnStateChanged;
+		public EB.Action<string> OnChatUpdated;
 
 		public virtual StateInfo FindState(string stateName)
 		{
@@ -90,7 +90,7 @@ namespace SOLTALIX.UI.Social
 						if(_model != null)
 							_model.StateName = StateData.Name;
 						else
-							SOLTALIX.Debug.LogWarning("Could not create model '{0}'", StateData.ModelName);
+							EB.Debug.LogWarning("Could not create model '{0}'", StateData.ModelName);
 					}
 					return _model; 
 				}
@@ -111,13 +111,13 @@ namespace SOLTALIX.UI.Social
 						if(presentationType != null && presentationType.Type != null)
 							Presentation = Instance.AddComponent(presentationType.Type) as SocialStateBase;
 						if(Presentation == null)
-							SOLTALIX.Debug.LogError("Could not create presentation '{0}'", StateData.PresentationName);
+							EB.Debug.LogError("Could not create presentation '{0}'", StateData.PresentationName);
 						else
 							Presentation.SetStateData(StateData);
 					}
 					else
 					{
-						SOLTALIX.Debug.LogError("Missing Instance on state '{0}'", StateData.Name);
+						EB.Debug.LogError("Missing Instance on state '{0}'", StateData.Name);
 					}
 				}
 			}
@@ -177,7 +177,7 @@ namespace SOLTALIX.UI.Social
 					}
 					else
 					{
-						SOLTALIX.Debug.LogError("Model not found for social state '{0}': default to disabled", stateName);
+						EB.Debug.LogError("Model not found for social state '{0}': default to disabled", stateName);
 						disabled = true;
 					}
 				}
@@ -222,7 +222,7 @@ namespace SOLTALIX.UI.Social
 		/// </summary>
 		public virtual void LoadStateInfos(string serializedJSON)
 		{
-			object value = JSON.Parse(serializedJSON);
+			object value = EB.JSON.Parse(serializedJSON);
 			ArrayList stateDataList = value as ArrayList;
 			List<StateInfo> states = null;
 
@@ -245,7 +245,7 @@ namespace SOLTALIX.UI.Social
 			}
 			else
 			{
-				SOLTALIX.Debug.LogError("bad JSON");
+				EB.Debug.LogError("bad JSON");
 				states = new List<StateInfo>(1);
 			}
 
@@ -253,7 +253,7 @@ namespace SOLTALIX.UI.Social
 
 			if (AvailableStates == null || AvailableStates.Count < 1)
 			{
-				SOLTALIX.Debug.LogError("No available states! JSON parsing error?");
+				EB.Debug.LogError("No available states! JSON parsing error?");
 			}
 		}
 	}

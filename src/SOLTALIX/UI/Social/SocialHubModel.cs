@@ -1,5 +1,5 @@
 using SOLTALIX.UI.Social;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using SOLTALIX;
 using UnityEngine;
 
@@ -19,7 +19,7 @@ namespace SOLTALIX.UI.Social
 			}
 			else
 			{
-				SOLTALIX.Debug.LogError("Missing container");
+				EB.Debug.LogError("Missing container");
 			}
 			return model;
 		}

@@ -1,4 +1,4 @@
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,9 +40,12 @@ namespace SOLTALIX.UI.Social
             if (!_registeredModels.TryGetValue(t, out model) || model == null)
             {
                 model = CreateModelByType(t);
-                // A failed creation stores null here, so the next call for the same type tries
-                // again instead of returning a cached failure.
-                _registeredModels[t] = model;
+                // A failed creation is not stored, so the next call for the same type tries
+                // again and the listening calls below never meet a missing model.
+                if (model != null)
+                {
+                    _registeredModels[t] = model;
+                }
             }
             return model;
         }
@@ -113,7 +116,7 @@ namespace SOLTALIX.UI.Social
         {
             if (!SerializationHelpers.DerivesFrom(t, typeof(SocialStateModelBase)))
             {
-                SOLTALIX.Debug.LogError("Model type must derive from SocialStateModelBase");
+                EB.Debug.LogError("Model type must derive from SocialStateModelBase");
                 return null;
             }
 

@@ -16,9 +16,9 @@ namespace SOLTALIX.UI.Social
 
         protected bool _isReady;
         //called when the _isReady flag is enabled
-        protected SOLTALIX.Action _onReadyCallback;
+        protected EB.Action _onReadyCallback;
         //called when the deactivate method is called on this object
-        protected SOLTALIX.Action _onDeactivateCallback;
+        protected EB.Action _onDeactivateCallback;
         //the coroutine for showing/hiding the button
         protected Coroutine _doToggleVisible;
 
@@ -32,7 +32,7 @@ namespace SOLTALIX.UI.Social
             //set as true for the default button
             public bool IsSelected;
             public string IconSpriteName;
-            public SOLTALIX.Action<SocialTabButton> OnClick;
+            public EB.Action<SocialTabButton> OnClick;
 
             public SocialStateModelBase Model;
 
@@ -149,13 +149,13 @@ namespace SOLTALIX.UI.Social
             return _isReady;
         }
 
-        public SOLTALIX.Action onReadyCallback
+        public EB.Action onReadyCallback
         {
             get { return _onReadyCallback; }
             set { _onReadyCallback = value; }
         }
 
-        public SOLTALIX.Action onDeactivateCallback
+        public EB.Action onDeactivateCallback
         {
             get { return _onDeactivateCallback; }
             set { _onDeactivateCallback = value; }
@@ -245,14 +245,14 @@ namespace SOLTALIX.UI.Social
         {
             HaltUpdateVisuals();
 
-            _updateVisuals = SOLTALIX.Coroutines.Run(this, UpdateVisuals());
+            _updateVisuals = EB.Coroutines.Run(this, UpdateVisuals());
         }
 
         protected void HaltUpdateVisuals()
         {
             if (_updateVisuals != null)
             {
-                SOLTALIX.Coroutines.Stop(_updateVisuals);
+                EB.Coroutines.Stop(_updateVisuals);
                 _updateVisuals = null;
             }
         }
@@ -261,7 +261,7 @@ namespace SOLTALIX.UI.Social
         {
             if (ActiveConfig == null)
             {
-                SOLTALIX.Debug.LogWarning(string.Format("[SocialTabButton] UpdateVisuals: 'config' is NULL!!"));
+                EB.Debug.LogWarning(string.Format("[SocialTabButton] UpdateVisuals: 'config' is NULL!!"));
                 yield break;
             }
             
@@ -310,7 +310,7 @@ namespace SOLTALIX.UI.Social
                     }
                     else
                     {
-                        buttonText = SOLTALIX.Localizer.GetString(ActiveConfig.ButtonText);
+                        buttonText = EB.Localizer.GetString(ActiveConfig.ButtonText);
                     }
                 }
 
@@ -325,17 +325,17 @@ namespace SOLTALIX.UI.Social
         /// The latest call wins. A running toggle is stopped and its onComplete is not invoked. On
         /// an inactive object it completes at once, with no change to alpha or _visible.
         /// </summary>
-        public void ToggleVisible(bool visible, bool immediate, SOLTALIX.Action onComplete = null, bool forceUpdate = false)
+        public void ToggleVisible(bool visible, bool immediate, EB.Action onComplete = null, bool forceUpdate = false)
         {
             if (_doToggleVisible != null)
             {
-                SOLTALIX.Coroutines.Stop(_doToggleVisible);
+                EB.Coroutines.Stop(_doToggleVisible);
                 _doToggleVisible = null;
             }
 
             if (gameObject.activeInHierarchy)
             {
-                _doToggleVisible = SOLTALIX.Coroutines.Run(this, DoToggleVisible(visible, immediate, onComplete, forceUpdate));
+                _doToggleVisible = EB.Coroutines.Run(this, DoToggleVisible(visible, immediate, onComplete, forceUpdate));
             }
             else
             {
@@ -343,7 +343,7 @@ namespace SOLTALIX.UI.Social
             }
         }
 
-        protected IEnumerator DoToggleVisible(bool visible, bool immediate, SOLTALIX.Action onComplete, bool forceUpdate)
+        protected IEnumerator DoToggleVisible(bool visible, bool immediate, EB.Action onComplete, bool forceUpdate)
         {
             // Waits for Initialize and for any visuals pass to finish before comparing states.
             while (!_isReady || _updateVisuals != null)
@@ -412,7 +412,7 @@ namespace SOLTALIX.UI.Social
 			}
 			else
 			{
-				SOLTALIX.Debug.Log("[SocialTabButton] _selectionAnim missing");
+				EB.Debug.Log("[SocialTabButton] _selectionAnim missing");
 			}
         }
 
@@ -422,7 +422,7 @@ namespace SOLTALIX.UI.Social
             _forceDisabled = !enabled;
         }
 
-        private void Show(bool immediate = false, SOLTALIX.Action onComplete = null)
+        private void Show(bool immediate = false, EB.Action onComplete = null)
         {
             if (_rootWidget != null)
             {
@@ -440,11 +440,11 @@ namespace SOLTALIX.UI.Social
             }
             else
             {
-                SOLTALIX.Debug.LogError("_rootWidget is missing!");
+                EB.Debug.LogError("_rootWidget is missing!");
             }
         }
 
-        private void Hide(bool immediate = false, SOLTALIX.Action onComplete = null)
+        private void Hide(bool immediate = false, EB.Action onComplete = null)
         {
             if (!immediate && _fadeTransition != null)
             {
@@ -452,7 +452,7 @@ namespace SOLTALIX.UI.Social
                 if (_fadeTransition.gameObject.activeInHierarchy)
                 {
                     // Alpha drops to 0 only after the fade-out ends.
-                    _fadeTransition.TransitionOut(SOLTALIX.SafeAction.Wrap(this, () =>
+                    _fadeTransition.TransitionOut(EB.SafeAction.Wrap(this, () =>
                     {
                         if (_rootWidget != null)
                         {
@@ -503,7 +503,7 @@ namespace SOLTALIX.UI.Social
 
         protected virtual void Start()
         {
-            SOLTALIX.Coroutines.Run(this, Initialize());
+            EB.Coroutines.Run(this, Initialize());
         }
 
         /// <summary>
@@ -512,7 +512,7 @@ namespace SOLTALIX.UI.Social
         /// </summary>
         protected virtual IEnumerator Initialize()
         {
-            _rootWidget = SOLTALIX.Util.FindComponent<UIWidget>(gameObject);
+            _rootWidget = EB.Util.FindComponent<UIWidget>(gameObject);
             if (_rootWidget != null)
             {
                 _rootWidget.alpha = 0;
@@ -521,15 +521,15 @@ namespace SOLTALIX.UI.Social
             GameObject prefab = SOLTALIX.Assets.Load<GameObject>(SocialBadge.Config.PrefabPath);
             if (prefab != null)
             {
-                SharedComponentInstance badgeContainer = SOLTALIX.Util.FindComponent<SharedComponentInstance>(gameObject, "BadgeContainer");
+                SharedComponentInstance badgeContainer = EB.Util.FindComponent<SharedComponentInstance>(gameObject, "BadgeContainer");
                 if (badgeContainer != null)
                 {
                     badgeContainer.prefab = prefab;
                     // The badge exists only once the shared instance is presented. Until then
                     // _badge is null and badge updates are dropped.
-                    yield return SOLTALIX.Coroutines.Run(this, SOLTALIX.UIUtils.WaitForPresentation(badgeContainer));
+                    yield return EB.Coroutines.Run(this, EB.UIUtils.WaitForPresentation(badgeContainer));
 
-                    _badge = SOLTALIX.Util.FindComponent<SocialBadge>(badgeContainer.instance);
+                    _badge = EB.Util.FindComponent<SocialBadge>(badgeContainer.instance);
                 }
             }
 

@@ -1,4 +1,4 @@
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using SOLTALIX.UI.Anchors;
 using System;
 using System.Collections;
@@ -37,8 +37,8 @@ namespace SOLTALIX.UI.Social.Chat
         protected UIWidget _messageWidgetContainer;
 
         protected bool _isReady;
-        protected Action _onReadyCallback;
-        protected Action _onDeactivateCallback;
+        protected EB.Action _onReadyCallback;
+        protected EB.Action _onDeactivateCallback;
 
         public virtual void RefreshVisuals()
         {
@@ -61,9 +61,9 @@ namespace SOLTALIX.UI.Social.Chat
             return _model;
         }
         
-        public virtual void SetPortraitClickCallback(Action<GameObject> callback)
+        public virtual void SetPortraitClickCallback(EB.Action<GameObject> callback)
         {
-            Coroutines.Run(this, DoSetPortraitClickHandler(callback));
+            EB.Coroutines.Run(this, DoSetPortraitClickHandler(callback));
         }
 
         public virtual void AssignModel(ChatItemModel model)
@@ -108,13 +108,13 @@ namespace SOLTALIX.UI.Social.Chat
             return _isReady;
         }
 
-        public Action onReadyCallback
+        public EB.Action onReadyCallback
         {
             get { return _onReadyCallback; }
             set { _onReadyCallback = value; }
         }
 
-        public Action onDeactivateCallback
+        public EB.Action onDeactivateCallback
         {
             get { return _onDeactivateCallback; }
             set { _onDeactivateCallback = value; }
@@ -124,7 +124,7 @@ namespace SOLTALIX.UI.Social.Chat
         /// Polls once per frame because the portrait presentation exists only after Initialize has
         /// waited for the prefab instances.
         /// </summary>
-        protected virtual IEnumerator DoSetPortraitClickHandler(Action<GameObject> callback)
+        protected virtual IEnumerator DoSetPortraitClickHandler(EB.Action<GameObject> callback)
         {
             bool set = false;
             while (!set)
@@ -158,7 +158,7 @@ namespace SOLTALIX.UI.Social.Chat
                 return;
             }
 
-            SOLTALIX.Sparx.ChatItem chatItemData = _model.GetSourceData();
+            EB.Sparx.ChatItem chatItemData = _model.GetSourceData();
             // A model without source data leaves the row hidden, but alignment and the message
             // refresh still run.
             SetVisualsEnabled(chatItemData != null);
@@ -184,7 +184,7 @@ namespace SOLTALIX.UI.Social.Chat
             }
         }
 
-        protected virtual void UpdateAlignment(SOLTALIX.Sparx.ChatItem chatItemData)
+        protected virtual void UpdateAlignment(EB.Sparx.ChatItem chatItemData)
         {
             bool isAlignmentSwapped = false;
             if (_model != null)
@@ -204,7 +204,7 @@ namespace SOLTALIX.UI.Social.Chat
                 return;
             }
 
-            bool isRightToLeft = Localizer.CurrentLanguageIsRightToLeft();
+            bool isRightToLeft = EB.Localizer.CurrentLanguageIsRightToLeft();
             // Portrait goes first for other senders in left-to-right text and for the local user
             // in right-to-left text. For example, a remote sender with RTL gives !true, so the
             // message goes first.
@@ -262,7 +262,7 @@ namespace SOLTALIX.UI.Social.Chat
 
         protected virtual void Start()
         {
-            Coroutines.Run(this, Initialize());
+            EB.Coroutines.Run(this, Initialize());
         }
 
         protected virtual void OnDestroy()
@@ -274,21 +274,21 @@ namespace SOLTALIX.UI.Social.Chat
 
         protected virtual IEnumerator Initialize()
         {
-            GameObject portraitContainer = Util.GetObjectExactMatch(this.gameObject, "PortraitContainer");
-            GameObject messageContainer = Util.GetObjectExactMatch(this.gameObject, "MessageContainer");
+            GameObject portraitContainer = EB.Util.GetObjectExactMatch(this.gameObject, "PortraitContainer");
+            GameObject messageContainer = EB.Util.GetObjectExactMatch(this.gameObject, "MessageContainer");
 
             GameObject portraitPrefab = Assets.Load<GameObject>(Config.PortraitPrefabPath);
             GameObject messagePrefab = Assets.Load<GameObject>(Config.MessagePrefabPath);
 
-            _panel = Util.FindComponentUpwards<UIPanel>(this.gameObject);
-            _rootWidget = Util.FindComponent<UIWidget>(this.gameObject);
+            _panel = EB.Util.FindComponentUpwards<UIPanel>(this.gameObject);
+            _rootWidget = EB.Util.FindComponent<UIWidget>(this.gameObject);
 
-            if (portraitPrefab == null) SOLTALIX.Debug.LogError("portraitPrefab not found!");
-            if (messagePrefab == null) SOLTALIX.Debug.LogError("messagePrefab not found!");
+            if (portraitPrefab == null) EB.Debug.LogError("portraitPrefab not found!");
+            if (messagePrefab == null) EB.Debug.LogError("messagePrefab not found!");
 
             //assign prefabs to containers to start the instantiation process
-            _portraitContainerSCI = Util.FindComponent<SharedComponentInstance>(portraitContainer);
-            _messageContainerSCI = Util.FindComponent<SharedComponentInstance>(messageContainer);
+            _portraitContainerSCI = EB.Util.FindComponent<SharedComponentInstance>(portraitContainer);
+            _messageContainerSCI = EB.Util.FindComponent<SharedComponentInstance>(messageContainer);
 
             if (_portraitContainerSCI != null)
             {
@@ -304,32 +304,32 @@ namespace SOLTALIX.UI.Social.Chat
 
             // The shared instances need the prefab and an active object before their children can
             // be looked up.
-            yield return Coroutines.Run(this, UIUtils.WaitForPresentation(this));
+            yield return EB.Coroutines.Run(this, EB.UIUtils.WaitForPresentation(this));
 
             if (_portraitContainerSCI != null)
             {
-                _portraitWidgetContainer = Util.FindComponent<UIWidget>(_portraitContainerSCI.gameObject, "BG");
-                if (_portraitWidgetContainer == null) SOLTALIX.Debug.LogError("_portraitWidgetContainer missing");
+                _portraitWidgetContainer = EB.Util.FindComponent<UIWidget>(_portraitContainerSCI.gameObject, "BG");
+                if (_portraitWidgetContainer == null) EB.Debug.LogError("_portraitWidgetContainer missing");
 
-                _chatItemPortraitPresentation = Util.FindComponent<ChatItemPortraitPresentation>(_portraitContainerSCI.gameObject);
-                if (_chatItemPortraitPresentation == null) SOLTALIX.Debug.LogError("ChatItemPortraitPresentation missing");
+                _chatItemPortraitPresentation = EB.Util.FindComponent<ChatItemPortraitPresentation>(_portraitContainerSCI.gameObject);
+                if (_chatItemPortraitPresentation == null) EB.Debug.LogError("ChatItemPortraitPresentation missing");
             }
             else
             {
-                SOLTALIX.Debug.LogError("_portraitContainerSCI missing");
+                EB.Debug.LogError("_portraitContainerSCI missing");
             }
 
             if (_messageContainerSCI != null)
             {
-                _messageWidgetContainer = Util.FindComponent<UIWidget>(_messageContainerSCI.gameObject, "BG");
-                if (_messageWidgetContainer == null) SOLTALIX.Debug.LogError("_messageWidgetContainer missing");
+                _messageWidgetContainer = EB.Util.FindComponent<UIWidget>(_messageContainerSCI.gameObject, "BG");
+                if (_messageWidgetContainer == null) EB.Debug.LogError("_messageWidgetContainer missing");
 
-                _chatItemMessagePresentation = Util.FindComponent<ChatItemMessagePresentation>(_messageContainerSCI.gameObject);
-                if (_chatItemMessagePresentation == null) SOLTALIX.Debug.LogError("ChatItemMessagePresentation missing");
+                _chatItemMessagePresentation = EB.Util.FindComponent<ChatItemMessagePresentation>(_messageContainerSCI.gameObject);
+                if (_chatItemMessagePresentation == null) EB.Debug.LogError("ChatItemMessagePresentation missing");
             }
             else
             {
-                SOLTALIX.Debug.LogError("_messageContainerSCI missing");
+                EB.Debug.LogError("_messageContainerSCI missing");
             }
 
             // Re-applies the model now that the presentations may exist.

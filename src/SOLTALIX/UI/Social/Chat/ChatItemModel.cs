@@ -20,7 +20,7 @@ namespace SOLTALIX.UI.Social.Chat
         /// Raised by SetSourceData on every assignment, even when the same or a null item is set
         /// again.
         /// </summary>
-        public Action OnDataChanged = null;
+        public EB.Action OnDataChanged = null;
 
         protected EB.Sparx.ChatItem _sourceData = null;
 

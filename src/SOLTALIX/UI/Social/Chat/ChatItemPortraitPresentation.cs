@@ -34,7 +34,7 @@ namespace SOLTALIX.UI.Social.Chat
             }
         }
 
-        public virtual void SetClickCallback(Action<GameObject> portraitClickHandler)
+        public virtual void SetClickCallback(EB.Action<GameObject> portraitClickHandler)
         {
             if (_inputHandler != null)
             {

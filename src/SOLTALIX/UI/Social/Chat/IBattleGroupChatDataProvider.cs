@@ -1,17 +1,7 @@
 using SOLTALIX;
-using SOLTALIX.Collections;
+using EB.Collections;
 using SOLTALIX.UI;
-using SOLTALIX.Sparx;
-using EBSettings = SOLTALIX.HashtableKeys.Settings;
-using EBChat = SOLTALIX.HashtableKeys.Chat;
-
-using Highscore = SOLTALIX.HashtableKeys.Highscore;
-using ServerError = SOLTALIX.HashtableKeys.ServerError;
-
-using UserData = SOLTALIX.HashtableKeys.UserData;
-using HighscoreData = SOLTALIX.HashtableKeys.HighscoreData;
-
-using UsernameData = SOLTALIX.HashtableKeys.Username;
+using EB.Sparx;
 
 #region includes
 #endregion

@@ -1,6 +1,6 @@
 using SOLTALIX;
-using SOLTALIX.Collections;
-using SOLTALIX.Sparx;
+using EB.Collections;
+using EB.Sparx;
 
 #region includes
 using System;
@@ -14,7 +14,7 @@ namespace SOLTALIX.UI.Social.Chat
         /// <summary>
         /// Raised when the blocked list changes, so listeners can refresh their views.
         /// </summary>
-        event Action OnBlockedUsersChanged;
+        event EB.Action OnBlockedUsersChanged;
 
         void BlockUser(Id userID, string username);
         void UnblockUser(Id userID);
@@ -26,6 +26,6 @@ namespace SOLTALIX.UI.Social.Chat
         /// <summary>
         /// The completion callback reports success as a bool.
         /// </summary>
-        void UpdateBlockedUsernames(Action<bool> complete);
+        void UpdateBlockedUsernames(EB.Action<bool> complete);
     }
 }

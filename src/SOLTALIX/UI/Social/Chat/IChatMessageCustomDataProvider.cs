@@ -2,19 +2,10 @@ using System.Collections;
 
 #region includes
 using SOLTALIX;
-using SOLTALIX.Collections;
+using EB.Collections;
 using SOLTALIX.UI;
-using SOLTALIX.Sparx;
-using EBSettings = SOLTALIX.HashtableKeys.Settings;
-using EBChat = SOLTALIX.HashtableKeys.Chat;
+using EB.Sparx;
 
-using Highscore = SOLTALIX.HashtableKeys.Highscore;
-using ServerError = SOLTALIX.HashtableKeys.ServerError;
-
-using UserData = SOLTALIX.HashtableKeys.UserData;
-using HighscoreData = SOLTALIX.HashtableKeys.HighscoreData;
-
-using UsernameData = SOLTALIX.HashtableKeys.Username;
 #endregion
 
 namespace SOLTALIX.UI.Social.Chat

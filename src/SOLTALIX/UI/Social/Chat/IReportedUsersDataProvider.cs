@@ -1,6 +1,6 @@
 using SOLTALIX;
-using SOLTALIX.Collections;
-using SOLTALIX.Sparx;
+using EB.Collections;
+using EB.Sparx;
 
 #region includes
 #endregion

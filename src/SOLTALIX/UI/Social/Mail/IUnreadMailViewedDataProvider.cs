@@ -1,6 +1,6 @@
 using SOLTALIX;
-using SOLTALIX.Sparx;
-using SOLTALIX.Collections;
+using EB.Sparx;
+using EB.Collections;
 
 #region includes
 #endregion
