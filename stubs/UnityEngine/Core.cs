@@ -71,6 +71,17 @@ namespace UnityEngine
     {
         /// <summary>The layers this camera draws, one bit a layer.</summary>
         public int cullingMask = -1;
+
+        /// <summary>The first active and enabled camera tagged "MainCamera", or null.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var camera in FindObjectsOfType<Camera>())
+                    if (camera.isActiveAndEnabled && camera.tag == "MainCamera") return camera;
+                return null;
+            }
+        }
     }
 
     public class TextAsset : Object
