@@ -23,6 +23,14 @@ public static class FuseUtil
         }
     }
 
+    public static void SafeInvoke<T1, T2, T3>(EB.Action<T1, T2, T3> action, T1 arg1, T2 arg2, T3 arg3)
+    {
+        if (action != null)
+        {
+            action(arg1, arg2, arg3);
+        }
+    }
+
     public static bool IsNullOrEmpty(ICollection collection)
     {
         return collection == null || collection.Count == 0;

@@ -6,9 +6,9 @@ public interface IAVEBattleGroupInfoPopupPresentation
     /// Init takes the owning popup and a callback, and the other members expect it to have run
     /// first.
     /// </summary>
-    void Init(AVEBattleGroupInfoPopup cont, SOLTALIX.Action callBack);
+    void Init(AVEBattleGroupInfoPopup cont, EB.Action callBack);
     void RefreshDisplay();
     void OnItemClicked(AVEBattleGroupInfoItem itemClicked);
-    void RegisterInfoItemClickedEvent(SOLTALIX.Action<AVEBattleGroupInfoItem> onItemClickedEvent);
+    void RegisterInfoItemClickedEvent(EB.Action<AVEBattleGroupInfoItem> onItemClickedEvent);
     void SetDisplayMode(AVEBattleGroupInfoPopup.AVEBattleGroupDisplayMode displayMode);
 }

@@ -1,8 +1,8 @@
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public interface IAllianceEventListener
 {
-    void HandleAllianceUpdate(SOLTALIX.Sparx.Id allianceId, AllianceEventManager.StateUpdate stateUpdate);
+    void HandleAllianceUpdate(EB.Sparx.Id allianceId, AllianceEventManager.StateUpdate stateUpdate);
     /// <summary>
     /// A listener can turn down alliance updates by returning false here.
     /// </summary>

@@ -1,6 +1,5 @@
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using System.Collections.Generic;
-using SOLTALIX.Localization;
 using Quests;
 using QuestData = Quests.Data;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using Quests;
 
 public interface IAveResultsScreenModel

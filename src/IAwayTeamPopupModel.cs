@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SOLTALIX.UI.Objectives;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public interface IAwayTeamPopupModel
 {
@@ -10,8 +10,8 @@ public interface IAwayTeamPopupModel
     /// <summary>
     /// Settable callbacks for data updates and errors.
     /// </summary>
-    SOLTALIX.Action OnDataUpdated { get; set; }
-    SOLTALIX.Action OnError { get; set; }
+    EB.Action OnDataUpdated { get; set; }
+    EB.Action OnError { get; set; }
 
     // Secondary fields
 	void Init();
@@ -23,8 +23,8 @@ public interface IAwayTeamPopupModel
     /// Building XP values are long, both the current and the required amount.
     /// </summary>
     long GetRequiredBuildingXP();
-	void ClaimMission(AwayMission mission, SOLTALIX.Action<CompletedObjectiveResult> completed);
-	void CancelMission(AwayMission mission, SOLTALIX.Action<CompletedObjectiveResult> completed);
+	void ClaimMission(AwayMission mission, EB.Action<CompletedObjectiveResult> completed);
+	void CancelMission(AwayMission mission, EB.Action<CompletedObjectiveResult> completed);
 
     // Refreshing the missions
 	void RefreshMissions();
@@ -32,7 +32,7 @@ public interface IAwayTeamPopupModel
 	/// <summary>
 	/// completed receives an error string and the redeemed items.
 	/// </summary>
-	void PurchaseRefresh(GameStorePricing pricing, int quantity, SOLTALIX.Action<string, List<RedeemerItem>> completed);
+	void PurchaseRefresh(GameStorePricing pricing, int quantity, EB.Action<string, List<RedeemerItem>> completed);
     
     // Presentation
     string GetPresentationPrefabPath();

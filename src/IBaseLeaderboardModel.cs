@@ -1,5 +1,5 @@
 using UnityEngine;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using System.Collections;
 
 public interface IBaseLeaderboardModel
@@ -7,7 +7,7 @@ public interface IBaseLeaderboardModel
     /// <summary>
     /// onReady tells the caller when entries can be read, and the getters expect it to have fired.
     /// </summary>
-    void Init(BaseLeaderboardDisplay.Parameters config, SOLTALIX.Action onReady);
+    void Init(BaseLeaderboardDisplay.Parameters config, EB.Action onReady);
     IList GetEntries();
     object GetUserEntry();
     GameObject GetBoardPrefab();
@@ -16,7 +16,7 @@ public interface IBaseLeaderboardModel
     /// <summary>
     /// onComplete reports the result as a bool once the user entry has been toggled.
     /// </summary>
-    void ToggleUserEntry(SOLTALIX.Action<bool> onComplete);
+    void ToggleUserEntry(EB.Action<bool> onComplete);
     int GetUserGridIndex();
     bool IsDisplayingUser();
     bool ShowScores();  // If we show the score beside the players

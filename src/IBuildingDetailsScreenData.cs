@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using SOLTALIX.Base;
-using SOLTALIX.Sparx;
-using SOLTALIX.Localization;
+using EB.Base;
+using EB.Sparx;
 using UnityEngine;
 
 public interface IBuildingDetailsScreenData
@@ -30,11 +29,11 @@ public interface IBuildingDetailsScreenData
 	/// <summary>
 	/// cb receives the newly shown building and the sorted list.
 	/// </summary>
-	void ShowNextBuilding(SOLTALIX.Action<Building, List<Building>> cb);
-	void ShowPreviousBuilding(SOLTALIX.Action<Building, List<Building>> cb);
+	void ShowNextBuilding(EB.Action<Building, List<Building>> cb);
+	void ShowPreviousBuilding(EB.Action<Building, List<Building>> cb);
     /// <summary>
     /// cb reports the result of the sale as a bool.
     /// </summary>
-    void SellBuilding( SOLTALIX.Action<bool> cb, UnityEngine.MonoBehaviour controller );
+    void SellBuilding( EB.Action<bool> cb, UnityEngine.MonoBehaviour controller );
     List<RedeemerItem> GetSellValue();
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
-using SOLTALIX.Missions;
-using SOLTALIX.Localization;
+using EB.Missions;
 
 /// <summary>
 /// Only supplies the prefab path that the overlay presentation loads.

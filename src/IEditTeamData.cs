@@ -14,7 +14,7 @@ public interface IEditTeamData
     Quests.Summary QuestSummary { get; }
     Quests.Map Map { get; }
     string TeamID { get; }
-    List<SOLTALIX.Sparx.RedeemerItem> PvPCost { get; }
+    List<EB.Sparx.RedeemerItem> PvPCost { get; }
 
     void Init(EditTeamScreen.Parameters parameters);
     IList ApplySortingAndFilter(BCGHelper.SortFilterParams sortFilterParams);
@@ -50,6 +50,6 @@ public interface IEditTeamData
     /// <summary>
     /// p receives a bool result and the hero that was affected.
     /// </summary>
-    void RemoveFromBase(HeroData data, SOLTALIX.Action<bool, HeroData> p);
+    void RemoveFromBase(HeroData data, EB.Action<bool, HeroData> p);
     bool CheckForInvalidHero(HeroData data);
 }

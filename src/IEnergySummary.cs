@@ -3,9 +3,9 @@ using UnityEngine;
 
 public interface IEnergySummary
 {
-    void Init( EnergySummaryPopup controller, SOLTALIX.Action callBack );
+    void Init( EnergySummaryPopup controller, EB.Action callBack );
     /// <summary>
     /// clearOnRefresh defaults to true.
     /// </summary>
-    void Refresh( SOLTALIX.Action callBack, bool clearOnRefresh = true );
+    void Refresh( EB.Action callBack, bool clearOnRefresh = true );
 }

@@ -1,4 +1,3 @@
-using SOLTALIX.Localization;
 
 #region Callbacks
 public interface IFightResultsCallbacks

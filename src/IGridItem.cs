@@ -4,9 +4,9 @@ using System;
 public interface IGridItem
 {
     object data { get; set; }
-    SOLTALIX.Action<IGridItem> onClickCallback { get; set; }
+    EB.Action<IGridItem> onClickCallback { get; set; }
     /// <summary>
     /// The press-and-hold callback returns a bool to the grid control.
     /// </summary>
-    SOLTALIX.Function<bool, IGridItem> onPressedAndHeldCallback { get; set; }
+    EB.Function<bool, IGridItem> onPressedAndHeldCallback { get; set; }
 }

@@ -15,7 +15,7 @@ public interface IHeroConsumablesModel
 	IList GetItemDisplayList(BCGHelper.SortFilterParams dummy);
 	TeamData GetActiveTeam();
 	HeroData GetCurrentHero();
-	void SetCurrentHero(HeroData heroData, SOLTALIX.Action<int> onPlayerHeroUpdated);
+	void SetCurrentHero(HeroData heroData, EB.Action<int> onPlayerHeroUpdated);
 	HeroData GetHeroAt(int index);
 	float GetCurrentHeroHealth();
 	bool IsCurrentHeroDead();

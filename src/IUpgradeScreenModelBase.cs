@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SOLTALIX.UI;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using System.Collections;
 using UnityEngine;
 
@@ -16,7 +16,7 @@ public interface IUpgradeScreenModelBase {
     List<HeroData> SortedHeroes { get; }
 
     bool IsRareBotSelected();
-    void Init(UpgradeActorScreen.DataConfig data, SOLTALIX.Action completed);
+    void Init(UpgradeActorScreen.DataConfig data, EB.Action completed);
     #endregion
 
     #region general upgrades
@@ -76,7 +76,7 @@ public interface IUpgradeScreenModelBase {
     int GetCurrentXP();
     int GetCurrentForgeMaxXp();
     int GetCurrentForgeXP();
-    SOLTALIX.Sparx.Id GetOwnerId();
+    EB.Sparx.Id GetOwnerId();
     bool IsMaxSelected();
     string GetProgressBarDisplayPath();
 
@@ -94,7 +94,7 @@ public interface IUpgradeScreenModelBase {
     #endregion
 
     #region behaviour
-    List<SOLTALIX.Sparx.RedeemerItem> GetActionCost();
+    List<EB.Sparx.RedeemerItem> GetActionCost();
     bool IsActorMaxedForState();
     bool HasISO();
     bool HasISOInStash();
@@ -102,8 +102,8 @@ public interface IUpgradeScreenModelBase {
     /// Completion comes through the callback, not a return value; it receives hero data and a list
     /// of redeemer items.
     /// </summary>
-    void PerformUpgradeCall(SOLTALIX.Action<HeroData, List<RedeemerItem>> onComplete);
-    void PerformEvolveCall(SOLTALIX.Action<HeroData, System.Collections.Generic.List<SOLTALIX.Sparx.RedeemerItem>> action);
+    void PerformUpgradeCall(EB.Action<HeroData, List<RedeemerItem>> onComplete);
+    void PerformEvolveCall(EB.Action<HeroData, System.Collections.Generic.List<EB.Sparx.RedeemerItem>> action);
     void RefreshISO();
     void SelectMaxISO(List<IGridItem> list);
     bool HasXPChanged(HeroData oldActor);
@@ -113,7 +113,7 @@ public interface IUpgradeScreenModelBase {
     /// Why is max hidden or disabled
     /// </summary>
     string GetDisabledMaxButtonCause();
-    void RegisterUpgradeCallback(SOLTALIX.Action<bool> callback);
+    void RegisterUpgradeCallback(EB.Action<bool> callback);
     bool HasISOSelected();
 
     int GetISOInStash();
@@ -134,7 +134,7 @@ public interface IUpgradeScreenModelBase {
     /// <summary>
     /// Forge reports through the same callback shape as the upgrade and evolve calls.
     /// </summary>
-    void Forge(SOLTALIX.Action<HeroData, List<RedeemerItem>> callback);
+    void Forge(EB.Action<HeroData, List<RedeemerItem>> callback);
     bool IsForgeLocked();
     #endregion
 }

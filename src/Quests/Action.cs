@@ -1,5 +1,4 @@
 using System;
-using Fabric.Internal.Classes;
 using System.Collections;
 using Legacy;
 

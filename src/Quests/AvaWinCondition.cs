@@ -1,6 +1,4 @@
 using System.Collections;
-using Fabric.Internal.Classes;
-using Fabric.Internal.SDK;
 using Legacy;
 
 

@@ -378,7 +378,7 @@ namespace Quests
             // AvA quests
             avaPlacementQuests = SyncQuests(questDB.AvaPlacementQuests, avaPlacementQuests);
             avaAttackQuests = SyncQuests(questDB.AvaAttackQuests, avaAttackQuests);
-            avaDefendQuests = SyncQuests(questDB.AvaPlacementQuests, avaDefendQuests);
+            avaDefendQuests = SyncQuests(questDB.AvaDefendQuests, avaDefendQuests);
         }
 
         /// <summary>
@@ -509,7 +509,7 @@ namespace Quests
 
             // Trigger event
             var player = userInfo as Player;
-            onAvxEvent(avxEvent, quest, player);
+            FuseUtil.SafeInvoke(onAvxEvent, avxEvent, quest, player);
         }
 
         #endregion

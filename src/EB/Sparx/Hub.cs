@@ -13,6 +13,10 @@ namespace EB.Sparx
 
         public LoginManager LoginManager { get; private set; }
 
+        public EB.Base.BaseManager BaseManager { get; private set; }
+
+        public AutoRefreshingController AutoRefreshingController { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -20,6 +24,11 @@ namespace EB.Sparx
             Instance = this;
             LoginManager = Add(new LoginManager());
             Add(new Tuning());
+            AutoRefreshingController = new AutoRefreshingController();
+            Add(new Legacy.QuestsManager());
+            BaseManager = Add(new EB.Base.BaseManager());
+            Add(new RaidManager());
+            Add(new Quests.QuestsManager());
             foreach (var subSystem in _subSystems)
             {
                 subSystem.Initialize(config);

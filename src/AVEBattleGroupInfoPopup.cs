@@ -1,0 +1,6 @@
+public class AVEBattleGroupInfoPopup
+{
+    public enum AVEBattleGroupDisplayMode
+    {
+    }
+}

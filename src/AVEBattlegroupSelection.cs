@@ -1,0 +1,6 @@
+public class AVEBattlegroupSelection
+{
+    public class Parameters
+    {
+    }
+}

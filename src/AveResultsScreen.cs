@@ -1,0 +1,6 @@
+public class AveResultsScreen
+{
+    public class Parameters
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class BCGHelper
+{
+    public class SortFilterParams
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class BaseLeaderboardDisplay
+{
+    public class Parameters
+    {
+    }
+}

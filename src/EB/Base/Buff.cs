@@ -1,0 +1,6 @@
+namespace EB.Base
+{
+    public class Buff
+    {
+    }
+}

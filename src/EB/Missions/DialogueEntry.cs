@@ -1,0 +1,6 @@
+namespace EB.Missions
+{
+    public class DialogueEntry
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace EB.Sparx
+{
+    public class AllianceEventManager
+    {
+        public class StateUpdate
+        {
+        }
+    }
+}

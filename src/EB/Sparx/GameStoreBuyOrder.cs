@@ -1,0 +1,6 @@
+namespace EB.Sparx
+{
+    public class GameStoreBuyOrder
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class EditTeamScreen
+{
+    public class Parameters
+    {
+    }
+}

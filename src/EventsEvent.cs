@@ -1,0 +1,6 @@
+public class EventsEvent
+{
+    public class CompetitorContribution
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class FightModeSelectButton
+{
+    public interface IFightModeButtonData
+    {
+    }
+}

@@ -1,0 +1,10 @@
+public class FightResultsPopup
+{
+    public class FightResultsData
+    {
+    }
+
+    public class Parameters
+    {
+    }
+}

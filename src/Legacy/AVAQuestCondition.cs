@@ -1,0 +1,11 @@
+using System.Collections;
+
+namespace Legacy
+{
+    public class AVAQuestCondition
+    {
+        public AVAQuestCondition(string key, Hashtable data, QuestsAvaWinCondition winCondition)
+        {
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System.Collections;
+using EB;
+
+namespace Legacy
+{
+    /// <summary>
+    /// A quest the player runs, as the quest store reads it: {"qid", "uniqueId", "category",
+    /// "phase", "data"}. Quests of the AvE and AvA categories are alliance quests; an AvA quest is
+    /// in its "placement", "attack" or "defend" phase.
+    /// </summary>
+    public class ActiveQuest
+    {
+        private readonly string _phase;
+
+        public ActiveQuest(Hashtable data)
+        {
+            qid = Dot.String("qid", data, string.Empty);
+            uniqueId = Dot.Integer("uniqueId", data, 0);
+            category = Dot.String("category", data, string.Empty);
+            _phase = Dot.String("phase", data, string.Empty);
+            this.data = new Quests.Data(Dot.Object("data", data, null));
+        }
+
+        public string qid { get; private set; }
+        public int uniqueId { get; private set; }
+        public string category { get; private set; }
+        public Quests.Data data { get; private set; }
+
+        public bool isAllianceQuest
+        {
+            get { return category == "AvE" || category == "AvA"; }
+        }
+
+        public bool isPlacementPhase
+        {
+            get { return _phase == "placement"; }
+        }
+
+        public bool isAttackPhase
+        {
+            get { return _phase == "attack"; }
+        }
+
+        public bool isDefendPhase
+        {
+            get { return _phase == "defend"; }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections;
+
+namespace Legacy
+{
+    /// <summary>
+    /// The map of a quest: {"start": tile, "end": tile}, its tiles built with the missions builder
+    /// factory.
+    /// </summary>
+    public class QuestMap
+    {
+        public QuestMapTile startTile { get; private set; }
+        public QuestMapTile endTile { get; private set; }
+
+        public void Read(Hashtable data, EB.Missions.IBuilderFactory factory)
+        {
+            startTile = ReadTile(EB.Dot.Object("start", data, null), factory);
+            endTile = ReadTile(EB.Dot.Object("end", data, null), factory);
+        }
+
+        private static QuestMapTile ReadTile(Hashtable data, EB.Missions.IBuilderFactory factory)
+        {
+            if (data == null)
+            {
+                return null;
+            }
+            var tile = factory.CreateTile();
+            tile.Read(data);
+            return tile;
+        }
+    }
+}

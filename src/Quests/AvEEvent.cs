@@ -1,0 +1,6 @@
+namespace Quests
+{
+    public class AvEEvent
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quests.Presentation
+{
+    public class QuestCard
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class ResourceDisplayGridItem
+{
+    public class ResourceData
+    {
+    }
+}

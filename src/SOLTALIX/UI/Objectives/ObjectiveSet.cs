@@ -1,0 +1,6 @@
+namespace SOLTALIX.UI.Objectives
+{
+    public class ObjectiveSet
+    {
+    }
+}

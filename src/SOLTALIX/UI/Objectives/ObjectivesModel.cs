@@ -1,0 +1,9 @@
+namespace SOLTALIX.UI.Objectives
+{
+    public class ObjectivesModel
+    {
+        public enum ModelState
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+public static class TFormAssetManager
+{
+    public enum eASSET_TYPE
+    {
+        Defined
+    }
+}

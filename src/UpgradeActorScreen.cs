@@ -1,0 +1,6 @@
+public class UpgradeActorScreen
+{
+    public class DataConfig
+    {
+    }
+}
