@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The game's start, on the first scene: it creates the hub with its managers, connects it to the
-/// game's server, and creates the UI root with its camera and the window manager.
+/// game's server, creates the UI root with its camera and the window manager, and once the player
+/// is logged in opens the top bar overlay.
 /// </summary>
 public class GameStart : MonoBehaviour
 {
@@ -24,6 +25,11 @@ public class GameStart : MonoBehaviour
     void Start()
     {
         _hub.Connect();
+        if (_hub.LoginManager.State == EB.Sparx.SubSystemState.Connected)
+        {
+            SOLTALIX.UI.TopBar.FuseTopBarOverlay.Binding.payoutLayer = RobotsWindowLayer.Screen;
+            WindowManager.Instance.Open(FuseWindowLayer.Overlay, "FuseTopBarOverlay");
+        }
     }
 
     void OnDestroy()

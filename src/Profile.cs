@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The player's settings on this device: named numbers and the popups the player asked not to
-/// see again. They are kept in memory for the session.
+/// The player's settings on this device: sound volumes, named numbers and the popups the player
+/// asked not to see again. They are kept in memory for the session.
 /// </summary>
 public class Profile
 {
@@ -22,6 +22,23 @@ public class Profile
 
     private readonly Dictionary<string, int> _intValues = new Dictionary<string, int>();
     private readonly HashSet<string> _ignoredPopups = new HashSet<string>();
+
+    public float MusicVol { get; set; } = 1f;
+
+    public float SfxVol { get; set; } = 1f;
+
+    /// <summary>
+    /// A chat channel ("global", "alliance") is shown until the player turns it off.
+    /// </summary>
+    public bool IsChatChannelEnabled(string channel)
+    {
+        return GetIntValue("chat_" + channel, 1) != 0;
+    }
+
+    public void SetChatChannelEnabled(string channel, bool enabled)
+    {
+        SetIntValue("chat_" + channel, enabled ? 1 : 0, true);
+    }
 
     public int GetIntValue(string key, int defaultValue)
     {

@@ -1,9 +1,9 @@
 using UnityEngine;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public class TformODRErrorHandler : FuseODRErrorHandler
 {
-	protected override void LocalizeErrorCustom(SOLTALIX.Sparx.ODRErrorDetails errorDetails, ref string localizedErrorBody, ref string errorBodyID, ref string localizedErrorTitle, ref string errorTitleID)
+	protected override void LocalizeErrorCustom(EB.Sparx.ODRErrorDetails errorDetails, ref string localizedErrorBody, ref string errorBodyID, ref string localizedErrorTitle, ref string errorTitleID)
 	{
         ODRAllWadsError allWadsError = errorDetails as ODRAllWadsError;
 
@@ -13,7 +13,7 @@ public class TformODRErrorHandler : FuseODRErrorHandler
             // Whole mebibytes rounded up by adding one: 1,048,576 bytes gives 2, and 500,000 bytes
             // gives 1.
             long megabytes = ((allWadsError._allWadsSpace / 1048576) + 1);
-            localizedErrorBody = SOLTALIX.Localizer.Format("ID_UI_ODRERROR_LOWSPACEWARNING", megabytes);
+            localizedErrorBody = EB.Localizer.Format("ID_UI_ODRERROR_LOWSPACEWARNING", megabytes);
 		}
 	}
 

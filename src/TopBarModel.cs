@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using EB.Sparx;
-using Fabric;
 
 public class TopBarModel : ResourceDisplayWidget.IResourceProvider
 {
@@ -291,15 +290,15 @@ public class TopBarModel : ResourceDisplayWidget.IResourceProvider
             {
                 _cachedPreviousXPThreshold = levelXPType.PreviousResourceThreshold;
                 long max = levelXPType.NextResourceThreshold - _cachedPreviousXPThreshold;
-                // GetAmount returns the raw total, and that is what gets cached here. Only the
-                // value passed to listeners is made relative to the new threshold.
-                long amount = Hub.Instance.ResourcesManager.GetAmount(xpResourceName);
+                // GetAmount returns the raw total; it is cached and passed to listeners relative to
+                // the new threshold, as the other two paths do.
+                long amount = Hub.Instance.ResourcesManager.GetAmount(xpResourceName) - _cachedPreviousXPThreshold;
                 _cachedResourceAmounts[xpResourceName] = amount;
                 _cachedResourceMaximums[xpResourceName] = max;
 
                 if (OnResourceChanged != null)
                 {
-                    OnResourceChanged(xpResourceName, amount - _cachedPreviousXPThreshold, max);
+                    OnResourceChanged(xpResourceName, amount, max);
                 }
             }
         }

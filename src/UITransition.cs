@@ -57,12 +57,37 @@ public class UITransition : MonoBehaviour
 
         public bool IsPlaying { get; private set; }
 
-        public void Play(EB.Action onComplete = null)
+        /// <summary>
+        /// The flag is taken for the callers' form: every caller plays forwards.
+        /// </summary>
+        public void Play(EB.Action onComplete = null, bool reverse = false)
         {
-            _time = 0f;
-            _onComplete = onComplete;
-            IsPlaying = true;
+            JumpToProgress(0f, true, onComplete);
+        }
+
+        /// <summary>
+        /// Stops where it is; its onComplete is kept for a later jump to the end.
+        /// </summary>
+        public void Pause()
+        {
+            IsPlaying = false;
+        }
+
+        /// <summary>
+        /// Shows the end at once and stops; onComplete is called only when asked for. The second
+        /// flag is taken for the callers' form: these transitions have nothing else to finish.
+        /// </summary>
+        public void JumpToEnd(bool invokeOnComplete = false, bool finishChildren = false)
+        {
+            EB.Action onComplete = _onComplete;
+            _onComplete = null;
+            IsPlaying = false;
+            _time = Duration;
             Apply();
+            if (invokeOnComplete)
+            {
+                FuseUtil.SafeInvoke(onComplete);
+            }
         }
 
         public Track GetTrackWithName(string name)
@@ -76,9 +101,34 @@ public class UITransition : MonoBehaviour
             Apply();
         }
 
+        /// <summary>
+        /// How far it has run, from 0 to 1.
+        /// </summary>
+        public float Progress
+        {
+            get { return Duration > 0f ? Mathf.Clamp01(_time / Duration) : 1f; }
+        }
+
+        /// <summary>
+        /// Puts the tracks at the progress and, when play is set, runs on from there. The last flag
+        /// is taken for the callers' form, as Play's.
+        /// </summary>
+        public void JumpToProgress(float progress, bool play, EB.Action onComplete = null, bool reverse = false)
+        {
+            _time = progress * Duration;
+            _onComplete = onComplete;
+            IsPlaying = play;
+            Apply();
+        }
+
+        public void JumpToStart()
+        {
+            JumpToProgress(0f, false);
+        }
+
         private void Apply()
         {
-            float progress = Duration > 0f ? Mathf.Clamp01(_time / Duration) : 1f;
+            float progress = Progress;
             foreach (Track track in Tracks)
             {
                 track.Apply(progress);
@@ -105,9 +155,49 @@ public class UITransition : MonoBehaviour
         get { return GetTransition("Out"); }
     }
 
+    public bool IsPlaying
+    {
+        get { return Transitions.Exists(transition => transition.IsPlaying); }
+    }
+
     public Transition GetTransition(string name)
     {
         return Transitions.Find(transition => transition.Name == name);
+    }
+
+    public List<Transition> GetPlayingTransitions()
+    {
+        return Transitions.FindAll(transition => transition.IsPlaying);
+    }
+
+    public void PlayTransitionByName(string name)
+    {
+        Play(GetTransition(name), null);
+    }
+
+    /// <summary>
+    /// Plays "In"; without one, onComplete is called at once.
+    /// </summary>
+    public void TransitionIn(EB.Action onComplete)
+    {
+        Play(In, onComplete);
+    }
+
+    public void TransitionOut(EB.Action onComplete)
+    {
+        Play(Out, onComplete);
+    }
+
+    private void Play(Transition transition, EB.Action onComplete)
+    {
+        if (transition != null)
+        {
+            transition.Play(onComplete);
+        }
+        else
+        {
+            FuseUtil.SafeInvoke(onComplete);
+        }
     }
 
     void Update()
@@ -118,6 +208,20 @@ public class UITransition : MonoBehaviour
             {
                 transition.Advance(Time.deltaTime);
             }
+        }
+    }
+}
+
+public static class UITransitionExtensions
+{
+    /// <summary>
+    /// Plays the transition, if there is one.
+    /// </summary>
+    public static void PlaySafe(this UITransition.Transition transition)
+    {
+        if (transition != null)
+        {
+            transition.Play();
         }
     }
 }

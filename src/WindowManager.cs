@@ -158,14 +158,15 @@ public class WindowManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes the top window of the highest layer that has one; false when no window is open.
+    /// Closes the top window of the highest layer that has one, the overlay (the top bar) aside;
+    /// false when no such window is open.
     /// </summary>
     public bool HandleBackButton()
     {
         WindowInfo top = null;
         foreach (KeyValuePair<WindowLayer, List<WindowInfo>> pair in _stacks)
         {
-            if (pair.Value.Count > 0 && (top == null || pair.Key.depth > top.layer.depth))
+            if (pair.Value.Count > 0 && pair.Key != FuseWindowLayer.Overlay && (top == null || pair.Key.depth > top.layer.depth))
             {
                 top = pair.Value[pair.Value.Count - 1];
             }
@@ -255,5 +256,10 @@ public static class RobotsWindowLayer
 
 public static class FuseWindowLayer
 {
+    /// <summary>
+    /// Above the screens, under the popups.
+    /// </summary>
+    public static readonly WindowManager.WindowLayer Overlay = new WindowManager.WindowLayer("FuseOverlay", 150);
     public static readonly WindowManager.WindowLayer Popup = new WindowManager.WindowLayer("FusePopup", 300);
+    public static readonly WindowManager.WindowLayer Loading = new WindowManager.WindowLayer("Loading", 1000);
 }

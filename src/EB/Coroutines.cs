@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace EB
@@ -15,6 +16,9 @@ namespace EB
 
         private static Runner _runner;
 
+        // The behaviour each coroutine runs on, so that Stop can reach it.
+        private static readonly ConditionalWeakTable<Coroutine, MonoBehaviour> _owners = new ConditionalWeakTable<Coroutine, MonoBehaviour>();
+
         private static Runner Instance
         {
             get
@@ -29,12 +33,26 @@ namespace EB
 
         public static Coroutine Run(IEnumerator routine)
         {
-            return Instance.StartCoroutine(routine);
+            return Run(Instance, routine);
         }
 
         public static Coroutine Run(MonoBehaviour owner, IEnumerator routine)
         {
-            return owner.StartCoroutine(routine);
+            Coroutine coroutine = owner.StartCoroutine(routine);
+            if (coroutine != null)
+            {
+                _owners.AddOrUpdate(coroutine, owner);
+            }
+            return coroutine;
+        }
+
+        public static void Stop(Coroutine coroutine)
+        {
+            MonoBehaviour owner;
+            if (coroutine != null && _owners.TryGetValue(coroutine, out owner) && owner != null)
+            {
+                owner.StopCoroutine(coroutine);
+            }
         }
 
         /// <summary>

@@ -9,5 +9,10 @@ namespace EB
         {
             get { return (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
         }
+
+        public static int frameCount
+        {
+            get { return UnityEngine.Time.frameCount; }
+        }
     }
 }

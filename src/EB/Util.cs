@@ -69,6 +69,11 @@ namespace EB
             return root.GetComponentsInChildren<T>(true);
         }
 
+        public static bool FloatEquals(float a, float b, float epsilon)
+        {
+            return Mathf.Abs(a - b) < epsilon;
+        }
+
         /// <summary>
         /// The first object on or below the root whose name is exactly the given one.
         /// </summary>

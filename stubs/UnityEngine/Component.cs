@@ -166,6 +166,13 @@ namespace UnityEngine
             return co;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine == null) return;
+            routine.done = true;
+            coroutines.Remove(routine);
+        }
+
         public void StopAllCoroutines()
         {
             foreach (var co in coroutines.ToArray()) co.done = true;

@@ -13,6 +13,18 @@ namespace EB.Sparx
 
         public LoginManager LoginManager { get; private set; }
 
+        public ResourcesManager ResourcesManager { get; private set; }
+
+        public LevelRewardsManager LevelRewardsManager { get; private set; }
+
+        public ODRManager ODRManager { get; private set; }
+
+        public GooglePlayGamesManager GooglePlayGamesManager { get; private set; }
+
+        public InvitesManager InvitesManager { get; private set; }
+
+        public BenchmarkManager BenchmarkManager { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -20,6 +32,12 @@ namespace EB.Sparx
             Instance = this;
             LoginManager = Add(new LoginManager());
             Add(new Tuning());
+            ResourcesManager = Add(new ResourcesManager());
+            LevelRewardsManager = Add(new LevelRewardsManager());
+            ODRManager = Add(new ODRManager());
+            GooglePlayGamesManager = Add(new GooglePlayGamesManager());
+            InvitesManager = Add(new InvitesManager());
+            BenchmarkManager = Add(new BenchmarkManager());
             foreach (var subSystem in _subSystems)
             {
                 subSystem.Initialize(config);

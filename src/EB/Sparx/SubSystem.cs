@@ -40,5 +40,23 @@ namespace EB.Sparx
         public virtual void Dispose()
         {
         }
+
+        /// <summary>
+        /// Fills the manager from its section of the server's document; from then on it is
+        /// Operational.
+        /// </summary>
+        protected void Fetch(string section, EB.Action<System.Collections.Hashtable> fill)
+        {
+            Hub.Instance.Request(section, null, (error, data) =>
+            {
+                if (error != null)
+                {
+                    EB.Debug.LogError("{0} > {1}", section, error);
+                    return;
+                }
+                State = SubSystemState.Operational;
+                fill(data as System.Collections.Hashtable);
+            });
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 
 using SOLTALIX;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 namespace SOLTALIX.UI.FuseODRBlocker
 {
@@ -11,10 +11,10 @@ namespace SOLTALIX.UI.FuseODRBlocker
     /// </summary>
     public interface IFuseODRBlockerModel
     {
-        event Action<int, int> OnJobQueueUpdated;
-        event Action<int> OnDownloadProgressUpdated;
-        event Action<DefaultODRListener.ODRInfo> OnDownloadingWadUpdated;
-        event Action<bool> OnDisableBlockUIChanged;
+        event EB.Action<int, int> OnJobQueueUpdated;
+        event EB.Action<int> OnDownloadProgressUpdated;
+        event EB.Action<DefaultODRListener.ODRInfo> OnDownloadingWadUpdated;
+        event EB.Action<bool> OnDisableBlockUIChanged;
 
         DefaultODRListener.ODRInfo GetDownloadingODR(bool onlyRequired);
         bool HasRequestedODR();

@@ -29,9 +29,9 @@ namespace SOLTALIX.UI.FuseODRBlocker
 			yield return base.Initialize();
     
             // Reruns after the base has finished initializing, before the lookups below.
-            SOLTALIX.UIUtils.WaitForPresentation(this);
+            EB.UIUtils.WaitForPresentation(this);
 
-            _loadingSpinner = Util.FindComponent<UITransition>(gameObject, "LoadingSpinner");
+            _loadingSpinner = EB.Util.FindComponent<UITransition>(gameObject, "LoadingSpinner");
             if (_loadingSpinner != null)
             {
                 UIPanel panel = _loadingSpinner.GetComponent<UIPanel>();
@@ -41,7 +41,7 @@ namespace SOLTALIX.UI.FuseODRBlocker
                     panel.alpha = 0;
             }
 
-            _anyDownloadFG = Util.FindComponent<UISprite>(_anyDownloadODRContainer, "FG");
+            _anyDownloadFG = EB.Util.FindComponent<UISprite>(_anyDownloadODRContainer, "FG");
             _loadingPresentation = GetLoadingPresentation();
         }
 
@@ -57,7 +57,7 @@ namespace SOLTALIX.UI.FuseODRBlocker
 
                 if (windowInfo != null)
                 {
-                    return Util.FindComponent<TransformersLoadingPresentation>(windowInfo.screenObject);
+                    return EB.Util.FindComponent<TransformersLoadingPresentation>(windowInfo.screenObject);
                 }
             }
 

@@ -31,7 +31,7 @@ namespace SOLTALIX.UI.SystemMessage
 
 		// Events
 		protected MessageDisplayState _displayState = MessageDisplayState.Hidden;
-		public SOLTALIX.Action<MessageDisplayState> OnDisplayStateChanged;
+		public EB.Action<MessageDisplayState> OnDisplayStateChanged;
 
 		// exposed vars
 		[System.NonSerialized]
@@ -327,7 +327,7 @@ namespace SOLTALIX.UI.SystemMessage
 			// branch that does neither.
 			while(true)
 			{
-				int startFrame = Time.frameCount;
+				int startFrame = EB.Time.frameCount;
 				switch(DisplayState)
 				{
 					case MessageDisplayState.Hidden:
@@ -335,7 +335,7 @@ namespace SOLTALIX.UI.SystemMessage
 						if(_announcements.Count > 0)
 						{
 							// if so then bring up the box and show the first announcement
-							yield return Coroutines.Run(this, ShowAnnouncements());
+							yield return EB.Coroutines.Run(this, ShowAnnouncements());
 						}
 						else
 						{
@@ -354,11 +354,11 @@ namespace SOLTALIX.UI.SystemMessage
 							// Parks the index on the last item. The next swap increment then wraps
 							// to 0 and shows the first message after re-showing.
 							_curAnnouncementIndex = (_announcements.Count > 0 ? _announcements.Count - 1 : 0);
-							yield return Coroutines.Run(this, HideAnnouncements());
+							yield return EB.Coroutines.Run(this, HideAnnouncements());
 						}
 						else if(string.IsNullOrEmpty(GetNextMessage()) == true)
 						{
-							yield return Coroutines.Run(this, HideAnnouncements());
+							yield return EB.Coroutines.Run(this, HideAnnouncements());
 						}
 						break;
 					case MessageDisplayState.ShowingMessage:
@@ -377,7 +377,7 @@ namespace SOLTALIX.UI.SystemMessage
 							// do this only if the new data is of different size
 							if(NeedsResize() == true)
 							{
-								yield return Coroutines.Run(this, HideAnnouncements());
+								yield return EB.Coroutines.Run(this, HideAnnouncements());
 							}
 							else
 							{
@@ -389,7 +389,7 @@ namespace SOLTALIX.UI.SystemMessage
 							// hide current message if there isn't another one to go to
 							// this can happen if the box or message changes from two to
 							// one (in which way swapping is no longer necessary or possible)
-							yield return Coroutines.Run(this, HideAnnouncements());
+							yield return EB.Coroutines.Run(this, HideAnnouncements());
 						}
 						else if(_numAnnouncementsShown >= _announcements.Count - 1)
 						{
@@ -406,7 +406,7 @@ namespace SOLTALIX.UI.SystemMessage
 							if(GetNextMessage() != _displayedMessage)
 							{
 								// hide current message
-								yield return Coroutines.Run(this, SwapMessageOut());
+								yield return EB.Coroutines.Run(this, SwapMessageOut());
 							}
 							else
 							{
@@ -435,16 +435,16 @@ namespace SOLTALIX.UI.SystemMessage
 							UpdateToCurrentAnnouncement();
 
 							// bring this one in
-							yield return Coroutines.Run(this, SwapMessageIn());
+							yield return EB.Coroutines.Run(this, SwapMessageIn());
 						}
 						else if(_announcements.Count < 1)
 						{
 							// special case where we removed all announcements
 							UpdateToCurrentAnnouncement();
 							// kind of a hack to get the text to show the next time we come along
-							yield return Coroutines.Run(this, SwapMessageIn());
+							yield return EB.Coroutines.Run(this, SwapMessageIn());
 
-							yield return Coroutines.Run(this, HideAnnouncements());
+							yield return EB.Coroutines.Run(this, HideAnnouncements());
 						}
 						else
 						{
@@ -453,20 +453,20 @@ namespace SOLTALIX.UI.SystemMessage
 							UpdateToCurrentAnnouncement();
 
 							// bring this one in
-							yield return Coroutines.Run(this, SwapMessageIn());
+							yield return EB.Coroutines.Run(this, SwapMessageIn());
 						}
 						break;
 					default:
-						Debug.LogError("Unhandled state '{0}'", DisplayState);
+						EB.Debug.LogError("Unhandled state '{0}'", DisplayState);
 						yield return null;
 						break;
 				}
-				int endFrame = Time.frameCount;
+				int endFrame = EB.Time.frameCount;
 				// Logs and forces a frame when a state handled no yield. Without this the loop
 				// could spin without the screen updating.
 				if(startFrame == endFrame)
 				{
-					Debug.LogError("Frame not updated: state '{0}'", DisplayState);
+					EB.Debug.LogError("Frame not updated: state '{0}'", DisplayState);
 					// gotta go to the next frame or else screen doesn't update
 					yield return null;
 				}
@@ -564,7 +564,7 @@ namespace SOLTALIX.UI.SystemMessage
 			// This time check also helps delay this loop until after the UIRoot screen
 			// size is set, which happens in Start and which is also necessary before searching
 			// for the BackgroundBoundaries
-			var parentDiffTracker = SOLTALIX.Util.FindComponentUpwards<SOLTALIX.UI.PrefabDiff.PrefabDiffTracker>(gameObject);
+			var parentDiffTracker = EB.Util.FindComponentUpwards<SOLTALIX.UI.PrefabDiff.PrefabDiffTracker>(gameObject);
 			// Waits until the parent prefab diff tracker is ready. With no tracker, caching runs
 			// straight away.
 			while((parentDiffTracker != null) && (parentDiffTracker.IsReady() == false))
@@ -604,7 +604,7 @@ namespace SOLTALIX.UI.SystemMessage
 			// after caching and only once.
 			if(_referencesCached == true && _updaterCoroutine == null)
 			{
-				_updaterCoroutine = Coroutines.Run(this, AnnouncementUpdater());
+				_updaterCoroutine = EB.Coroutines.Run(this, AnnouncementUpdater());
 			}
 		}
 
@@ -613,7 +613,7 @@ namespace SOLTALIX.UI.SystemMessage
 		{
 			if(_updaterCoroutine != null)
 			{
-				Coroutines.Stop(_updaterCoroutine);
+				EB.Coroutines.Stop(_updaterCoroutine);
 				_updaterCoroutine = null;
 			}
 		}
@@ -626,18 +626,18 @@ namespace SOLTALIX.UI.SystemMessage
 			T comp = null;
 			if(string.IsNullOrEmpty(containerName) == true)
 			{
-				comp = Util.FindComponent<T>(gameObject);
+				comp = EB.Util.FindComponent<T>(gameObject);
 				if(comp == null)
 				{
-					Debug.LogError("{0}: Missing ref to {1}.", this.GetType().Name, typeof(T).Name);
+					EB.Debug.LogError("{0}: Missing ref to {1}.", this.GetType().Name, typeof(T).Name);
 				}
 			}
 			else
 			{
-				comp = Util.FindComponentUnder<T>(gameObject, containerName);
+				comp = EB.Util.FindComponentUnder<T>(gameObject, containerName);
 				if(comp == null)
 				{
-					Debug.LogError("{0}: Missing ref to {1} on {2}.", 
+					EB.Debug.LogError("{0}: Missing ref to {1} on {2}.", 
 						this.GetType().Name, typeof(T).Name, containerName);
 				}
 			}
@@ -703,7 +703,7 @@ namespace SOLTALIX.UI.SystemMessage
 
 			// Expand and collapse count as distinct only when the targets differ by at least half
 			// a unit. Otherwise a single-line panel cannot be toggled.
-			return !Util.FloatEquals(v3Expand.y, v3Collapse.y, 0.5f);
+			return !EB.Util.FloatEquals(v3Expand.y, v3Collapse.y, 0.5f);
 		}
 
 		// adjust minimized position based on text height
@@ -729,7 +729,7 @@ namespace SOLTALIX.UI.SystemMessage
 			_systemMessageTransition = GetSceneReference<UITransition>();
 
 			// access the model display container
-			_displayContainer = Util.GetObjectExactMatch(gameObject, "DisplayContainer");
+			_displayContainer = EB.Util.GetObjectExactMatch(gameObject, "DisplayContainer");
 
 			_contentsWidgetContainer = GetSceneReference<EBGWidgetContainer>("Contents");
 			_background = GetSceneReference<UIWidget>("Background");
@@ -749,7 +749,7 @@ namespace SOLTALIX.UI.SystemMessage
 
 			_transitionMinimize = _systemMessageTransition.GetTransition("MINIMIZE");
 
-			_displayWidgets = Util.FindAllComponents<UIWidget>(_displayContainer);
+			_displayWidgets = EB.Util.FindAllComponents<UIWidget>(_displayContainer);
 
 			_contentsWidgetContainer.ForceFullUpdate();
 

@@ -21,23 +21,23 @@ namespace SOLTALIX.UI.TopBar
 
 		TopBarModel _model;
 		TopBarPresentation _presentation;
-		SOLTALIX.Action<WindowManager.WindowLayer> _safeStackChangeNotif;
+		EB.Action<WindowManager.WindowLayer> _safeStackChangeNotif;
 
 		protected override void SetupWindow()
 		{
 			base.SetupWindow();
 
-			backButton = SOLTALIX.Util.FindComponentUnder<BasicInputHandler>(this.gameObject, "BackButton");
+			backButton = EB.Util.FindComponentUnder<BasicInputHandler>(this.gameObject, "BackButton");
 			// Handlers are wrapped in SafeAction bound to this window.
-			backButton.EventListener.onClick += SOLTALIX.SafeAction.Wrap<GameObject>(this, OnBackButtonClick);
+			backButton.EventListener.onClick += EB.SafeAction.Wrap<GameObject>(this, OnBackButtonClick);
 
-			paymentsButton = SOLTALIX.Util.FindComponentUnder<BasicInputHandler>(this.gameObject, "PaymentsButton");
-			paymentsButton.EventListener.onClick += SOLTALIX.SafeAction.Wrap<GameObject>(this, OnPaymentsButtonClick);
+			paymentsButton = EB.Util.FindComponentUnder<BasicInputHandler>(this.gameObject, "PaymentsButton");
+			paymentsButton.EventListener.onClick += EB.SafeAction.Wrap<GameObject>(this, OnPaymentsButtonClick);
 
 			BindButtonCallbacks();
 
 			// The wrapped delegate is kept so Teardown can unsubscribe the same instance.
-			_safeStackChangeNotif = SOLTALIX.SafeAction.Wrap<WindowManager.WindowLayer>(this, OnStackChange);
+			_safeStackChangeNotif = EB.SafeAction.Wrap<WindowManager.WindowLayer>(this, OnStackChange);
 			windowManager.StackChangeNotification += _safeStackChangeNotif;
 
 			_model = new TopBarModel();
@@ -62,7 +62,7 @@ namespace SOLTALIX.UI.TopBar
 				return;
 			}
 
-			ButtonInfo[] buttons = SOLTALIX.Util.FindAllComponents<ButtonInfo>(gameObject);
+			ButtonInfo[] buttons = EB.Util.FindAllComponents<ButtonInfo>(gameObject);
 			for (int i = 0; i < Binding.dataBindings.Count; i++)
 			{
 				SOLTALIX.UI.DataBinding.Button binding = Binding.dataBindings[i];
@@ -75,7 +75,7 @@ namespace SOLTALIX.UI.TopBar
 						continue;
 					}
 
-					BasicInputHandler button = SOLTALIX.Util.FindComponent<BasicInputHandler>(buttons[j].gameObject);
+					BasicInputHandler button = EB.Util.FindComponent<BasicInputHandler>(buttons[j].gameObject);
 					if (button != null)
 					{
 						button.EventListener.onClick += binding.OnClick;

@@ -1,0 +1,7 @@
+namespace EB.Sparx
+{
+    public static class GoogleAuthenticator
+    {
+        public const string AuthName = "google";
+    }
+}
