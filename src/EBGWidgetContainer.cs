@@ -2,11 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// A widget that stacks its active child widgets top to bottom and is as tall as they are
-/// together. A full update lays them out again, at once or at the end of the frame.
+/// together. It lays them out again when enabled and on a full update: at once, or at the end of
+/// the frame.
 /// </summary>
 public class EBGWidgetContainer : UIWidget
 {
     private bool _dirty;
+
+    void OnEnable()
+    {
+        ForceFullUpdate(true);
+    }
 
     public void ForceFullUpdate(bool immediate = false)
     {

@@ -92,6 +92,9 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
+    /// <summary>Text is not measured: the printed size is the label's own.</summary>
+    public Vector2 printedSize { get { return new Vector2(width, height); } }
+
     [SerializeField] string mText = string.Empty;
 
     public bool supportEncoding = true;

@@ -13,6 +13,18 @@ namespace EB.Sparx
 
         public LoginManager LoginManager { get; private set; }
 
+        public ResourcesManager ResourcesManager { get; private set; }
+
+        public LevelRewardsManager LevelRewardsManager { get; private set; }
+
+        public ODRManager ODRManager { get; private set; }
+
+        public GooglePlayGamesManager GooglePlayGamesManager { get; private set; }
+
+        public InvitesManager InvitesManager { get; private set; }
+
+        public BenchmarkManager BenchmarkManager { get; private set; }
+
         public EB.Base.BaseManager BaseManager { get; private set; }
 
         public AutoRefreshingController AutoRefreshingController { get; private set; }
@@ -24,6 +36,12 @@ namespace EB.Sparx
             Instance = this;
             LoginManager = Add(new LoginManager());
             Add(new Tuning());
+            ResourcesManager = Add(new ResourcesManager());
+            LevelRewardsManager = Add(new LevelRewardsManager());
+            ODRManager = Add(new ODRManager());
+            GooglePlayGamesManager = Add(new GooglePlayGamesManager());
+            InvitesManager = Add(new InvitesManager());
+            BenchmarkManager = Add(new BenchmarkManager());
             AutoRefreshingController = new AutoRefreshingController();
             Add(new Legacy.QuestsManager());
             BaseManager = Add(new EB.Base.BaseManager());
