@@ -52,6 +52,22 @@ public static class FuseUtil
         }
     }
 
+    /// <summary>
+    /// The first T on the object or below it (EB.Util.FindComponent).
+    /// </summary>
+    public static T FindComponent<T>(this GameObject go) where T : class
+    {
+        return EB.Util.FindComponent<T>(go);
+    }
+
+    /// <summary>
+    /// The first T on the object or one of its parents.
+    /// </summary>
+    public static T FindComponentUpwards<T>(this GameObject go) where T : class
+    {
+        return EB.Util.FindComponentUpwards<T>(go);
+    }
+
     public static bool SafeIsActive(GameObject go)
     {
         return go != null && go.activeSelf;

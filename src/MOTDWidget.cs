@@ -442,12 +442,11 @@ public class MOTDWidget : MonoBehaviour
 				float itemX = item.transform.localPosition.x;
 				if (itemX > centerX) // Is Greater Than Center?
 				{
-					// Keeps the nearest item to the right of the centre; centerX is moved onto
-					// each candidate so that only closer ones replace it.
-					if (nextMOTD == null || nextMOTD.transform.localPosition.x > centerX)
+					// Keeps the nearest item to the right of the centre: only a closer one
+					// replaces it.
+					if (nextMOTD == null || itemX < nextMOTD.transform.localPosition.x)
 					{
 						nextMOTD = item;
-						centerX = nextMOTD.transform.localPosition.x;
 					}
 				}
 			}

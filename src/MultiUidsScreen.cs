@@ -1,6 +1,6 @@
 using UnityEngine;
-using SOLTALIX;
-using SOLTALIX.Sparx;
+using EB;
+using EB.Sparx;
 
 /// <summary>
 /// Lists the other accounts linked to this login as buttons; the signed-in account itself is left
@@ -94,7 +94,7 @@ public class MultiUidsScreen : Window {
     }
 
     void CreateGridItems() {
-        SOLTALIX.Debug.Log("Accounts: {0}", LoginListener.Instance.Accounts.Length);
+        EB.Debug.Log("Accounts: {0}", LoginListener.Instance.Accounts.Length);
         for (int i = 0; i < LoginListener.Instance.Accounts.Length; ++i) {
             var account = LoginListener.Instance.Accounts[i];
             // The current user is skipped; switching to it would have no effect.

@@ -22,6 +22,7 @@ public class Profile
 
     private readonly Dictionary<string, int> _intValues = new Dictionary<string, int>();
     private readonly HashSet<string> _ignoredPopups = new HashSet<string>();
+    private readonly HashSet<string> _seenUnlocks = new HashSet<string>();
 
     public int GetIntValue(string key, int defaultValue)
     {
@@ -43,6 +44,26 @@ public class Profile
         else
         {
             _ignoredPopups.Remove(popupName);
+        }
+    }
+
+    /// <summary>
+    /// Whether the player has seen the lock with this id open.
+    /// </summary>
+    public bool HasSeenUnlock(string lockId)
+    {
+        return _seenUnlocks.Contains(lockId);
+    }
+
+    public void SetUnlockSeen(string lockId, bool seen)
+    {
+        if (seen)
+        {
+            _seenUnlocks.Add(lockId);
+        }
+        else
+        {
+            _seenUnlocks.Remove(lockId);
         }
     }
 }

@@ -19,6 +19,16 @@ public static class TformUIUtil
         }
     }
 
+    /// <summary>
+    /// Whether the window the object is in shows mirrored: the language reads right to left and
+    /// the window lets itself be flipped.
+    /// </summary>
+    public static bool IsWindowFlipped(GameObject go)
+    {
+        Window window = EB.Util.FindComponentUpwards<Window>(go);
+        return window != null && EB.Localizer.CurrentLanguageIsRightToLeft() && window.IsRtLFlipEnabled();
+    }
+
     public static void FadeIn(UIPanel panel, float duration, float alpha, EB.Action onComplete)
     {
         Fade(panel, duration, alpha, onComplete);

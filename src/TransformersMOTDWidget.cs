@@ -2,7 +2,6 @@ using SOLTALIX.UI.MOTD;
 using EB.Sparx;
 using EB;
 using SOLTALIX.UI;
-using FuseFramework;
 using UnityEngine;
 
 /// <summary>
@@ -104,7 +103,7 @@ public class TransformersMOTDWidget : MOTDWidget
 			{
 				// Items are matched by the data they hold, not by reference, because recycled
 				// carousel slots take on different data as they scroll.
-				if (_motdItems[i] != null && _motdItems[i].AssignedData == item.AssignedData)
+				if (_motdItems[i] != null && _motdItems[i].AssignedData == data)
 				{
 					matchingItem = _motdItems[i];
 					break;

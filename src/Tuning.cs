@@ -19,6 +19,13 @@ public class Tuning : EB.Sparx.SubSystem
 
     public float SystemMessagePollingInterval { get; private set; }
 
+    public TransformersTopBarPresentation.TopBarDisplayModes TopBarDisplayMode { get; private set; }
+
+    /// <summary>
+    /// How much each AI difficulty of a PvP matchup weighs a hero's rating, by difficulty.
+    /// </summary>
+    public Hashtable PvpDifficultyMultipliers { get; private set; }
+
     // The social hub states the server has switched off, by name.
     private ArrayList _disabledSocialHubStates;
 
@@ -50,6 +57,8 @@ public class Tuning : EB.Sparx.SubSystem
         SystemMessageDuration = EB.Dot.Single("systemMessageDuration", data, 0f);
         SystemMessagePollingInterval = EB.Dot.Single("systemMessagePollingInterval", data, 0f);
         _disabledSocialHubStates = EB.Dot.Array("disabledSocialHubStates", data);
+        TopBarDisplayMode = (TransformersTopBarPresentation.TopBarDisplayModes)System.Enum.Parse(typeof(TransformersTopBarPresentation.TopBarDisplayModes), EB.Dot.String("topBarDisplayMode", data, "Default"));
+        PvpDifficultyMultipliers = EB.Dot.Object("pvpDifficultyMultipliers", data, new Hashtable());
     }
 
     public bool IsSocialHubStateEnabled(string stateName)

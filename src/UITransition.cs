@@ -95,6 +95,17 @@ public class UITransition : MonoBehaviour
             return Tracks.Find(track => track.Name == name);
         }
 
+        /// <summary>
+        /// Shows the start at once and stops, dropping its onComplete.
+        /// </summary>
+        public void JumpToStart()
+        {
+            _time = 0f;
+            _onComplete = null;
+            IsPlaying = false;
+            Apply();
+        }
+
         public void Advance(float deltaTime)
         {
             _time += deltaTime;

@@ -23,6 +23,17 @@ public class Window : MonoBehaviour
 
     private bool _skipIntro;
 
+    [SerializeField]
+    private bool _rtlFlipEnabled = true;
+
+    /// <summary>
+    /// Whether the window is mirrored for a language that reads right to left.
+    /// </summary>
+    public bool IsRtLFlipEnabled()
+    {
+        return _rtlFlipEnabled;
+    }
+
     public void OpenWindow(WindowManager manager, WindowManager.WindowInfo info, bool skipIntro)
     {
         _skipIntro = skipIntro;

@@ -70,6 +70,19 @@ namespace EB
         }
 
         /// <summary>
+        /// The root and every object below it, parents before their children.
+        /// </summary>
+        public static List<GameObject> GetObjects(GameObject root)
+        {
+            List<GameObject> objects = new List<GameObject>() { root };
+            foreach (Transform child in root.transform)
+            {
+                objects.AddRange(GetObjects(child.gameObject));
+            }
+            return objects;
+        }
+
+        /// <summary>
         /// The first object on or below the root whose name is exactly the given one.
         /// </summary>
         public static GameObject GetObjectExactMatch(GameObject root, string name)

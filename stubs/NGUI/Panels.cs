@@ -29,14 +29,16 @@ public class UIPanel : UIRect
         baseClipRegion = new Vector4(x, y, width, height);
     }
 
-    /// <summary>Whether the widget's centre lies inside the clipping rectangle (an unclipped panel shows all).</summary>
-    public bool IsVisible(UIWidget w)
+    /// <summary>Whether the point lies inside the clipping rectangle (an unclipped panel shows all).</summary>
+    public bool IsVisible(Vector3 worldPosition)
     {
         if (baseClipRegion.z <= 0f || baseClipRegion.w <= 0f) return true;
-        var p = transform.InverseTransformPoint(w.transform.position);
-        float cx = baseClipRegion.x + clipOffset.x, cy = baseClipRegion.y + clipOffset.y;
-        return Mathf.Abs(p.x - cx) <= baseClipRegion.z * 0.5f && Mathf.Abs(p.y - cy) <= baseClipRegion.w * 0.5f;
+        var p = transform.InverseTransformPoint(worldPosition) - clipCenter;
+        return Mathf.Abs(p.x) <= baseClipRegion.z * 0.5f && Mathf.Abs(p.y) <= baseClipRegion.w * 0.5f;
     }
+
+    /// <summary>The middle of what the panel shows, in its own space.</summary>
+    public Vector3 clipCenter { get { return new Vector3(baseClipRegion.x + clipOffset.x, baseClipRegion.y + clipOffset.y, 0f); } }
 }
 
 /// <summary>Lays its active children out in rows (or columns) of cells, in sibling order.</summary>
@@ -84,14 +86,14 @@ public class UIScrollView : MonoBehaviour
     }
 }
 
-/// <summary>Scrolls its panel so that the chosen child sits in the middle.</summary>
+/// <summary>Scrolls its panel so that the chosen child sits in the middle of what the panel shows.</summary>
 public class UICenterOnChild : MonoBehaviour
 {
     public void CenterOn(Transform target)
     {
         var panel = GetComponentInParent<UIPanel>();
         if (target == null || panel == null) return;
-        var offset = panel.transform.InverseTransformPoint(target.position);
+        var offset = panel.transform.InverseTransformPoint(target.position) - panel.clipCenter;
         panel.transform.localPosition = panel.transform.localPosition - new Vector3(offset.x, offset.y, 0f);
         panel.clipOffset = panel.clipOffset + new Vector2(offset.x, offset.y);
     }

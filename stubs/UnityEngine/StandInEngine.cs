@@ -58,6 +58,8 @@ namespace UnityEngine
 
         public static void SetTime(float time) { Time.time = time; }
 
+        public static void SetScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
+
         /// <summary>Raised for each touch, in place of the raycast that finds the touched object.</summary>
         public static event System.Action<GameObject> Touched;
 
@@ -78,6 +80,7 @@ namespace UnityEngine
             Time.time = 0f;
             Time.deltaTime = 0f;
             Time.frameCount = 0;
+            SetScreenSize(1280, 720);
         }
 
         static List<MonoBehaviour> ActiveBehaviours()

@@ -17,6 +17,8 @@ namespace EB.Sparx
 
         public AutoRefreshingController AutoRefreshingController { get; private set; }
 
+        public UserProfileManager UserProfileManager { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -29,6 +31,7 @@ namespace EB.Sparx
             BaseManager = Add(new EB.Base.BaseManager());
             Add(new RaidManager());
             Add(new Quests.QuestsManager());
+            UserProfileManager = Add(new UserProfileManager());
             foreach (var subSystem in _subSystems)
             {
                 subSystem.Initialize(config);
