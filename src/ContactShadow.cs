@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Serialization;
+using SOLTALIX.Gameplay;
 
 /// <summary>
 /// Keeps soft blob shadows under the hip bone, both feet and an optional vehicle bone. Each frame
@@ -425,7 +426,7 @@ public class ContactShadow: MonoBehaviour
 
         _LeftFootShadowGameObject.layer = LayerMask.NameToLayer("TransparentFX");
 
-        Vector3 pos = (_LeftFootGameObject.transform.position + _LeftFootGameObject.transform.position) / 2;
+        Vector3 pos = (_LeftFootShadowGameObject.transform.position + _LeftFootGameObject.transform.position) / 2;
         _LeftFootShadowGameObject.transform.position = pos;
 
         _LeftFootShadowGameObject.transform.rotation = _LeftFootGameObject.transform.rotation;
@@ -492,7 +493,7 @@ public class ContactShadow: MonoBehaviour
 
         _RightFootShadowGameObject.layer = LayerMask.NameToLayer("TransparentFX");
 
-        Vector3 pos = (_RightFootGameObject.transform.position + _RightFootGameObject.transform.position) / 2;
+        Vector3 pos = (_RightFootShadowGameObject.transform.position + _RightFootGameObject.transform.position) / 2;
         _RightFootShadowGameObject.transform.position = pos;
 
         _RightFootShadowGameObject.transform.rotation = _RightFootGameObject.transform.rotation;
@@ -606,7 +607,6 @@ public class ContactShadow: MonoBehaviour
         HipMaxSize = src.HipMaxSize;
         HipMinY = src.HipMinY;
         HipMaxY = src.HipMaxY;
-        HipMinY = src.HipMinY;
 
         //FINAL FOOT
         LeftDegreeFoot = src.LeftDegreeFoot;
@@ -615,6 +615,7 @@ public class ContactShadow: MonoBehaviour
         MinSizeFoot = src.MinSizeFoot;
         MaxSizeFoot = src.MaxSizeFoot;
         MinYFoot = src.MinYFoot;
+        MaxYFoot = src.MaxYFoot;
         // Rebuilds the shadows so the copied settings take effect immediately.
         ShowShadows();
     }
@@ -789,7 +790,7 @@ public class ContactShadow: MonoBehaviour
             Vector4 vehicleScaleV4 = new Vector4(_vehicleSize, 1, _vehicleSize, 1);
             Vector3 vehicleOffset = _VehicleGameObject.transform.TransformPoint(new Vector3(OffsetVehicle.x, 0, OffsetVehicle.y));
 
-            vehicleOffset = new Vector3(_VehicleGameObject.transform.position.x, 0.02f, _VehicleGameObject.transform.position.z);
+            vehicleOffset = new Vector3(vehicleOffset.x, 0.02f, vehicleOffset.z);
 
             _VehicleShadowGameObject.transform.position = vehicleOffset;
 

@@ -40,8 +40,18 @@ public class ObjectPoolManager : MonoBehaviour
     /// </summary>
     public T Use<T>(string name, ObjectPool.IOnEvictListener onEvict, ObjectPool.IOnRecycleListener onRecycle) where T : Object
     {
-        ObjectPool pool = GetPool(name);
+        ObjectPool pool = GetPool(name, name);
         return pool != null ? pool.Use(onEvict, onRecycle) as T : null;
+    }
+
+    /// <summary>
+    /// An instance of the named prefab from the category's own pool, so that callers of two
+    /// categories never share one instance; null when no prefab has the name.
+    /// </summary>
+    public T Use<T>(string category, string name) where T : Object
+    {
+        ObjectPool pool = GetPool(category + "/" + name, name);
+        return pool != null ? pool.Use(null, null) as T : null;
     }
 
     /// <summary>
@@ -49,17 +59,17 @@ public class ObjectPoolManager : MonoBehaviour
     /// </summary>
     public void Recycle(string name, Object item)
     {
-        ObjectPool pool = GetPool(name);
+        ObjectPool pool = GetPool(name, name);
         if (pool == null || !pool.Recycle(item as GameObject))
         {
             Destroy(item);
         }
     }
 
-    private ObjectPool GetPool(string name)
+    private ObjectPool GetPool(string key, string name)
     {
         ObjectPool pool;
-        if (!_pools.TryGetValue(name, out pool))
+        if (!_pools.TryGetValue(key, out pool))
         {
             GameObject prefab = Prefabs.Find(p => p != null && p.name == name);
             if (prefab == null)
@@ -67,7 +77,7 @@ public class ObjectPoolManager : MonoBehaviour
                 return null;
             }
             pool = new ObjectPool(prefab, Capacity);
-            _pools[name] = pool;
+            _pools[key] = pool;
         }
         return pool;
     }

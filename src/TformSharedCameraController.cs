@@ -64,7 +64,7 @@ public class TformSharedCameraController : EBSharedCameraController
       }
     }
 
-    Debug.LogError("[SCC] Invalid Camera settings key: " + key);
+    UnityEngine.Debug.LogError("[SCC] Invalid Camera settings key: " + key);
     // An unknown key throws here, while RequestCamera returns null and ReturnCamera does nothing.
     throw new System.Exception("Invalid Camera settings key: " + key);
   }

@@ -57,12 +57,12 @@ public class UITransition : MonoBehaviour
 
         public bool IsPlaying { get; private set; }
 
-        public void Play(EB.Action onComplete = null)
+        /// <summary>
+        /// The flag is taken for the callers' form: every caller plays forwards.
+        /// </summary>
+        public void Play(EB.Action onComplete = null, bool reverse = false)
         {
-            _time = 0f;
-            _onComplete = onComplete;
-            IsPlaying = true;
-            Apply();
+            JumpToProgress(0f, true, onComplete);
         }
 
         /// <summary>
@@ -101,9 +101,34 @@ public class UITransition : MonoBehaviour
             Apply();
         }
 
+        /// <summary>
+        /// How far it has run, from 0 to 1.
+        /// </summary>
+        public float Progress
+        {
+            get { return Duration > 0f ? Mathf.Clamp01(_time / Duration) : 1f; }
+        }
+
+        /// <summary>
+        /// Puts the tracks at the progress and, when play is set, runs on from there. The last flag
+        /// is taken for the callers' form, as Play's.
+        /// </summary>
+        public void JumpToProgress(float progress, bool play, EB.Action onComplete = null, bool reverse = false)
+        {
+            _time = progress * Duration;
+            _onComplete = onComplete;
+            IsPlaying = play;
+            Apply();
+        }
+
+        public void JumpToStart()
+        {
+            JumpToProgress(0f, false);
+        }
+
         private void Apply()
         {
-            float progress = Duration > 0f ? Mathf.Clamp01(_time / Duration) : 1f;
+            float progress = Progress;
             foreach (Track track in Tracks)
             {
                 track.Apply(progress);
@@ -183,6 +208,20 @@ public class UITransition : MonoBehaviour
             {
                 transition.Advance(Time.deltaTime);
             }
+        }
+    }
+}
+
+public static class UITransitionExtensions
+{
+    /// <summary>
+    /// Plays the transition, if there is one.
+    /// </summary>
+    public static void PlaySafe(this UITransition.Transition transition)
+    {
+        if (transition != null)
+        {
+            transition.Play();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Game.Tests
             StandInEngine.Reset();
         }
 
-        static void Near(Vector3 expected, Vector3 actual)
+        internal static void Near(Vector3 expected, Vector3 actual)
         {
             Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
         }
@@ -42,7 +42,7 @@ namespace Game.Tests
             Near(expected * Vector3.up, actual * Vector3.up);
         }
 
-        static GameObject Child(GameObject parent, string name, Vector3 localPosition)
+        internal static GameObject Child(GameObject parent, string name, Vector3 localPosition)
         {
             var child = new GameObject(name);
             child.transform.SetParent(parent.transform, false);

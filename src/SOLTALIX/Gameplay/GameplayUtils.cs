@@ -1,3 +1,6 @@
+using SOLTALIX.MoveEditor;
+using UnityEngine;
+
 namespace SOLTALIX.Gameplay
 {
     public static class GameplayUtils
@@ -8,7 +11,16 @@ namespace SOLTALIX.Gameplay
         /// </summary>
         public enum ReflectionPlane
         {
-            YZ
+            YZ,
+            XY
+        }
+
+        /// <summary>
+        /// The object's T, added when it has none.
+        /// </summary>
+        public static T GetOrAddComponent<T>(GameObject gameObject) where T : Component
+        {
+            return MoveUtils.GetOrAddComponent<T>(gameObject);
         }
     }
 }

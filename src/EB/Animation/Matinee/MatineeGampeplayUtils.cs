@@ -9,19 +9,25 @@ namespace EB.Animation.Matinee
         /// </summary>
         public enum ReflectionPlane
         {
-            YZ
+            YZ,
+            XY
         }
 
         /// <summary>
         /// The rotation seen in a mirror whose normal is mirrorNormal. A mirror image turns the
         /// handedness of the axes, so one axis is turned back: with YZ, the mirrored up and forward
-        /// are kept and right is reversed.
+        /// are kept and right is reversed; with XY, the mirrored right and up are kept and forward
+        /// is reversed.
         /// </summary>
         public static Quaternion ReflectRotation(Quaternion rotation, Vector3 mirrorNormal, ReflectionPlane plane)
         {
             Vector3 normal = mirrorNormal.normalized;
             Vector3 forward = rotation * Vector3.forward;
             Vector3 up = rotation * Vector3.up;
+            if (plane == ReflectionPlane.XY)
+            {
+                forward = -forward;
+            }
             return Quaternion.LookRotation(Mirror(forward, normal), Mirror(up, normal));
         }
 
