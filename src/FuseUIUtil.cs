@@ -14,6 +14,25 @@ public static class FuseUIUtil
     }
 
     /// <summary>
+    /// The aligner lines up the objects under it as they are now.
+    /// </summary>
+    public static void SafeRefreshAlignedObjects(this AlignUIElements aligner)
+    {
+        SafeReposition(aligner);
+    }
+
+    /// <summary>
+    /// The container measures its widgets again, always at once.
+    /// </summary>
+    public static void SafeUpdate(this EBGWidgetContainer container, bool immediate)
+    {
+        if (container != null)
+        {
+            container.ForceFullUpdate();
+        }
+    }
+
+    /// <summary>
     /// With reset, the anchors are first reset to their targets.
     /// </summary>
     public static void SafeUpdateAnchors(this UIRect rect, bool reset)

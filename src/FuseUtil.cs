@@ -52,6 +52,17 @@ public static class FuseUtil
         }
     }
 
+    /// <summary>
+    /// Shows or hides the place where the shared component is shown.
+    /// </summary>
+    public static void SafeSetActive<T>(SharedComponentReference<T> reference, bool active) where T : Component
+    {
+        if (reference != null)
+        {
+            SafeSetActive(reference.SharedComponent, active);
+        }
+    }
+
     public static bool SafeIsActive(GameObject go)
     {
         return go != null && go.activeSelf;

@@ -24,6 +24,11 @@ public class GameStart : MonoBehaviour
     void Start()
     {
         _hub.Connect();
+        // The server awards calendar prizes at the day's first login; that login shows the calendar.
+        if (GameLoginRewardsUtils.FetchCalendarData().Exists(calendar => !FuseUtil.IsNullOrEmpty(calendar.boardData.prizesAwarded)))
+        {
+            DailyLoginPopup.Show(new DailyLoginPopup.Parameters() { firstTimeLoginState = true });
+        }
     }
 
     void OnDestroy()

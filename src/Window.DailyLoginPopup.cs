@@ -101,7 +101,7 @@ public class DailyLoginPopup : TFormWindow
         _model.Init();
         _callbacks.Init(this, _model);
 
-        Parameters windowParams = windowInfo.initData as Parameters;
+        Parameters windowParams = windowInfo.initData.data as Parameters;
         DailyLoginPresentation.Parameters loginParams = new DailyLoginPresentation.Parameters()
         {
             model = _model,

@@ -61,7 +61,7 @@ public class DailyRewardPopup : TFormWindow
 
     protected override void WindowEnter(bool isFirstEntry)
     {
-        // Reads initData.data, unlike DailyLoginPopup, which casts initData itself.
+        // Show puts the parameters in initData.data.
         Parameters windowParams = windowInfo.initData.data as Parameters;
 
         _presentation.Init(windowParams,

@@ -10,6 +10,14 @@ namespace EB
     public static class Util
     {
         /// <summary>
+        /// An instance of the prefab under the parent; none for no prefab.
+        /// </summary>
+        public static GameObject AddChild(GameObject parent, GameObject prefab)
+        {
+            return prefab != null ? NGUITools.AddChild(parent, prefab) : null;
+        }
+
+        /// <summary>
         /// The first T on the object or below it.
         /// </summary>
         public static T FindComponent<T>(GameObject root) where T : class

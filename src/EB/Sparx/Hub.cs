@@ -17,6 +17,10 @@ namespace EB.Sparx
 
         public AutoRefreshingController AutoRefreshingController { get; private set; }
 
+        public LoginRewards2Manager LoginRewards2Manager { get; private set; }
+
+        public RedeemerManager RedeemerManager { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -24,6 +28,9 @@ namespace EB.Sparx
             Instance = this;
             LoginManager = Add(new LoginManager());
             Add(new Tuning());
+            Add(new LevelLockManager());
+            LoginRewards2Manager = Add(new LoginRewards2Manager());
+            RedeemerManager = Add(new RedeemerManager());
             AutoRefreshingController = new AutoRefreshingController();
             Add(new Legacy.QuestsManager());
             BaseManager = Add(new EB.Base.BaseManager());
