@@ -59,6 +59,17 @@ public static class FuseUIUtil
     }
 
     /// <summary>
+    /// The container measures its widgets again, at once or at the end of the frame.
+    /// </summary>
+    public static void SafeUpdate(this EBGWidgetContainer container, bool immediate)
+    {
+        if (container != null)
+        {
+            container.ForceFullUpdate(immediate);
+        }
+    }
+
+    /// <summary>
     /// With reset, the anchors are first reset to their targets.
     /// </summary>
     public static void SafeUpdateAnchors(this UIRect rect, bool reset)

@@ -30,6 +30,11 @@ public class GameStart : MonoBehaviour
             SOLTALIX.UI.TopBar.FuseTopBarOverlay.Binding.payoutLayer = RobotsWindowLayer.Screen;
             WindowManager.Instance.Open(FuseWindowLayer.Overlay, "FuseTopBarOverlay");
         }
+        // The server awards calendar prizes at the day's first login; that login shows the calendar.
+        if (GameLoginRewardsUtils.FetchCalendarData().Exists(calendar => !FuseUtil.IsNullOrEmpty(calendar.boardData.prizesAwarded)))
+        {
+            DailyLoginPopup.Show(new DailyLoginPopup.Parameters() { firstTimeLoginState = true });
+        }
     }
 
     void OnDestroy()

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's menu bar, with its navigation buttons; the one in the scene is Instance.
+/// The game's menu bar, with its navigation buttons; the one in the scene is Instance. It has been
+/// opened once it has started.
 /// </summary>
 public class TransformersMenuBar : MonoBehaviour
 {
@@ -9,9 +10,16 @@ public class TransformersMenuBar : MonoBehaviour
 
     [SerializeField] private GameObject _navigationButtons;
 
+    public bool HasBeenOpened { get; private set; }
+
     void Awake()
     {
         Instance = this;
+    }
+
+    void Start()
+    {
+        HasBeenOpened = true;
     }
 
     void OnDestroy()

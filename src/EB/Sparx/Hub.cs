@@ -31,6 +31,10 @@ namespace EB.Sparx
 
         public UserProfileManager UserProfileManager { get; private set; }
 
+        public LoginRewards2Manager LoginRewards2Manager { get; private set; }
+
+        public RedeemerManager RedeemerManager { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -44,6 +48,9 @@ namespace EB.Sparx
             GooglePlayGamesManager = Add(new GooglePlayGamesManager());
             InvitesManager = Add(new InvitesManager());
             BenchmarkManager = Add(new BenchmarkManager());
+            Add(new LevelLockManager());
+            LoginRewards2Manager = Add(new LoginRewards2Manager());
+            RedeemerManager = Add(new RedeemerManager());
             AutoRefreshingController = new AutoRefreshingController();
             Add(new Legacy.QuestsManager());
             BaseManager = Add(new EB.Base.BaseManager());
