@@ -1,4 +1,4 @@
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using UnityEngine;
 using System;
 using SOLTALIX.UI.DataBinding;
@@ -8,10 +8,10 @@ using SOLTALIX.UI.DataBinding;
 /// </summary>
 public class GameStoreDisplayItem : MonoBehaviour
 {
-	public SOLTALIX.Sparx.GameStoreItem Item {get; private set;}
+	public EB.Sparx.GameStoreItem Item {get; private set;}
 
 	private SimpleDataBinding _imageDataBinding;
-	private SOLTALIX.Action<SOLTALIX.Sparx.GameStoreItem> _onClick;
+	private EB.Action<EB.Sparx.GameStoreItem> _onClick;
 	private UIEventListener _eventListener;
 
 	/// <summary>
@@ -21,12 +21,12 @@ public class GameStoreDisplayItem : MonoBehaviour
 	/// <param name="onClicked">On clicked.</param>
 	/// <param name="quantity">Quantity.</param>
 	/// <param name="maxQuantity">Max quantity.</param>
-	public virtual void Init(SOLTALIX.Sparx.GameStoreItem data, SOLTALIX.Action<SOLTALIX.Sparx.GameStoreItem> onClicked, int quantity = 0, int maxQuantity = 0)
+	public virtual void Init(EB.Sparx.GameStoreItem data, EB.Action<EB.Sparx.GameStoreItem> onClicked, int quantity = 0, int maxQuantity = 0)
 	{
 		// A null item leaves the previous item, binding and click handler in place.
 		if(data == null)
 		{
-			SOLTALIX.Debug.LogError("Invalid data in InventoryItem::Init()");
+			EB.Debug.LogError("Invalid data in InventoryItem::Init()");
 			return;
 		}
 		
@@ -37,7 +37,7 @@ public class GameStoreDisplayItem : MonoBehaviour
 		_imageDataBinding.SetData(Item);
 		_onClick = onClicked;
 			
-		GameObject bgObj = SOLTALIX.Util.GetObjectExactMatch(gameObject,"BG");
+		GameObject bgObj = EB.Util.GetObjectExactMatch(gameObject,"BG");
 
 		_eventListener = UIEventListener.Get(bgObj);
 		// Assigning rather than adding replaces any other click handler on the BG object, so
@@ -61,7 +61,7 @@ public class GameStoreDisplayItem : MonoBehaviour
 	/// Caches the references.
 	/// </summary>
 	private void CacheReferences(){
-		_imageDataBinding = SOLTALIX.Util.FindComponentUnder<SimpleDataBinding>(gameObject, "Image");
+		_imageDataBinding = EB.Util.FindComponentUnder<SimpleDataBinding>(gameObject, "Image");
 	}
 	
 	/// <summary>

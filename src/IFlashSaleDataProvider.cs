@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 /// <summary>
 /// Supplies data for a flash sale popup. Acceptance, dismissal and transaction errors are reported
@@ -29,9 +29,9 @@ public interface IFlashSaleDataProvider
 
 	void OnClose();
     void SendTelemetryEvent(Offer offer);
-	void OnOfferAccepted(SOLTALIX.Action<string, List<RedeemerItem>> cb);
-	void OnGameStoreOfferAccepted(SOLTALIX.Action<string, List<RedeemerItem>> cb);
+	void OnOfferAccepted(EB.Action<string, List<RedeemerItem>> cb);
+	void OnGameStoreOfferAccepted(EB.Action<string, List<RedeemerItem>> cb);
 	void OnOfferPurchaseCompleted();
-	void OnDismissConfirmed(SOLTALIX.Action<string> cb);
-	void HandleTransactionError(string error, SOLTALIX.Action cb);
+	void OnDismissConfirmed(EB.Action<string> cb);
+	void HandleTransactionError(string error, EB.Action cb);
 }

@@ -1,4 +1,4 @@
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public interface IGachaLimits
 {

@@ -35,6 +35,12 @@ namespace EB.Sparx
 
         public RedeemerManager RedeemerManager { get; private set; }
 
+        public GachaManager GachaManager { get; private set; }
+
+        public OffersManager OffersManager { get; private set; }
+
+        public GameStoreManager GameStoreManager { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -51,6 +57,9 @@ namespace EB.Sparx
             Add(new LevelLockManager());
             LoginRewards2Manager = Add(new LoginRewards2Manager());
             RedeemerManager = Add(new RedeemerManager());
+            GachaManager = Add(new GachaManager());
+            OffersManager = Add(new OffersManager());
+            GameStoreManager = Add(new GameStoreManager());
             AutoRefreshingController = new AutoRefreshingController();
             Add(new Legacy.QuestsManager());
             BaseManager = Add(new EB.Base.BaseManager());

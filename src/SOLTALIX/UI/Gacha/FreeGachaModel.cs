@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using UnityEngine;
 
 namespace SOLTALIX.UI.Gacha
@@ -24,7 +24,7 @@ namespace SOLTALIX.UI.Gacha
         /// <summary>
         /// Call when something happens in the model.
         /// </summary>
-        public Action OnDataUpdated;
+        public EB.Action OnDataUpdated;
         
         /// <summary>
         /// Boxes that are currently active and free.
@@ -62,8 +62,6 @@ namespace SOLTALIX.UI.Gacha
         /// </summary>
         protected void Awake()
         {
-            // FetchDataSucceeded is never assigned in this class, so the state only ever moves
-            // from Uninitialized to FetchDataFailed.
             InitState = ModelState.Uninitialized;
             GachaManager gm = GetGachaManager();
             if (gm != null)
@@ -104,6 +102,7 @@ namespace SOLTALIX.UI.Gacha
                     // Boxes refers to the set's own list rather than a copy, and stays unchanged
                     // when the configured set is missing.
                     Boxes = gs.Boxes;
+                    InitState = ModelState.FetchDataSucceeded;
                     if (OnDataUpdated != null)
                     {
                         OnDataUpdated();
@@ -122,7 +121,7 @@ namespace SOLTALIX.UI.Gacha
 
             if (sparxHub == null)
             {
-                SOLTALIX.Debug.LogError("{0} > Missing SparxHub!", GetType().Name);
+                EB.Debug.LogError("{0} > Missing SparxHub!", GetType().Name);
                 // Any failed lookup, including the one in OnDestroy, marks the model as failed.
                 InitState = ModelState.FetchDataFailed;
                 return null;
@@ -131,7 +130,7 @@ namespace SOLTALIX.UI.Gacha
             var gm = sparxHub.GachaManager;
             if (gm == null)
             {
-                SOLTALIX.Debug.LogError("{0} > Missing Gacha Manager!", GetType().Name);
+                EB.Debug.LogError("{0} > Missing Gacha Manager!", GetType().Name);
                 InitState = ModelState.FetchDataFailed;
                 return null;
             }

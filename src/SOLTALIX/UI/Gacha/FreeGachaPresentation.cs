@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using SOLTALIX.UI.DataBinding;
 using UnityEngine;
 
@@ -22,7 +22,7 @@ namespace SOLTALIX.UI.Gacha
         /// Call this when you click. Pass in the model and data source.
         /// </summary>
         [NonSerialized]
-        public Action<GachaBox> OnGachaClick;
+        public EB.Action<GachaBox> OnGachaClick;
 
         /// <summary>
         /// Data bindings to trigger whatever's in the model.
@@ -59,7 +59,7 @@ namespace SOLTALIX.UI.Gacha
         /// <returns></returns>
         protected IEnumerator Start()
         {
-            _container = SOLTALIX.Util.GetObjectExactMatch(gameObject, "Container");
+            _container = EB.Util.GetObjectExactMatch(gameObject, "Container");
             
             // Model is assigned from outside; until then nothing is subscribed and no polling
             // starts.
@@ -70,19 +70,19 @@ namespace SOLTALIX.UI.Gacha
             
             TryListenToModel(true);
             
-            var inputHandler = SOLTALIX.Util.FindComponent<BasicInputHandler>(gameObject);
+            var inputHandler = EB.Util.FindComponent<BasicInputHandler>(gameObject);
             if (inputHandler != null)
             {
                 inputHandler.EventListener.onClick += HandleClick;
             }
             else
             {
-                SOLTALIX.Debug.LogError("Missing input handler on '{0}' @ '{1}'", GetType().Name, SOLTALIX.UIUtils.GetFullName(this.gameObject));
+                EB.Debug.LogError("Missing input handler on '{0}' @ '{1}'", GetType().Name, EB.UIUtils.GetFullName(this.gameObject));
             }
 
             // Polling is needed because free-box timers can run down without the gacha manager
             // raising DataChanged.
-            SOLTALIX.Coroutines.Run(this, CheckBestFreeBoxChanged());
+            EB.Coroutines.Run(this, CheckBestFreeBoxChanged());
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace SOLTALIX.UI.Gacha
                 _displayedBestFreeBox = bestFreeBox;
                 if (_dataBindings == null)
                 {
-                    _dataBindings = SOLTALIX.Util.FindAllComponents<SimpleDataBinding>(gameObject);
+                    _dataBindings = EB.Util.FindAllComponents<SimpleDataBinding>(gameObject);
                 }
                 for (int i = 0; i < _dataBindings.Length; ++i)
                 {

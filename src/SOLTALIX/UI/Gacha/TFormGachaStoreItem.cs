@@ -1,6 +1,6 @@
-using SOLTALIX;
+using EB;
 using SOLTALIX.UI;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using SOLTALIX.UI.Gacha;
 using UnityEngine;
 using System.Collections.Generic;
@@ -89,7 +89,7 @@ namespace SOLTALIX.UI.Gacha
         {
             if (_config.storeItem == null)
             {
-                Debug.LogError("no store item");
+                EB.Debug.LogError("no store item");
                 return;
             }
 
@@ -97,7 +97,7 @@ namespace SOLTALIX.UI.Gacha
             // for null.
             if (_pricing == null)
             {
-                Debug.LogError("Invalid pricing");
+                EB.Debug.LogError("Invalid pricing");
             }
 
             // Init can be called directly, before Setup has found the widgets. In that case
@@ -134,7 +134,7 @@ namespace SOLTALIX.UI.Gacha
                     shardCost = r != null ? r.Quantity : 0;
                     // With no fragment pricing found, the box token is counted instead, and
                     // shardCost stays 0, so that count never disables the button.
-                    shardCount = SOLTALIX.Sparx.Hub.Instance.GachaManager.GetFragmentCount(r != null ? r.Data : _config.box.Token );
+                    shardCount = EB.Sparx.Hub.Instance.GachaManager.GetFragmentCount(r != null ? r.Data : _config.box.Token );
                 }
 
                 _pricingButton.SetEnabled(shardCost <= 0 || shardCount >= shardCost, true);
@@ -187,7 +187,7 @@ namespace SOLTALIX.UI.Gacha
                     SelectTimer.Configuration timerConfig = new SelectTimer.Configuration();
                     // FreeSecondsRemaining is relative, so it is added to the current time to get
                     // the absolute expiry the timer expects.
-                    timerConfig.expiryTime = Time.Now + _config.box.FreeSecondsRemaining;
+                    timerConfig.expiryTime = EB.Time.Now + _config.box.FreeSecondsRemaining;
                     timerConfig.blinkTimeSeparator = false;
                     _claimTimer.Set(timerConfig);
                     FuseUtil.SafeSetActive(openClaimButtonContainer, false);
@@ -208,7 +208,7 @@ namespace SOLTALIX.UI.Gacha
 				if (_spinRedeemer != null && _spinRedeemer.Quantity > 1)
 				{
 					FuseUtil.SafeSetActive(bonusLabel, true);
-					bonusLabel.text = SOLTALIX.Localizer.Format("ID_UI_STORE_GACHA_BONUS", _spinRedeemer.Quantity);
+					bonusLabel.text = EB.Localizer.Format("ID_UI_STORE_GACHA_BONUS", _spinRedeemer.Quantity);
 				}
 				else
 				{
@@ -253,7 +253,7 @@ namespace SOLTALIX.UI.Gacha
                 FuseUtil.SafeSetActive(buttonContainer, current > 0);
                 FuseUtil.SafeSetActive(availabilityContainer, true);
 			    FuseUtil.SafeSetActive(currentAvailLabel, true);
-                currentAvailLabel.text = SOLTALIX.Localizer.Format("ID_UI_STORE_GACHA_CRYSTALS_AVAILABLE_TODAY", current, max);
+                currentAvailLabel.text = EB.Localizer.Format("ID_UI_STORE_GACHA_CRYSTALS_AVAILABLE_TODAY", current, max);
 				if (current < max)
                 {
                     availLabel.text = "ID_UI_STORE_GACHA_FREE_CRYSTAL_TIMER";
@@ -264,7 +264,7 @@ namespace SOLTALIX.UI.Gacha
 						FuseUtil.SafeSetActive(availLabel, true);
 						FuseUtil.SafeSetActive(availabilityTimerContainer, true);
 						SelectTimer.Configuration timerConfig = new SelectTimer.Configuration();
-						timerConfig.expiryTime = Time.Now + nextAvail;
+						timerConfig.expiryTime = EB.Time.Now + nextAvail;
 						_availTimer.Set(timerConfig);
 					}
 					else
@@ -291,7 +291,7 @@ namespace SOLTALIX.UI.Gacha
 
                 RedeemerItem r = GetBestShardPricing(new List<GameStoreItem>() { _config.storeItem });
                 int shardCost = r != null ? r.Quantity : 0;
-                int shardCount = SOLTALIX.Sparx.Hub.Instance.GachaManager.GetFragmentCount(r != null ? r.Data : _config.box.Token);
+                int shardCount = EB.Sparx.Hub.Instance.GachaManager.GetFragmentCount(r != null ? r.Data : _config.box.Token);
 
                 if (shardCost > 0)
                 {
@@ -304,7 +304,7 @@ namespace SOLTALIX.UI.Gacha
                     FuseUIUtil.SafeReposition(_availabilityAligner);
 
                     //timer might be different width so do this first
-                    FuseUtil.SafeSetText(currentAvailLabel, shardCost > shardCount ? SOLTALIX.Localizer.Format("ID_UI_STORE_GACHA_SHARDS_OWNED_NOT_ENOUGH", shardCount, shardCost) : SOLTALIX.Localizer.Format("ID_UI_STORE_GACHA_SHARDS_OWNED_ENOUGH", shardCount, shardCost));
+                    FuseUtil.SafeSetText(currentAvailLabel, shardCost > shardCount ? EB.Localizer.Format("ID_UI_STORE_GACHA_SHARDS_OWNED_NOT_ENOUGH", shardCount, shardCost) : EB.Localizer.Format("ID_UI_STORE_GACHA_SHARDS_OWNED_ENOUGH", shardCount, shardCost));
                     FuseUtil.SafeSetActive(shardTexture, true);
                     shardTexture.baseTexturePath = _config.box.FragmentImage;
                     _shardAligner.Reposition();
@@ -317,7 +317,7 @@ namespace SOLTALIX.UI.Gacha
 
             // onRefresh runs one frame later, so it fires only after this frame's layout changes.
             // SafeAction.Wrap ties the callback to this component.
-            SOLTALIX.Coroutines.NextFrame(SafeAction.Wrap(this, () =>
+            EB.Coroutines.NextFrame(SafeAction.Wrap(this, () =>
             {
                 FuseUtil.SafeInvoke(_config.onRefresh);
             }));
@@ -354,7 +354,7 @@ namespace SOLTALIX.UI.Gacha
                 current = receipt.Amount;
                 // Seconds until the next stock growth. This can be zero or negative when growth is
                 // already due, and then the timer stays hidden.
-                nextAvail = receipt.EstimateNextGrowthTime() - Time.Now;
+                nextAvail = receipt.EstimateNextGrowthTime() - EB.Time.Now;
             }
         }
 
@@ -390,7 +390,7 @@ namespace SOLTALIX.UI.Gacha
 
         private int GetBadgeCount()
         {
-            return SOLTALIX.Sparx.Hub.Instance.GachaManager.GetTokenCount(_config.box.Token);
+            return EB.Sparx.Hub.Instance.GachaManager.GetTokenCount(_config.box.Token);
         }
 
         /// <summary>

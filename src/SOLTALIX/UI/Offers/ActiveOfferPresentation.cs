@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using SOLTALIX.UI.DataBinding;
 using UnityEngine;
 
@@ -22,7 +22,7 @@ namespace SOLTALIX.UI.Offers
         /// Call when pressing the button.
         /// </summary>
         [NonSerialized]
-        public Action<Offer> OnOfferClick;
+        public EB.Action<Offer> OnOfferClick;
 
         /// <summary>
         /// Bindings to update elsewhere. e.g. red dot.
@@ -54,7 +54,7 @@ namespace SOLTALIX.UI.Offers
         /// <returns></returns>
         protected IEnumerator Start()
         {
-            _container = SOLTALIX.Util.GetObjectExactMatch(gameObject, "Container");
+            _container = EB.Util.GetObjectExactMatch(gameObject, "Container");
             
             // Model is set from outside after creation, so the wait keeps going until an owner
             // assigns it, and forever if none does.
@@ -67,14 +67,14 @@ namespace SOLTALIX.UI.Offers
             // TryListenToModel uses it.
             TryListenToModel(true);
 
-            var inputHandler = SOLTALIX.Util.FindComponent<BasicInputHandler>(gameObject);
+            var inputHandler = EB.Util.FindComponent<BasicInputHandler>(gameObject);
             if (inputHandler != null)
             {
                 inputHandler.EventListener.onClick += HandleClick;
             }
             else
             {
-                SOLTALIX.Debug.LogError("Missing input handler on '{0}' @ '{1}'", GetType().Name, SOLTALIX.UIUtils.GetFullName(this.gameObject));
+                EB.Debug.LogError("Missing input handler on '{0}' @ '{1}'", GetType().Name, EB.UIUtils.GetFullName(this.gameObject));
             }
         }
 
@@ -145,7 +145,7 @@ namespace SOLTALIX.UI.Offers
                 {
                     // Found lazily on the first non-empty update and then reused, so bindings
                     // added to the hierarchy later are not picked up.
-                    _dataBindings = SOLTALIX.Util.FindAllComponents<SimpleDataBinding>(gameObject);
+                    _dataBindings = EB.Util.FindAllComponents<SimpleDataBinding>(gameObject);
                 }
                 
                 for (int i = 0; i < _dataBindings.Length; ++i)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 using UnityEngine;
 
 namespace SOLTALIX.UI.Offers
@@ -12,7 +12,7 @@ namespace SOLTALIX.UI.Offers
     /// </summary>
     public class OffersModel : MonoBehaviour
     {
-        public Action OnOffersUpdated;
+        public EB.Action OnOffersUpdated;
         private Offer _shortestOffer = null;
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace SOLTALIX.UI.Offers
             // Fills the cache before anyone subscribes, so a presenter's first refresh already has
             // data.
             CacheOffers();
-            SOLTALIX.Coroutines.Run(this, OfferUpdateCoroutine());
+            EB.Coroutines.Run(this, OfferUpdateCoroutine());
         }
 
         /// <summary>
@@ -55,9 +55,9 @@ namespace SOLTALIX.UI.Offers
         {
             while (true)
             {
-                // Only the shortest offer's expiry starts a refetch, checked once a second; when
-                // no offer is cached, nothing is refetched by this loop.
-                if (_shortestOffer != null && _shortestOffer.OfferExpireTime < SOLTALIX.Time.Now)
+                // The shortest offer's expiry starts a refetch, checked once a second; with no
+                // offer cached, each check refetches.
+                if (_shortestOffer == null || _shortestOffer.OfferExpireTime < EB.Time.Now)
                 {
                     CacheOffers();
                 }
@@ -87,7 +87,7 @@ namespace SOLTALIX.UI.Offers
             }
             else
             {
-                SOLTALIX.Debug.LogError("Missing SparxHub");
+                EB.Debug.LogError("Missing SparxHub");
             }
             
             return om;
@@ -102,7 +102,7 @@ namespace SOLTALIX.UI.Offers
             
             if (om == null)
             {
-                SOLTALIX.Debug.LogError("Missing OffersManager");
+                EB.Debug.LogError("Missing OffersManager");
                 return;
             }
             
@@ -111,8 +111,6 @@ namespace SOLTALIX.UI.Offers
             // than cleared.
             if (offers != null)
             {
-                // The subscribers' OnOffersUpdated event is never raised here, so views only see
-                // new data through their own polling or first refresh.
                 _cachedOffers.Clear();
                 _shortestOffer = null;
                 for (int i = 0; i < offers.Count; ++i)
@@ -127,6 +125,10 @@ namespace SOLTALIX.UI.Offers
                             _shortestOffer = o;
                         }
                     }
+                }
+                if (OnOffersUpdated != null)
+                {
+                    OnOffersUpdated();
                 }
             }
         }
