@@ -2,7 +2,6 @@ using UnityEngine;
 using EB.Sparx;
 using System;
 using System.Collections;
-using Fabric;
 
 /// <summary>
 /// Popup listing an arena event's ranked or milestone rewards. The presentation prefab is loaded

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prime31;
 
 [InjectorClassAttribute("default", null)]
 public class ArenaRewardsPopupCallbacks : IArenaRewardsPopupCallbacks 

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Prime31;
 using System;
 using EB.Sparx;
-using Fabric;
 
 [InjectorClassAttribute("default", null)]
 public class ArenaRewardsPopupModel : IArenaRewardsPopupModel 

@@ -25,7 +25,7 @@ public class BundlePurchasePopup : Window, PopupFader.Listener, ItemPurchasePopu
 
     public class ItemPurchasePopupConfig
     {
-        public ItemPurchasePopup.IItemPurchasePopupCallbacks callbacks;
+        public BundlePurchasePopup.IItemPurchasePopupCallbacks callbacks;
 
         public string PresentationPrefabPath = "UI/Popups/ItemPurchase/TformBundlePurchasePopupPresentation";
         public string PricingButtonPrefabPath = "UI/SharedComponents/PricingButton";
@@ -94,6 +94,7 @@ public class BundlePurchasePopup : Window, PopupFader.Listener, ItemPurchasePopu
         }
 
         CacheReferences();
+        base.SetupWindow();
     }
 
     protected override void WindowReady()
@@ -156,7 +157,7 @@ public class BundlePurchasePopup : Window, PopupFader.Listener, ItemPurchasePopu
 
         _presentation.Init(_data, this);
 
-		ItemPurchasePopup.IItemPurchasePopupCallbacks callbacks = ItemPurchaseConfig.callbacks;
+		BundlePurchasePopup.IItemPurchasePopupCallbacks callbacks = ItemPurchaseConfig.callbacks;
         // Subscribes this popup's OnPurchaseComplete on the shared callbacks object; if that
         // property is null at this point, nothing is added.
         callbacks.OnPurchaseComplete += OnPurchaseComplete;

@@ -26,13 +26,14 @@ public class ChampionItemUseConfirmationModel : IChampionItemUseConfirmationMode
         currentItemUseCount = (int) inputBox.value;
 
         // Clamps the count to the owned quantity. For example, entering 12 with 5 owned resets the
-        // box to 5, and the reset is bracketed so it is not treated as user input. The stored
-        // count itself is not lowered here.
+        // box to 5, and the reset is bracketed so it is not treated as user input; the stored count
+        // is lowered with it.
         if (currentItemUseCount > _config.item.Quantity)
         {
             inputBox.BeginReset();
             inputBox.value = _config.item.Quantity;
             inputBox.EndReset();
+            currentItemUseCount = _config.item.Quantity;
         }
 
         _presentation.OnValueChanged();

@@ -36,7 +36,7 @@ public static class FuseUtil
         return collection == null || collection.Count == 0;
     }
 
-    public static void SafeSetActive(GameObject go, bool active)
+    public static void SafeSetActive(this GameObject go, bool active)
     {
         if (go != null)
         {
@@ -92,11 +92,19 @@ public static class FuseUtil
     /// <summary>
     /// The text may be a string id: one with an entry in the strings table shows its text.
     /// </summary>
-    public static void SafeSetText(UILabel label, string text)
+    public static void SafeSetText(this UILabel label, string text)
     {
         if (label != null)
         {
             label.text = EB.Localizer.GetString(text);
+        }
+    }
+
+    public static void SafeSetColor(this UIWidget widget, Color color)
+    {
+        if (widget != null)
+        {
+            widget.color = color;
         }
     }
 

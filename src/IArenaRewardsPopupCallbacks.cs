@@ -1,11 +1,11 @@
 using System;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public interface IArenaRewardsPopupCallbacks
 {
     /// <summary>
     /// Stores the claim action, which OnRewardClaim then triggers.
     /// </summary>
-    void Init(SOLTALIX.Action onRewardClaim);
+    void Init(EB.Action onRewardClaim);
     void OnRewardClaim();
 }

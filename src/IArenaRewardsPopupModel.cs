@@ -1,6 +1,6 @@
 using System;
 using Quests;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public interface IArenaRewardsPopupModel
 {
@@ -15,6 +15,6 @@ public interface IArenaRewardsPopupModel
     /// The two overloads claim either a rank range or a milestone; completed reports success as a
     /// bool.
     /// </summary>
-    void ClaimReward(EventsEvent.RankedRangesInfo.RankedRange rankInfo, SOLTALIX.Action<bool> completed);
-    void ClaimReward(EventsEvent.MilestoneInfo.Milestone milestone, SOLTALIX.Action<bool> completed);
+    void ClaimReward(EventsEvent.RankedRangesInfo.RankedRange rankInfo, EB.Action<bool> completed);
+    void ClaimReward(EventsEvent.MilestoneInfo.Milestone milestone, EB.Action<bool> completed);
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using SOLTALIX.Sparx;
+using EB.Sparx;
 
 public interface IChampionItemUseConfirmationModel
 {

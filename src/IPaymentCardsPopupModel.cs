@@ -8,6 +8,6 @@ public interface IPaymentCardsPopupModel
 {
     string GetPresentationPrefabPath();
     void Setup(PaymentCardsPopupPresentation.PaymentCardsPopupPresentationEvents presentationBinding);
-    void FetchData(SOLTALIX.Action OnCompleteFallback, PaymentCardsPopup.Settings jumpToSubscription);
+    void FetchData(EB.Action OnCompleteFallback, PaymentCardsPopup.Settings jumpToSubscription);
 }
 #endregion

@@ -38,15 +38,31 @@ public class ToolTip : MonoBehaviour
 
     public static void Show(Parameters p)
     {
-        if (_current != null)
-        {
-            Destroy(_current.gameObject);
-        }
+        DismissCurrentToolTip(false);
         _current = NGUITools.AddChild(WindowManager.Instance.GetUiRoot(), Resources.Load<GameObject>(PrefabPath)).GetComponent<ToolTip>();
         FuseUtil.SafeSetText(_current._label, p.messageText);
         float side = _current._label.height * 0.5f;
         float x = p.screenPoint.x + (p.windowFlipped ? -p.offset.x : p.offset.x);
         float y = p.screenPoint.y + p.offset.y + (p.alignment == Alignment.Bottom ? -side : side);
         _current.transform.position = new Vector3(x, y, 0f);
+    }
+
+    /// <summary>
+    /// Takes the message away, at once or at the end of the frame.
+    /// </summary>
+    public static void DismissCurrentToolTip(bool immediate)
+    {
+        if (_current != null)
+        {
+            if (immediate)
+            {
+                DestroyImmediate(_current.gameObject);
+            }
+            else
+            {
+                Destroy(_current.gameObject);
+            }
+        }
+        _current = null;
     }
 }

@@ -126,6 +126,11 @@ public class UITransition : MonoBehaviour
             JumpToProgress(0f, false);
         }
 
+        public void Reset()
+        {
+            JumpToStart();
+        }
+
         private void Apply()
         {
             float progress = Progress;

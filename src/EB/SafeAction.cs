@@ -49,5 +49,13 @@ namespace EB
                 }
             };
         }
+
+        /// <summary>
+        /// Once the owner is gone the function answers the default value.
+        /// </summary>
+        public static Function<TResult, T> WrapFunction<TResult, T>(UnityEngine.Object owner, Function<TResult, T> function, TResult defaultValue)
+        {
+            return (a) => owner != null && function != null ? function(a) : defaultValue;
+        }
     }
 }

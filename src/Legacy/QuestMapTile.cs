@@ -4,11 +4,13 @@ using System.Collections.Generic;
 namespace Legacy
 {
     /// <summary>
-    /// One tile of a quest map: {"buffs": [buff name, ...]}, the buffs placed on its node.
+    /// One tile of a quest map: {"buffs": [buff name, ...], "building": building}, the buffs placed
+    /// on its node and what stands on it.
     /// </summary>
     public class QuestMapTile
     {
         public List<string> buffs { get; private set; }
+        public EB.Base.Building building { get; private set; }
 
         public void Read(Hashtable data)
         {
@@ -17,6 +19,8 @@ namespace Legacy
             {
                 buffs.Add(buff as string);
             }
+            Hashtable standing = EB.Dot.Object("building", data, null);
+            building = standing != null ? new EB.Base.Building(standing) : null;
         }
     }
 }

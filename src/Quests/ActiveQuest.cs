@@ -37,6 +37,19 @@ namespace Quests
             get { return legacyQuest.data; }
         }
 
+        /// <summary>
+        /// The map of the quest, as the quest store holds it.
+        /// </summary>
+        public Map map
+        {
+            get { return Legacy.QuestsManager.Instance.DB.GetQuestMap(legacyQuest.category, legacyQuest.data.sid); }
+        }
+
+        public List<EB.Base.Building> GetBuildings()
+        {
+            return legacyQuest.buildings;
+        }
+
         public void UpdateLegacyQuest(Legacy.ActiveQuest quest)
         {
             legacyQuest = quest;

@@ -15,5 +15,10 @@ namespace Quests
         {
             get { return base.endTile as MapTile; }
         }
+
+        public MapTile GetTile(int position)
+        {
+            return tiles[position] as MapTile;
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's input (UICamera, UIEventListener, UIButton): a touch that the engine
+// Stand-in for NGUI's input (UICamera, UIEventListener, UIButton, UIToggle): a touch that the engine
 // stand-in delivers to an object reaches it as a tap does: press, release and click, sent to the
 // object and to UICamera's listeners. Not NGUI's code.
 using UnityEngine;
@@ -81,4 +81,12 @@ public class UIButton : MonoBehaviour
         var widget = target.GetComponent<UIWidget>();
         if (widget != null) widget.color = c;
     }
+}
+
+/// <summary>A check box: a touch turns its value over.</summary>
+public class UIToggle : MonoBehaviour
+{
+    public bool value;
+
+    void OnClick() { value = !value; }
 }

@@ -1,8 +1,9 @@
 namespace EB.Sparx
 {
     /// <summary>
-    /// One message of a chat channel as the chat server sends it: the sender, the filtered text,
-    /// when it was sent (seconds since 1970) and its custom attributes (a table, or null).
+    /// One message of a chat channel as the chat server sends it: the sender, the text and its
+    /// filtered form, when it was sent (seconds since 1970) and its custom attributes (a table, or
+    /// null).
     /// Activity-feed items are the game's own notices posted into the channel.
     /// </summary>
     public class ChatItem
@@ -10,6 +11,7 @@ namespace EB.Sparx
         public Id uid;
         public string name;
         public string filtered;
+        public string text;
         public int ts;
         public bool activityfeed;
         public object attributes;

@@ -35,6 +35,10 @@ namespace EB.Sparx
 
         public RedeemerManager RedeemerManager { get; private set; }
 
+        public EventsManager EventsManager { get; private set; }
+
+        public GameStoreManager GameStoreManager { get; private set; }
+
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
 
         public Hub(Config config)
@@ -51,6 +55,8 @@ namespace EB.Sparx
             Add(new LevelLockManager());
             LoginRewards2Manager = Add(new LoginRewards2Manager());
             RedeemerManager = Add(new RedeemerManager());
+            EventsManager = Add(new EventsManager());
+            GameStoreManager = Add(new GameStoreManager());
             AutoRefreshingController = new AutoRefreshingController();
             Add(new Legacy.QuestsManager());
             BaseManager = Add(new EB.Base.BaseManager());

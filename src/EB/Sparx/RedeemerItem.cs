@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 
 namespace EB.Sparx
 {
@@ -15,11 +16,27 @@ namespace EB.Sparx
             Quantity = Dot.Integer("quantity", data, 0);
         }
 
-        public RedeemerItem(string type, string data, int quantity)
+        /// <summary>
+        /// The extra data is what the server sends beside the type, item and quantity; none is read.
+        /// </summary>
+        public RedeemerItem(string type, string data, int quantity, Hashtable extra = null)
         {
             Type = type;
             Data = data;
             Quantity = quantity;
+        }
+
+        /// <summary>
+        /// The redeemers of the array under the key; none when it is missing.
+        /// </summary>
+        public static List<RedeemerItem> List(string key, Hashtable data)
+        {
+            List<RedeemerItem> items = new List<RedeemerItem>();
+            foreach (Hashtable item in Dot.Array(key, data))
+            {
+                items.Add(new RedeemerItem(item));
+            }
+            return items;
         }
 
         public string Type { get; private set; }
