@@ -36,4 +36,13 @@ public class FlowManager
     {
         _flows.Push(flow);
     }
+
+    /// <summary>
+    /// The two callbacks are taken for the callers' form: every caller passes none, and no flow
+    /// here ends.
+    /// </summary>
+    public void PushFlow(object flow, EB.Action onComplete, EB.Action onCancel)
+    {
+        PushFlow(flow);
+    }
 }

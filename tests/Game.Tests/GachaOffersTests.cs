@@ -10,9 +10,10 @@ namespace Game.Tests
 {
     public class GachaOffersTests : IDisposable
     {
-        // The base set: basic and elite are free now, prime in a second, legend in an hour.
+        // The base set: basic and elite are free now, prime in two seconds (at least one whole second of the
+        // clock), legend in an hour.
         const string Boxes = "{'token':'basic','displayName':'Basic Crystal','sortKey':3,'freeIn':0,'fragmentImage':'frag_basic'}," +
-            "{'token':'elite','displayName':'Elite Crystal','sortKey':7,'freeIn':0},{'token':'prime','displayName':'Prime Crystal','sortKey':9,'freeIn':1}," +
+            "{'token':'elite','displayName':'Elite Crystal','sortKey':7,'freeIn':0},{'token':'prime','displayName':'Prime Crystal','sortKey':9,'freeIn':2}," +
             "{'token':'legend','displayName':'Legend Crystal','sortKey':1,'freeIn':3600}";
         const string Offers = "[{'name':'Starter Pack','expiresIn':1},{'name':'Weekend Deal','expiresIn':600}]";
 

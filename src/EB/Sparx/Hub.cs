@@ -39,6 +39,8 @@ namespace EB.Sparx
 
         public OffersManager OffersManager { get; private set; }
 
+        public EventsManager EventsManager { get; private set; }
+
         public GameStoreManager GameStoreManager { get; private set; }
 
         private readonly List<SubSystem> _subSystems = new List<SubSystem>();
@@ -59,6 +61,7 @@ namespace EB.Sparx
             RedeemerManager = Add(new RedeemerManager());
             GachaManager = Add(new GachaManager());
             OffersManager = Add(new OffersManager());
+            EventsManager = Add(new EventsManager());
             GameStoreManager = Add(new GameStoreManager());
             AutoRefreshingController = new AutoRefreshingController();
             Add(new Legacy.QuestsManager());
