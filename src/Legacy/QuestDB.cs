@@ -37,12 +37,13 @@ namespace Legacy
 
         public void Read(Hashtable data, EB.Missions.IBuilderFactory factory)
         {
-            ActiveQuests = ReadQuests("active", data, ActiveQuests);
-            ExpiredQuests = ReadQuests("expired", data, ExpiredQuests);
-            AveQuests = ReadQuests("ave", data, AveQuests);
-            AvaPlacementQuests = ReadQuests("avaPlacement", data, AvaPlacementQuests);
-            AvaAttackQuests = ReadQuests("avaAttack", data, AvaAttackQuests);
-            AvaDefendQuests = ReadQuests("avaDefend", data, AvaDefendQuests);
+            // A table the answer leaves out keeps what it held.
+            ActiveQuests = ByQid(ReadQuests("active", data)) ?? ActiveQuests;
+            ExpiredQuests = ByQid(ReadQuests("expired", data)) ?? ExpiredQuests;
+            AveQuests = ReadQuests("ave", data) ?? AveQuests;
+            AvaPlacementQuests = ReadQuests("avaPlacement", data) ?? AvaPlacementQuests;
+            AvaAttackQuests = ReadQuests("avaAttack", data) ?? AvaAttackQuests;
+            AvaDefendQuests = ReadQuests("avaDefend", data) ?? AvaDefendQuests;
             foreach (Hashtable quest in Dot.Array("quests", data))
             {
                 var summary = new Quests.Summary(quest);
@@ -63,14 +64,14 @@ namespace Legacy
             _chests = Dot.Object("chests", data, _chests);
         }
 
-        private static List<ActiveQuest> ReadQuests(string key, Hashtable data, List<ActiveQuest> quests)
+        private static List<ActiveQuest> ReadQuests(string key, Hashtable data)
         {
             var array = Dot.Array(key, data, null);
             if (array == null)
             {
-                return quests;
+                return null;
             }
-            quests = new List<ActiveQuest>();
+            var quests = new List<ActiveQuest>();
             foreach (Hashtable quest in array)
             {
                 quests.Add(new ActiveQuest(quest));
@@ -78,18 +79,18 @@ namespace Legacy
             return quests;
         }
 
-        private static Dictionary<string, ActiveQuest> ReadQuests(string key, Hashtable data, Dictionary<string, ActiveQuest> quests)
+        private static Dictionary<string, ActiveQuest> ByQid(List<ActiveQuest> quests)
         {
-            if (Dot.Array(key, data, null) == null)
+            if (quests == null)
             {
-                return quests;
+                return null;
             }
-            quests = new Dictionary<string, ActiveQuest>();
-            foreach (var quest in ReadQuests(key, data, (List<ActiveQuest>)null))
+            var byQid = new Dictionary<string, ActiveQuest>();
+            foreach (var quest in quests)
             {
-                quests[quest.qid] = quest;
+                byQid[quest.qid] = quest;
             }
-            return quests;
+            return byQid;
         }
 
         private static string Key(string category, string sid)
