@@ -62,10 +62,7 @@ public static class GameLoginRewardsUtils
                     special = EB.Dot.Bool("special", day, false)
                 };
                 System.Enum.TryParse("k" + EB.Dot.String("state", day, "locked"), true, out dayData.rewardState);
-                foreach (Hashtable reward in EB.Dot.Array("rewards", day))
-                {
-                    dayData.rewards.Add(new RedeemerItem(reward));
-                }
+                dayData.rewards.AddRange(RedeemerItem.List("rewards", day));
                 calendar.calendarDaysData.Add(dayData);
             }
             calendar.daysRemaining = System.Math.Max(0, calendar.calendarDaysData.Count - board.progress);

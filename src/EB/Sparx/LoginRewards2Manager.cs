@@ -89,10 +89,7 @@ namespace EB.Sparx
                     isReset = Dot.Bool("isReset", board, false),
                     days = Dot.Array("days", board)
                 };
-                foreach (Hashtable prize in Dot.Array("prizesAwarded", board))
-                {
-                    read.prizesAwarded.Add(new RedeemerItem(prize));
-                }
+                read.prizesAwarded.AddRange(RedeemerItem.List("prizesAwarded", board));
                 Boards.Add(read);
             }
         }
