@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -37,16 +36,7 @@ public class CalendarItem : MonoBehaviour
     {
         _claimedStamp.gameObject.SetActive(true);
         _claimedStamp.alpha = 0f;
-        StartCoroutine(WaitForStamp(TweenAlpha.Begin(_claimedStamp.gameObject, _stampDuration, 1f), onComplete));
-    }
-
-    private IEnumerator WaitForStamp(TweenAlpha tween, EB.Action onComplete)
-    {
-        while (tween.enabled)
-        {
-            yield return null;
-        }
-        FuseUtil.SafeInvoke(onComplete);
+        StartCoroutine(TformUIUtil.WaitForTween(TweenAlpha.Begin(_claimedStamp.gameObject, _stampDuration, 1f), onComplete));
     }
 
     private void OnClicked(GameObject go)

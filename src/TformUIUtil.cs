@@ -48,7 +48,7 @@ public static class TformUIUtil
         EB.Coroutines.Run(WaitForTween(tween, onComplete));
     }
 
-    private static IEnumerator WaitForTween(TweenAlpha tween, EB.Action onComplete)
+    public static IEnumerator WaitForTween(TweenAlpha tween, EB.Action onComplete)
     {
         while (tween != null && tween.enabled)
         {
