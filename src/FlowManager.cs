@@ -1,14 +1,10 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// Runs the game's flows (screens that follow one another). FTEFlow is the first-time experience
-/// while it runs; no flow runs until one is set. A pushed flow runs over the ones before it.
+/// while it runs; no flow runs until one is set. A pushed flow runs in place of the one before it.
 /// </summary>
 public class FlowManager
 {
     private static FlowManager _instance;
-
-    private readonly Stack<object> _flows = new Stack<object>();
 
     public static FlowManager Instance
     {
@@ -27,14 +23,11 @@ public class FlowManager
     /// <summary>
     /// The flow pushed last; null before any.
     /// </summary>
-    public object CurrentFlow
-    {
-        get { return _flows.Count > 0 ? _flows.Peek() : null; }
-    }
+    public object CurrentFlow { get; private set; }
 
     public void PushFlow(object flow)
     {
-        _flows.Push(flow);
+        CurrentFlow = flow;
     }
 
     /// <summary>
