@@ -9,12 +9,14 @@ namespace SOLTALIX.UI.TopBar
     /// </summary>
     public class TopBarPresentation
     {
-        private FuseTopBarOverlay _overlay;
         private ResourceDisplayWidget[] _resourceDisplays;
+        private BasicInputHandler _backButton;
+        private ButtonInfo[] _buttons;
 
         public void Init(FuseTopBarOverlay overlay, TopBarModel model)
         {
-            _overlay = overlay;
+            _backButton = EB.Util.FindComponentUnder<BasicInputHandler>(overlay.gameObject, "BackButton");
+            _buttons = EB.Util.FindAllComponents<ButtonInfo>(overlay.gameObject);
             _resourceDisplays = EB.Util.FindAllComponents<ResourceDisplayWidget>(overlay.gameObject);
             foreach (ResourceDisplayWidget display in _resourceDisplays)
             {
@@ -41,13 +43,12 @@ namespace SOLTALIX.UI.TopBar
 
         public void UpdateBackButton()
         {
-            BasicInputHandler backButton = EB.Util.FindComponentUnder<BasicInputHandler>(_overlay.gameObject, "BackButton");
-            backButton.SetEnabled(WindowManager.Instance.Peek(RobotsWindowLayer.Screen) != null);
+            _backButton.SetEnabled(WindowManager.Instance.Peek(RobotsWindowLayer.Screen) != null);
         }
 
         public void UpdateButton(string buttonId, bool isEnabled, bool isLocked)
         {
-            foreach (ButtonInfo button in EB.Util.FindAllComponents<ButtonInfo>(_overlay.gameObject))
+            foreach (ButtonInfo button in _buttons)
             {
                 if (button.buttonId == buttonId)
                 {
