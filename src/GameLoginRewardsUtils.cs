@@ -41,6 +41,14 @@ public static class GameLoginRewardsUtils
     }
 
     /// <summary>
+    /// The calendars whose prizes the server awarded at the day's first login.
+    /// </summary>
+    public static List<CalendarData> FetchAwardedCalendars()
+    {
+        return FetchCalendarData().FindAll(calendar => !FuseUtil.IsNullOrEmpty(calendar.boardData.prizesAwarded));
+    }
+
+    /// <summary>
     /// One calendar a board, in the server's order; none before the boards are fetched. A board's
     /// progress is the number of its days done, so the days after it remain.
     /// </summary>

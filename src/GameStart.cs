@@ -31,7 +31,7 @@ public class GameStart : MonoBehaviour
             WindowManager.Instance.Open(FuseWindowLayer.Overlay, "FuseTopBarOverlay");
         }
         // The server awards calendar prizes at the day's first login; that login shows the calendar.
-        if (GameLoginRewardsUtils.FetchCalendarData().Exists(calendar => !FuseUtil.IsNullOrEmpty(calendar.boardData.prizesAwarded)))
+        if (GameLoginRewardsUtils.FetchAwardedCalendars().Count > 0)
         {
             DailyLoginPopup.Show(new DailyLoginPopup.Parameters() { firstTimeLoginState = true });
         }

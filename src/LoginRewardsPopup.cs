@@ -34,7 +34,7 @@ public class LoginRewardsPopup : TFormWindow, LoginRewardsPopup.ILoginRewardsMod
     /// </summary>
     public static void Show(EB.Action<bool, bool> cb)
     {
-        if (AwardedCalendars().Count == 0 || WindowManager.Instance.GetWindow(RobotsWindowLayer.Popup, "LoginRewardsPopup") != null)
+        if (GameLoginRewardsUtils.FetchAwardedCalendars().Count == 0 || WindowManager.Instance.GetWindow(RobotsWindowLayer.Popup, "LoginRewardsPopup") != null)
         {
             cb(false, false);
             return;
@@ -43,14 +43,9 @@ public class LoginRewardsPopup : TFormWindow, LoginRewardsPopup.ILoginRewardsMod
             info => cb(true, ((LoginRewardsPopup)info.window)._calendarClicked), false, false);
     }
 
-    private static List<GameLoginRewardsUtils.CalendarData> AwardedCalendars()
-    {
-        return GameLoginRewardsUtils.FetchCalendarData().FindAll(calendar => !FuseUtil.IsNullOrEmpty(calendar.boardData.prizesAwarded));
-    }
-
     protected override IEnumerator DoWindowInitialization()
     {
-        _calendars = AwardedCalendars();
+        _calendars = GameLoginRewardsUtils.FetchAwardedCalendars();
         yield return EB.Coroutines.Run(this, EB.UIUtils.CreatePresentationSCI(PresentationPrefabPath, _presentationSCI, typeof(LoginRewardsPopupPresentation)));
         _presentation = EB.Util.FindComponent<LoginRewardsPopupPresentation>(_presentationSCI.gameObject);
 
