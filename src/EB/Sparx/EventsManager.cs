@@ -41,12 +41,9 @@ namespace EB.Sparx
         {
             Hub.Instance.Request(call, args, (error, data) =>
             {
-                if (error != null)
-                {
-                    EB.Debug.LogError("EventsManager > {0}", error);
-                }
-                reward.Claimed |= error == null;
-                FuseUtil.SafeInvoke(cb, error == null);
+                bool claimed = Succeeded(error);
+                reward.Claimed |= claimed;
+                FuseUtil.SafeInvoke(cb, claimed);
             });
         }
     }

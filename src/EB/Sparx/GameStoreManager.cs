@@ -75,21 +75,13 @@ namespace EB.Sparx
             Hashtable args = new Hashtable() { { "item", item.GetGameStoreItem().Name }, { "count", count }, { "heroes", new ArrayList(heroIds) } };
             Hub.Instance.Request("useItem", args, (error, data) =>
             {
-                if (Succeeded(error))
+                bool used = Succeeded(error);
+                if (used)
                 {
                     item.Quantity -= count;
                 }
-                cb(error == null);
+                cb(used);
             });
-        }
-
-        private static bool Succeeded(string error)
-        {
-            if (error != null)
-            {
-                EB.Debug.LogError("GameStoreManager > {0}", error);
-            }
-            return error == null;
         }
     }
 }

@@ -52,11 +52,7 @@ namespace EB.Sparx
         {
             Hub.Instance.Request("loginRewards", null, (error, data) =>
             {
-                if (error != null)
-                {
-                    EB.Debug.LogError("LoginRewards2Manager > {0}", error);
-                }
-                else
+                if (Succeeded(error))
                 {
                     Read(data as Hashtable);
                     State = SubSystemState.Connected;

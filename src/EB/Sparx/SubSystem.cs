@@ -58,5 +58,17 @@ namespace EB.Sparx
                 fill(data as System.Collections.Hashtable);
             });
         }
+
+        /// <summary>
+        /// Whether a call to the server succeeded; a failure is logged under the manager's name.
+        /// </summary>
+        protected bool Succeeded(string error)
+        {
+            if (error != null)
+            {
+                EB.Debug.LogError("{0} > {1}", GetType().Name, error);
+            }
+            return error == null;
+        }
     }
 }
