@@ -156,6 +156,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAnAccountSwitchABaseChangeIsHeardOnce()
+        {
+            const string Switch = "'switchUid':{'user':{'id':77,'name':'Jazz'}}";
+            TestGame.Start(Doc("'quests':{}", Switch, "'userBase':{'base':{'qid':'base-1','uniqueId':1}}"));
+            Hub.Instance.LoginManager.SwitchUid(new Id(77), error => Assert.Null(error));
+            int changes = 0;
+            QuestsManager.Instance.onUserBaseChanged += () => changes++;
+
+            Serve(Doc("'quests':{}", Switch, "'userBase':{'base':{'qid':'base-2','uniqueId':2}}"));
+            QuestsManager.Instance.RefreshUserBase((error, userBase) => Assert.Null(error));
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
         public void QuestRequestsGetDetailsAndBeginQuests()
         {
             TestGame.Start(Doc("'quests':{}", Details, "'beginQuest':{'active':[{'qid':'q1-0','uniqueId':7,'category':'pve'}]}",

@@ -100,6 +100,22 @@ namespace EB.Sparx
             }
         }
 
+        /// <summary>
+        /// Called by the login manager once another account of the same login plays: the other
+        /// managers disconnect from the last one's data, then connect again for the new one.
+        /// </summary>
+        public void OnUserSwitched()
+        {
+            for (int i = _subSystems.Count - 1; i >= 0; i--)
+            {
+                if (_subSystems[i] != LoginManager)
+                {
+                    _subSystems[i].Disconnect(false);
+                }
+            }
+            OnLoggedIn();
+        }
+
         public void Disconnect(bool isLogout)
         {
             for (int i = _subSystems.Count - 1; i >= 0; i--)

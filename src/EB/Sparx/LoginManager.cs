@@ -153,7 +153,7 @@ namespace EB.Sparx
                 if (error == null)
                 {
                     LocalUser = new User(Dot.Object("user", data, null));
-                    Hub.Instance.OnLoggedIn();
+                    Hub.Instance.OnUserSwitched();
                 }
                 cb(error);
             });
