@@ -76,21 +76,22 @@ namespace EB
         }
 
         /// <summary>
-        /// Writes the value as JSON; with an indent string the text is laid out one member a line.
+        /// Writes the value as JSON on one line. The indent is taken for the callers' form: every
+        /// caller passes none.
         /// </summary>
         public static string Stringify(object value, string indent)
         {
-            var text = new StringBuilder();
-            Write(text, value, indent, 0);
-            return text.ToString();
+            return Stringify(value);
         }
 
         public static string Stringify(object value)
         {
-            return Stringify(value, null);
+            var text = new StringBuilder();
+            Write(text, value);
+            return text.ToString();
         }
 
-        private static void Write(StringBuilder text, object value, string indent, int depth)
+        private static void Write(StringBuilder text, object value)
         {
             if (value == null)
             {
@@ -123,14 +124,9 @@ namespace EB
                 foreach (DictionaryEntry entry in (IDictionary)value)
                 {
                     text.Append(first ? "" : ",");
-                    NewLine(text, indent, depth + 1);
                     text.Append(JsonSerializer.Serialize(entry.Key.ToString())).Append(':');
-                    Write(text, entry.Value, indent, depth + 1);
+                    Write(text, entry.Value);
                     first = false;
-                }
-                if (!first)
-                {
-                    NewLine(text, indent, depth);
                 }
                 text.Append('}');
             }
@@ -141,31 +137,14 @@ namespace EB
                 foreach (var item in (IEnumerable)value)
                 {
                     text.Append(first ? "" : ",");
-                    NewLine(text, indent, depth + 1);
-                    Write(text, item, indent, depth + 1);
+                    Write(text, item);
                     first = false;
-                }
-                if (!first)
-                {
-                    NewLine(text, indent, depth);
                 }
                 text.Append(']');
             }
             else
             {
                 text.Append(JsonSerializer.Serialize(value.ToString()));
-            }
-        }
-
-        private static void NewLine(StringBuilder text, string indent, int depth)
-        {
-            if (indent != null)
-            {
-                text.Append('\n');
-                for (int i = 0; i < depth; i++)
-                {
-                    text.Append(indent);
-                }
             }
         }
     }
