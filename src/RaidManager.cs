@@ -16,16 +16,10 @@ public class RaidManager : EB.Sparx.SubSystem
 
     public override void Connect()
     {
-        EB.Sparx.Hub.Instance.Request("raid", null, (error, data) =>
+        Fetch("raid", data =>
         {
-            if (error != null)
-            {
-                EB.Debug.LogError("RaidManager > {0}", error);
-                return;
-            }
             var raid = EB.Dot.Object("activeRaid", data, null);
             activeRaid = raid != null ? new Quests.ActiveQuest(new Legacy.ActiveQuest(raid)) : null;
-            State = EB.Sparx.SubSystemState.Connected;
         });
     }
 

@@ -38,16 +38,7 @@ public class Tuning : EB.Sparx.SubSystem
 
     public override void Connect()
     {
-        EB.Sparx.Hub.Instance.Request("tuning", null, (error, data) =>
-        {
-            if (error != null)
-            {
-                EB.Debug.LogError("Tuning > {0}", error);
-                return;
-            }
-            Read(data as Hashtable);
-            State = EB.Sparx.SubSystemState.Connected;
-        });
+        Fetch("tuning", Read);
     }
 
     private void Read(Hashtable data)
