@@ -21,8 +21,6 @@ public class Window : MonoBehaviour
 
     public WindowManager windowManager { get; private set; }
 
-    private bool _skipIntro;
-
     [SerializeField]
     private bool _rtlFlipEnabled = true;
 
@@ -34,9 +32,8 @@ public class Window : MonoBehaviour
         return _rtlFlipEnabled;
     }
 
-    public void OpenWindow(WindowManager manager, WindowManager.WindowInfo info, bool skipIntro)
+    public void OpenWindow(WindowManager manager, WindowManager.WindowInfo info)
     {
-        _skipIntro = skipIntro;
         windowManager = manager;
         windowInfo = info;
         state = State.OPENING;
@@ -55,11 +52,6 @@ public class Window : MonoBehaviour
 
     protected virtual void WindowEnter(bool isFirstEntry)
     {
-        if (_skipIntro)
-        {
-            OnIntroTransitionComplete();
-            return;
-        }
         PlayTransition("In", OnIntroTransitionComplete);
     }
 

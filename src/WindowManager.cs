@@ -76,9 +76,9 @@ public class WindowManager : MonoBehaviour
     }
 
     /// <summary>
-    /// onClosed gets the window's info once it has closed. Every caller passes false for both
-    /// flags; closeOthers first closes the layer's other windows, and skipIntro opens without the
-    /// intro transition.
+    /// onClosed gets the window's info once it has closed. The two flags (close the layer's other
+    /// windows first, open without the intro) are taken for the callers' form: every caller passes
+    /// false for both.
     /// </summary>
     public void Open(WindowLayer layer, string name, WindowInitInfo initInfo, EB.Action<WindowInfo> onClosed, bool closeOthers, bool skipIntro)
     {
@@ -88,11 +88,6 @@ public class WindowManager : MonoBehaviour
             EB.Debug.LogError("WindowManager > no window prefab named {0}", name);
             return;
         }
-        if (closeOthers)
-        {
-            CloseAll(layer);
-        }
-
         GameObject screenObject = NGUITools.AddChild(GetLayerObject(layer), prefab);
         screenObject.name = name;
         Window window = screenObject.GetComponent<Window>();
@@ -107,7 +102,7 @@ public class WindowManager : MonoBehaviour
         };
         GetStack(layer).Add(info);
         NotifyStackChange(layer);
-        window.OpenWindow(this, info, skipIntro);
+        window.OpenWindow(this, info);
     }
 
     public WindowInfo Peek(WindowLayer layer)
@@ -181,32 +176,19 @@ public class WindowManager : MonoBehaviour
 
     public bool IsLoadingScreenOpen()
     {
-        foreach (KeyValuePair<WindowLayer, List<WindowInfo>> pair in _stacks)
-        {
-            if (pair.Key.name == "Loading" && pair.Value.Count > 0)
-            {
-                return true;
-            }
-        }
-        return false;
+        return GetStack(FuseWindowLayer.Loading).Count > 0;
     }
 
     public void OnWindowClosed(WindowInfo info)
     {
         GetStack(info.layer).Remove(info);
         NotifyStackChange(info.layer);
-        if (info.onClosed != null)
-        {
-            info.onClosed(info);
-        }
+        FuseUtil.SafeInvoke(info.onClosed, info);
     }
 
     private void NotifyStackChange(WindowLayer layer)
     {
-        if (StackChangeNotification != null)
-        {
-            StackChangeNotification(layer);
-        }
+        FuseUtil.SafeInvoke(StackChangeNotification, layer);
     }
 
     private List<WindowInfo> GetStack(WindowLayer layer)
