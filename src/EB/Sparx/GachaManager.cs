@@ -29,10 +29,7 @@ namespace EB.Sparx
                 }
                 _fragments = Counts(Dot.Object("fragments", data, new Hashtable()));
                 _tokens = Counts(Dot.Object("tokens", data, new Hashtable()));
-                if (DataChanged != null)
-                {
-                    DataChanged();
-                }
+                FuseUtil.SafeInvoke(DataChanged);
                 if (FragmentsChanged != null)
                 {
                     FragmentsChanged(new Dictionary<string, int>(_fragments));

@@ -15,10 +15,7 @@ namespace EB.Sparx
             Fetch("levelRewards", data =>
             {
                 Status = new LevelRewardsStatus(data);
-                if (OnLevelChange != null)
-                {
-                    OnLevelChange(Status);
-                }
+                FuseUtil.SafeInvoke(OnLevelChange, Status);
             });
         }
     }

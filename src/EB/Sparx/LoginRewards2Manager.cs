@@ -56,15 +56,9 @@ namespace EB.Sparx
                 {
                     Read(data as Hashtable);
                     State = SubSystemState.Connected;
-                    if (BoardsUpdated != null)
-                    {
-                        BoardsUpdated();
-                    }
+                    FuseUtil.SafeInvoke(BoardsUpdated);
                 }
-                if (onComplete != null)
-                {
-                    onComplete(Boards != null && Boards.Count > 0);
-                }
+                FuseUtil.SafeInvoke(onComplete, Boards != null && Boards.Count > 0);
             });
         }
 

@@ -15,10 +15,7 @@ namespace EB.Sparx
             Fetch("resources", data =>
             {
                 Status = new ResourcesStatus(data);
-                if (OnResourceChange != null)
-                {
-                    OnResourceChange(Status);
-                }
+                FuseUtil.SafeInvoke(OnResourceChange, Status);
             });
         }
 
