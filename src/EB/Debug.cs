@@ -5,29 +5,14 @@ namespace EB
     /// </summary>
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            UnityEngine.Debug.Log(message);
-        }
-
         public static void Log(string format, params object[] args)
         {
             UnityEngine.Debug.Log(Format(format, args));
         }
 
-        public static void LogWarning(object message)
-        {
-            UnityEngine.Debug.LogWarning(message);
-        }
-
         public static void LogWarning(string format, params object[] args)
         {
             UnityEngine.Debug.LogWarning(Format(format, args));
-        }
-
-        public static void LogError(object message)
-        {
-            UnityEngine.Debug.LogError(message);
         }
 
         public static void LogError(string format, params object[] args)

@@ -50,7 +50,6 @@ public class UIWidget : UIRect
 {
     public int width = 100;
     public int height = 100;
-    public int depth;
     public Color color = Color.white;
 
     /// <summary>False keeps the widget off the screen while its object stays active.</summary>

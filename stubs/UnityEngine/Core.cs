@@ -11,14 +11,12 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
-        public static int Abs(int i) { return Math.Abs(i); }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         /// <summary>Rounds halves to even, as the engine does.</summary>
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
     }
@@ -29,8 +27,6 @@ namespace UnityEngine
 
         /// <summary>A float in [0, 1], both ends included, as the engine gives.</summary>
         public static float value { get { return (float)(s_random.Next(0, 16777217) / 16777216.0); } }
-
-        public static float Range(float min, float max) { return min + (max - min) * value; }
 
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 

@@ -18,8 +18,6 @@ namespace UnityEngine
         /// <summary>A prefab held as an asset: it is not in the scene and runs no messages.</summary>
         internal bool isAsset;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, null, true) { }
 
         public GameObject(string name, params Type[] types) : this(name, types, true) { }
@@ -101,8 +99,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
@@ -130,8 +126,6 @@ namespace UnityEngine
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>Calls the named method on every enabled script of this object, as the engine does.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)

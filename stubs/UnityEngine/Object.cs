@@ -63,7 +63,7 @@ namespace UnityEngine
         {
             var found = new List<T>();
             foreach (var root in StandInEngine.roots.ToArray())
-                foreach (var c in root.GetComponentsInChildren<Component>())
+                foreach (var c in root.GetComponentsInChildren<Component>(false))
                     if (c is T t) found.Add(t);
             return found.ToArray();
         }

@@ -49,8 +49,6 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == _parent) return;

@@ -61,7 +61,7 @@ namespace Game.Tests
 
         static TransformersMOTDItem[] Slots(Component scroll)
         {
-            return scroll.GetComponentsInChildren<TransformersMOTDItem>().OrderBy(s => s.transform.localPosition.x).ToArray();
+            return scroll.GetComponentsInChildren<TransformersMOTDItem>(false).OrderBy(s => s.transform.localPosition.x).ToArray();
         }
 
         // The slot in the middle of what the scroll view shows.
@@ -120,7 +120,7 @@ namespace Game.Tests
             Assert.False(BusyBlockerManager.Instance.IsBlocked);
             Assert.Same(centre, Slots(scroll)[2]);
 
-            display.SendMessage("OnDrag", new Vector2(-80f, 0f));
+            display.gameObject.SendMessage("OnDrag", new Vector2(-80f, 0f));
             display.SendMessage("OnDragEnd");
             Assert.Equal(Slots(scroll)[3].AssignedData.Title, Text(display, "Title"));
             StandInEngine.RunFor(1.1f);

@@ -31,11 +31,6 @@ namespace EB.Sparx
             QueueUpdated();
         }
 
-        public void OnDownloadProgress(int percent)
-        {
-            FuseUtil.SafeInvoke(OnDownloadProgressUpdated, percent);
-        }
-
         public void OnDownloadFinished(ODRInfo info)
         {
             _queue.Remove(info);
