@@ -91,7 +91,7 @@ namespace Game.Tests
         public void AtTheTimersEndTheCalendarFetchesTheRewardsAgain()
         {
             TestGame.Start(Server(StreakNotBegun, 0));
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, TestGame.WriteDocument(Server(StreakNotBegun.Replace("3 days in a row", "4 days in a row"))));
+            TestGame.Serve(Server(StreakNotBegun.Replace("3 days in a row", "4 days in a row")));
             DailyLoginPopup.Show(new DailyLoginPopup.Parameters());
             StandInEngine.RunFor(1.5f);
 

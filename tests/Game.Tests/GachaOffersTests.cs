@@ -30,16 +30,6 @@ namespace Game.Tests
                 "'receipts':[{'name':'elite_crystal','amount':2,'max':5,'nextGrowth':" + (EB.Time.Now + 3600) + ",'growthInterval':86400}]}").Replace('\'', '"'));
         }
 
-        static void ChangeServer(string json)
-        {
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, TestGame.WriteDocument(json));
-        }
-
-        static T AddToUi<T>(string prefab) where T : Component
-        {
-            return NGUITools.AddChild(WindowManager.Instance.GetUiRoot(), Resources.Load<GameObject>(prefab)).GetComponent<T>();
-        }
-
         static GameObject Part(Component root, string path)
         {
             return root.transform.Find(path).gameObject;
@@ -59,7 +49,7 @@ namespace Game.Tests
         public void TheFreeGachaDotShowsTheBoxFreeSoonestRechecksEachMinuteAndHandsItOn()
         {
             TestGame.Start(Server());
-            var view = AddToUi<FreeGachaPresentation>("UI/Gacha/FreeGachaButton");
+            var view = TestGame.AddToUi<FreeGachaPresentation>("UI/Gacha/FreeGachaButton");
             view.Model = new GameObject("FreeGacha").AddComponent<FreeGachaModel>();
             GachaBox touched = null;
             view.OnGachaClick = box => touched = box;
@@ -77,7 +67,7 @@ namespace Game.Tests
             StandInEngine.Touch(view.gameObject);
             Assert.Same(prime, touched);
 
-            ChangeServer(Server("{'token':'event','displayName':'Event Crystal','sortKey':1}"));
+            TestGame.Serve(Server("{'token':'event','displayName':'Event Crystal','sortKey':1}"));
             Hub.Instance.GachaManager.Connect();
             Assert.False(Part(view, "Container").activeSelf);
         }
@@ -99,7 +89,7 @@ namespace Game.Tests
             int claims = 0;
 
             // No daily cap: bought with 10 shards of which 5 are held; its free pull is ready.
-            var shardTile = AddToUi<TFormGachaStoreItem>("UI/Gacha/GachaStoreItem");
+            var shardTile = TestGame.AddToUi<TFormGachaStoreItem>("UI/Gacha/GachaStoreItem");
             shardTile.Setup(new TFormGachaStoreItem.Config() { storeItem = items[0], box = Hub.Instance.GachaManager.GetBoxForToken("basic"), buttonSprite = "btn_gacha", onClaimClick = () => claims++ });
             StandInEngine.RunFrames(1);
             Assert.False(Part(shardTile, "ButtonContainer/PricingButton(Clone)").GetComponent<UIButton>().isEnabled);
@@ -118,7 +108,7 @@ namespace Game.Tests
             Assert.False(Part(shardTile, "ButtonContainer").activeSelf);
 
             // A daily cap of 5 with 2 left, on sale at 150 for 200; the next free pull is in an hour.
-            var cappedTile = AddToUi<TFormGachaStoreItem>("UI/Gacha/GachaStoreItem");
+            var cappedTile = TestGame.AddToUi<TFormGachaStoreItem>("UI/Gacha/GachaStoreItem");
             cappedTile.Setup(new TFormGachaStoreItem.Config() { storeItem = items[1], box = Hub.Instance.GachaManager.GetBoxForToken("legend"), onBuyClick = (pricing, quantity) => bought = pricing });
             StandInEngine.RunFrames(1);
             Assert.Equal("25% off", Text(cappedTile, "Discount"));
@@ -136,7 +126,7 @@ namespace Game.Tests
         {
             TestGame.Start(Server());
             var model = new GameObject("Offers").AddComponent<OffersModel>();
-            var view = AddToUi<ActiveOfferPresentation>("UI/Offers/ActiveOfferButton");
+            var view = TestGame.AddToUi<ActiveOfferPresentation>("UI/Offers/ActiveOfferButton");
             view.Model = model;
             Offer touched = null;
             view.OnOfferClick = offer => touched = offer;
@@ -157,12 +147,12 @@ namespace Game.Tests
         public void WithNoOfferTheModelKeepsFetchingAndTellsItsViews()
         {
             TestGame.Start(Server(offers: "[]"));
-            var view = AddToUi<ActiveOfferPresentation>("UI/Offers/ActiveOfferButton");
+            var view = TestGame.AddToUi<ActiveOfferPresentation>("UI/Offers/ActiveOfferButton");
             view.Model = new GameObject("Offers").AddComponent<OffersModel>();
             StandInEngine.RunFrames(2);
             Assert.False(Part(view, "Container").activeSelf);
 
-            ChangeServer(Server());
+            TestGame.Serve(Server());
             Hub.Instance.OffersManager.Connect();
             StandInEngine.RunFor(1.1f);
             Assert.True(Part(view, "Container").activeSelf);
@@ -174,7 +164,7 @@ namespace Game.Tests
         {
             TestGame.Start(Server());
             GameStoreItem item = Hub.Instance.GameStoreManager.GetItemsForCategory("gacha")[1];
-            var tile = AddToUi<GameStoreDisplayItem>("UI/Store/GameStoreDisplayItem");
+            var tile = TestGame.AddToUi<GameStoreDisplayItem>("UI/Store/GameStoreDisplayItem");
             GameStoreItem touched = null;
             tile.Init(item, clicked => touched = clicked);
             Assert.Equal("crystal_elite", Part(tile, "Image").GetComponent<UITextureRef>().baseTexturePath);
@@ -190,7 +180,7 @@ namespace Game.Tests
             string reported = null;
             display.Init(type => reported = type);
 
-            ChangeServer(Server(basicFragments: 17));
+            TestGame.Serve(Server(basicFragments: 17));
             Hub.Instance.GachaManager.Connect();
             Assert.Equal("gf", reported);
 

@@ -31,11 +31,6 @@ namespace Game.Tests
             return ("{" + Login + (sections.Length > 0 ? "," : "") + string.Join(",", sections) + "}").Replace('\'', '"');
         }
 
-        static void Serve(string json)
-        {
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, TestGame.WriteDocument(json));
-        }
-
         static Hashtable Table(string json)
         {
             return (Hashtable)EB.JSON.Parse(json.Replace('\'', '"'));
@@ -72,7 +67,7 @@ namespace Game.Tests
             Assert.Same(ave, manager.aveQuests[0]);
 
             // Another run of the same quest is another quest; the list stays the same list.
-            Serve(Doc("'quests':" + Store.Replace("'uniqueId':5", "'uniqueId':6").Replace("'uniqueId':7", "'uniqueId':9")));
+            TestGame.Serve(Doc("'quests':" + Store.Replace("'uniqueId':5", "'uniqueId':6").Replace("'uniqueId':7", "'uniqueId':9")));
             manager.Refresh(success => refreshed = success);
             Assert.NotSame(pve, manager.pveQuest);
             Assert.NotSame(ave, manager.aveQuests[0]);
@@ -138,14 +133,14 @@ namespace Game.Tests
 
             bool changed = false;
             manager.onUserBaseChanged += () => changed = true;
-            Serve(Doc("'userBase':{'base':{'qid':'base-2','uniqueId':2}}"));
+            TestGame.Serve(Doc("'userBase':{'base':{'qid':'base-2','uniqueId':2}}"));
             string result = "not called";
             manager.RefreshUserBase((error, userBase) => result = error);
             Assert.Null(result);
             Assert.True(changed);
             Assert.Equal("base-2", manager.userBase.qid);
 
-            Serve(Doc("'userBase':{}"));
+            TestGame.Serve(Doc("'userBase':{}"));
             manager.RefreshUserBase((error, userBase) => result = error);
             Assert.Equal("User has no active base!", result);
             Assert.Equal("base-2", manager.userBase.qid);
@@ -164,7 +159,7 @@ namespace Game.Tests
             int changes = 0;
             QuestsManager.Instance.onUserBaseChanged += () => changes++;
 
-            Serve(Doc("'quests':{}", Switch, "'userBase':{'base':{'qid':'base-2','uniqueId':2}}"));
+            TestGame.Serve(Doc("'quests':{}", Switch, "'userBase':{'base':{'qid':'base-2','uniqueId':2}}"));
             QuestsManager.Instance.RefreshUserBase((error, userBase) => Assert.Null(error));
             Assert.Equal(1, changes);
         }

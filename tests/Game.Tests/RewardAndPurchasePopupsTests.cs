@@ -149,7 +149,7 @@ namespace Game.Tests
             Billing.BillingService.AnswerPaid(true);
             Hub.Instance.GameStoreManager.Purchase(bundle, bundle.Pricings[0], 1, results.Add);
             // Paid, but the server does not grant it.
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, TestGame.WriteDocument(Server.Replace('\'', '"')));
+            TestGame.Serve(Server.Replace('\'', '"'));
             Hub.Instance.GameStoreManager.Purchase(bundle, bundle.Pricings[0], 1, results.Add);
 
             Assert.Equal(new[] { false, true, false }, results);

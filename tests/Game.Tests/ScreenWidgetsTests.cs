@@ -44,11 +44,6 @@ namespace Game.Tests
             StandInEngine.Reset();
         }
 
-        static T AddToUi<T>(string prefab) where T : Component
-        {
-            return NGUITools.AddChild(WindowManager.Instance.GetUiRoot(), Resources.Load<GameObject>(prefab)).GetComponent<T>();
-        }
-
         static string Text(Component root, string path)
         {
             return root.transform.Find(path).GetComponent<UILabel>().text;
@@ -70,15 +65,10 @@ namespace Game.Tests
             return Slots(scroll).OrderBy(s => Math.Abs(s.transform.localPosition.x + scroll.localPosition.x)).First().AssignedData.Title;
         }
 
-        static void UseServer(string json)
-        {
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, TestGame.WriteDocument(json));
-        }
-
         [Fact]
         public void CarouselFillsItsSlotsScrollsOnItsTimerAndOpensTheFullView()
         {
-            var widget = AddToUi<TransformersMOTDWidget>("UI/MOTD/TransformersMOTDWidget");
+            var widget = TestGame.AddToUi<TransformersMOTDWidget>("UI/MOTD/TransformersMOTDWidget");
             var model = new MOTDModel();
             int clicks = 0, closes = 0;
             widget.OnMOTDClicked = ready => clicks++;
@@ -127,15 +117,15 @@ namespace Game.Tests
             TestGame.Touch(widget.name + "/FullDisplay/MOTDFullDisplay(Clone)/CloseButton");
             Assert.Equal(1, closes);
 
-            UseServer("""{"motd": {"items": [{"title": "Solo"}]}}""");
+            TestGame.Serve("""{"motd": {"items": [{"title": "Solo"}]}}""");
             model.Refresh();
             Assert.False(scroll.GetComponent<UIScrollView>().enabled);
-            UseServer("""{"motd": {"items": []}}""");
+            TestGame.Serve("""{"motd": {"items": []}}""");
             model.Refresh();
             Assert.False(Active(widget, "Container"));
 
             StandInEngine.SetScreenSize(1024, 768);
-            var square = AddToUi<TransformersMOTDWidget>("UI/MOTD/TransformersMOTDWidget");
+            var square = TestGame.AddToUi<TransformersMOTDWidget>("UI/MOTD/TransformersMOTDWidget");
             square.Init(model, Resources.Load<GameObject>("UI/MOTD/MOTDItem"));
             Assert.Equal(400f, square.transform.Find("Container/ScrollView").GetComponent<UIPanel>().width);
             Assert.Equal(new Vector3(320f, 109f, 0f), square.transform.Find("Container").localPosition);
@@ -145,7 +135,7 @@ namespace Game.Tests
         [Fact]
         public void MatchingItemIsTheSlotHoldingTheGivenMessage()
         {
-            var widget = AddToUi<TransformersMOTDWidget>("UI/MOTD/TransformersMOTDWidget");
+            var widget = TestGame.AddToUi<TransformersMOTDWidget>("UI/MOTD/TransformersMOTDWidget");
             var model = new MOTDModel();
             widget.Init(model, Resources.Load<GameObject>("UI/MOTD/MOTDItem"));
             model.Refresh();
@@ -208,7 +198,7 @@ namespace Game.Tests
         [Fact]
         public void HeadersShowTheirLabelsIconAndInfoToolTip()
         {
-            var inventory = AddToUi<TransformersInventoryScreenHeader>("UI/Headers/TransformersInventoryScreenHeader");
+            var inventory = TestGame.AddToUi<TransformersInventoryScreenHeader>("UI/Headers/TransformersInventoryScreenHeader");
             inventory.Init();
             inventory.UpdateHeader(new TransformersInventoryScreenHeader.TransformersInventoryHeaderConfig
             {
@@ -222,7 +212,7 @@ namespace Game.Tests
             // Below the button: the header's offset, then half the tip's height.
             Assert.Equal(new Vector3(0f, -50f, 0f), toolTip.position);
 
-            var stash = AddToUi<TransformersStashScreenHeader>("UI/Headers/TransformersStashScreenHeader");
+            var stash = TestGame.AddToUi<TransformersStashScreenHeader>("UI/Headers/TransformersStashScreenHeader");
             stash.Init();
             stash.UpdateHeader(new TransformersStashScreenHeader.TransformersStashHeaderConfig
             {
@@ -238,7 +228,7 @@ namespace Game.Tests
         [Fact]
         public void OpponentCardShowsTheTeamItsDifficultyTheFightsAndTheProfile()
         {
-            var card = AddToUi<PVPOpponentContestantItem>("UI/PVP/PVPOpponentContestantItem");
+            var card = TestGame.AddToUi<PVPOpponentContestantItem>("UI/PVP/PVPOpponentContestantItem");
             card.Configure(new PVPOpponentContestantItem.Parameters()
             {
                 Opponent = new PVPOpponent((Hashtable)EB.JSON.Parse(Opponent)), PlayerTotalHeroRating = 400, ResumingFromFight = true
@@ -282,7 +272,7 @@ namespace Game.Tests
         public void LevelLockGlowsOnlyOnTheFirstUnlockOfItsLock()
         {
             string lockId = "arena-" + Guid.NewGuid().ToString("N");
-            var first = AddToUi<LevelLockGlowWidget>("UI/Common/LevelLockGlowWidget");
+            var first = TestGame.AddToUi<LevelLockGlowWidget>("UI/Common/LevelLockGlowWidget");
             first.LockID = lockId;
             first.Init(10, 5);
             Assert.True(Active(first, "Lock"));
@@ -291,7 +281,7 @@ namespace Game.Tests
             Assert.False(Active(first, "Lock"));
             Assert.True(Active(first, "Glow"));
 
-            var again = AddToUi<LevelLockGlowWidget>("UI/Common/LevelLockGlowWidget");
+            var again = TestGame.AddToUi<LevelLockGlowWidget>("UI/Common/LevelLockGlowWidget");
             again.LockID = lockId;
             again.Init(10, 12);
             Assert.False(Active(again, "Glow"));

@@ -36,11 +36,6 @@ namespace Game.Tests
             StandInEngine.Reset();
         }
 
-        static T AddToUi<T>(string prefab) where T : Component
-        {
-            return NGUITools.AddChild(WindowManager.Instance.GetUiRoot(), Resources.Load<GameObject>(prefab)).GetComponent<T>();
-        }
-
         [Fact]
         public void HubLoadsItsStatesChangesStateAndDisablesStates()
         {
@@ -92,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void TabShowsItsStateFadesSelectsAndCallsBack()
         {
-            var tab = AddToUi<SocialTabButton>("UI/Fuse/Socials/SocialHub/SocialTabButton");
+            var tab = TestGame.AddToUi<SocialTabButton>("UI/Fuse/Socials/SocialHub/SocialTabButton");
             StandInEngine.RunFrames(3);
             SocialTabButton clicked = null;
             var config = new SocialTabButton.Config(_hub.FindState("chat")) { OnClick = button => clicked = button };
@@ -142,7 +137,7 @@ namespace Game.Tests
         [Fact]
         public void ChatRowShowsItsMessageOnceReadyLaidOutBySender()
         {
-            var row = AddToUi<ChatItem>("UI/Fuse/Socials/SocialHub/WindowStates/Chat/ChatItem");
+            var row = TestGame.AddToUi<ChatItem>("UI/Fuse/Socials/SocialHub/WindowStates/Chat/ChatItem");
             var model = new ChatItemModel();
             row.AssignModel(model);
             StandInEngine.RunFrames(4);

@@ -19,9 +19,21 @@ namespace Game.Tests
         public static void Start(string serverJson = DefaultServer)
         {
             StandInEngine.Reset();
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, WriteDocument(serverJson));
+            Serve(serverJson);
             new GameObject("Main").AddComponent<GameStart>();
             StandInEngine.RunFrames(2);
+        }
+
+        /// <summary>From now on the server stand-in answers from this document.</summary>
+        public static void Serve(string json)
+        {
+            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, WriteDocument(json));
+        }
+
+        /// <summary>An instance of the prefab under the UI root, as its view component.</summary>
+        public static T AddToUi<T>(string prefab) where T : Component
+        {
+            return NGUITools.AddChild(WindowManager.Instance.GetUiRoot(), Resources.Load<GameObject>(prefab)).GetComponent<T>();
         }
 
         /// <summary>The object at the path under the UI root, or under the scene's roots.</summary>

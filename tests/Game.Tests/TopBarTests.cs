@@ -31,11 +31,6 @@ namespace Game.Tests
             return string.Format(Server, xp, previous, next, gold);
         }
 
-        static void Serve(string json)
-        {
-            Environment.SetEnvironmentVariable(GameServer.Server.DataVariable, TestGame.WriteDocument(json));
-        }
-
         static string Text(string path)
         {
             return TestGame.Find(path).GetComponent<UILabel>().text;
@@ -58,7 +53,7 @@ namespace Game.Tests
             // The server serves another data version than this build's: the tag shows red.
             Assert.Equal("[FF0000]qa-7", Text(Bar + "ServerLabel"));
 
-            Serve(Document(gold: 1750));
+            TestGame.Serve(Document(gold: 1750));
             Hub.Instance.ResourcesManager.Connect();
             Assert.Equal("1750", Text(Bar + "Resources/Gold/Amount"));
         }
@@ -70,7 +65,7 @@ namespace Game.Tests
             var model = new TopBarModel();
             model.Init();
 
-            Serve(Document(xp: 1600, previous: 1500, next: 2100));
+            TestGame.Serve(Document(xp: 1600, previous: 1500, next: 2100));
             Hub.Instance.ResourcesManager.Connect();
             Hub.Instance.LevelRewardsManager.Connect();
 
