@@ -100,6 +100,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WithoutTheDaysEndTheTimerKeepsItsConfigurationAndTheCalendarCloses()
+        {
+            TestGame.Start(Server(Weekly).Replace("\"dayEndsIn\":19800,", ""));
+            StandInEngine.RunFor(1.5f);
+
+            Assert.Equal(string.Empty, Text(Calendar + "Timer/Timer(Clone)/Time"));
+            TestGame.Touch(Calendar + "CloseButton/Button(Clone)");
+            Assert.Null(WindowManager.Instance.Peek(RobotsWindowLayer.Popup));
+        }
+
+        [Fact]
         public void ADaysPopupShowsItsStateAndRewardAndClosesOnRefreshOrClose()
         {
             TestGame.Start(Server(Weekly));

@@ -7,7 +7,7 @@ namespace EB.Sparx
     /// The player's login-reward calendars ("boards"), from the server's "loginRewards" section. The
     /// server awards a calendar's prizes at the day's first login and names them in the board's
     /// prizesAwarded. Times come as seconds from now (dayEndsIn, a board's endsIn) and are kept as
-    /// timestamps; the server's day is the 24 hours before its end.
+    /// timestamps, 0 when the answer leaves them out; the server's day is the 24 hours before its end.
     /// </summary>
     public class LoginRewards2Manager : SubSystem
     {
@@ -64,7 +64,7 @@ namespace EB.Sparx
 
         private void Read(Hashtable data)
         {
-            endOfDayTimestamp = EB.Time.Now + Dot.Integer("dayEndsIn", data, 0);
+            endOfDayTimestamp = Timestamp("dayEndsIn", data);
             beginningOfDayTimestamp = endOfDayTimestamp - SecondsPerDay;
             Boards = new List<Board>();
             foreach (Hashtable board in Dot.Array("boards", data))
@@ -74,7 +74,7 @@ namespace EB.Sparx
                     name = Dot.String("name", board, string.Empty),
                     category = Dot.String("category", board, string.Empty),
                     calendarDescription = Dot.String("description", board, string.Empty),
-                    endTimestamp = EB.Time.Now + Dot.Integer("endsIn", board, 0),
+                    endTimestamp = Timestamp("endsIn", board),
                     progress = Dot.Integer("progress", board, 0),
                     isReset = Dot.Bool("isReset", board, false),
                     days = Dot.Array("days", board)
@@ -82,6 +82,12 @@ namespace EB.Sparx
                 read.prizesAwarded.AddRange(RedeemerItem.List("prizesAwarded", board));
                 Boards.Add(read);
             }
+        }
+
+        // Seconds from now as a timestamp; a time the answer leaves out stays unknown (0).
+        private static int Timestamp(string key, Hashtable data)
+        {
+            return Dot.Find(key, data) != null ? EB.Time.Now + Dot.Integer(key, data, 0) : 0;
         }
     }
 }
