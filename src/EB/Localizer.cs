@@ -37,9 +37,12 @@ namespace EB
             return Table[id] as string ?? id;
         }
 
+        /// <summary>
+        /// A float prints with seven significant digits, as on the game's runtime (0.35f * 100 as "35").
+        /// </summary>
         public static string Format(string id, params object[] args)
         {
-            return string.Format(GetString(id), args);
+            return string.Format(GetString(id), System.Array.ConvertAll(args, arg => arg is float ? ((float)arg).ToString("G7") : arg));
         }
 
         public static string GetLocalizedUpperCase(string id)

@@ -26,7 +26,7 @@ namespace Game.Tests
                 "{'name':'basic_crystal','category':'gacha','image':'crystal_basic','redeemers':[{'type':'gs','data':'basic','quantity':3}]," +
                 "'pricings':[{'buy':[{'type':'gf','data':'basic','quantity':10}]}]}," +
                 "{'name':'elite_crystal','category':'gacha','image':'crystal_elite','maxPurchasable':5,'redeemers':[{'type':'gs','data':'elite','quantity':1}]," +
-                "'pricings':[{'buy':[{'type':'hc','quantity':200}],'sale':[{'type':'hc','quantity':150}]}]}]," +
+                "'pricings':[{'buy':[{'type':'hc','quantity':200}],'sale':[{'type':'hc','quantity':130}]}]}]," +
                 "'receipts':[{'name':'elite_crystal','amount':2,'max':5,'nextGrowth':" + (EB.Time.Now + 3600) + ",'growthInterval':86400}]}").Replace('\'', '"'));
         }
 
@@ -107,16 +107,16 @@ namespace Game.Tests
             FlowManager.Instance.FTEFlow = null;
             Assert.False(Part(shardTile, "ButtonContainer").activeSelf);
 
-            // A daily cap of 5 with 2 left, on sale at 150 for 200; the next free pull is in an hour.
+            // A daily cap of 5 with 2 left, on sale at 130 for 200 (35% off, which a float prints as 35.000004); the next free pull is in an hour.
             var cappedTile = TestGame.AddToUi<TFormGachaStoreItem>("UI/Gacha/GachaStoreItem");
             cappedTile.Setup(new TFormGachaStoreItem.Config() { storeItem = items[1], box = Hub.Instance.GachaManager.GetBoxForToken("legend"), onBuyClick = (pricing, quantity) => bought = pricing });
             StandInEngine.RunFrames(1);
-            Assert.Equal("25% off", Text(cappedTile, "Discount"));
+            Assert.Equal("35% off", Text(cappedTile, "Discount"));
             Assert.Equal("2/5 left today", Text(cappedTile, "Availability/Current/Label"));
             Assert.Equal("1h 0m", Text(cappedTile, "Availability/Timer/Timer(Clone)/Time"));
             Assert.Equal("1h 0m", Text(cappedTile, "Claim/Timer/Timer(Clone)/Time"));
             Assert.False(Part(cappedTile, "ClaimButtonContainer").activeSelf);
-            Assert.Equal("150", Text(cappedTile, "ButtonContainer/PricingButton(Clone)/Price/Quantity"));
+            Assert.Equal("130", Text(cappedTile, "ButtonContainer/PricingButton(Clone)/Price/Quantity"));
             StandInEngine.Touch(Part(cappedTile, "ButtonContainer/PricingButton(Clone)"));
             Assert.Same(items[1].Pricings[0], bought);
         }
