@@ -106,6 +106,14 @@ public class TFormMatineeStage : MonoBehaviour
             return;
         }
         float previous = _time;
+        // The stage ends in the update after the one that reaches its duration, so that the hits of
+        // its last frame have been resolved by the fight when it finishes.
+        if (previous >= Duration)
+        {
+            Stop();
+            FuseUtil.SafeInvoke(onStageFinishedCallback);
+            return;
+        }
         _time = previous < 0f ? 0f : _time + Time.deltaTime;
 
         if (Reached(previous, CameraSwitchTime))
@@ -124,11 +132,6 @@ public class TFormMatineeStage : MonoBehaviour
             {
                 special.ReportHitEvent(hit.DamagePercent, hit.DeathBlow);
             }
-        }
-        if (_time >= Duration)
-        {
-            Stop();
-            FuseUtil.SafeInvoke(onStageFinishedCallback);
         }
     }
 

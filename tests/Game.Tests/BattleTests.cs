@@ -158,6 +158,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADeathBlowInTheStagesLastFrameStillEndsTheFight()
+        {
+            var arbiter = Fight(false,
+                new TFormMatineeStage.Hit { Time = 0.2f, DamagePercent = 0.5f },
+                new TFormMatineeStage.Hit { Time = 0.5f, DamagePercent = 0.6f, DeathBlow = true });
+            int fightsEnded = 0;
+            arbiter.SwitchState("CinematicSpecial", new BattleArbiterCinematicSpecialState.Config { InstigatorId = 0, OnFightEnded = () => fightsEnded++ });
+            PlayingStage().Duration = 0.5f;
+            StandInEngine.RunFor(1f);
+
+            Assert.Equal("Outro", arbiter.CurrentStateName);
+            Assert.True(arbiter.HudScreen.transform.Find("KO_PLAYER1_WIN").gameObject.activeSelf);
+            Assert.Equal(1, fightsEnded);
+        }
+
+        [Fact]
         public void ExitStateUnpausesCleansUpAndDestroysTheArbiter()
         {
             var arbiter = Fight(true);
