@@ -54,7 +54,10 @@ public class LoginRewardsPopupPresentation : MonoBehaviour
     public void Init(Parameters config, EB.Action onComplete)
     {
         _config = config;
-        SetupForDisplayClaimedRewardsMode();
+        if (_config.hasClaimedRewards)
+            SetupForDisplayClaimedRewardsMode();
+        else
+            SetupForDisplayDayInCalendarMode();
         // Tutorial mode is on only while "LoginRewardsTutorial" is incomplete and
         // bypassTutorialMode is false. Either condition turns it off.
         isInTutorialMode = !(TutorialManagerHelper.IsTutorialComplete("LoginRewardsTutorial") || _config.bypassTutorialMode);

@@ -166,6 +166,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TodaysRewardsNotYetClaimedShowTheDayAndItsState()
+        {
+            TestGame.Start(Server(StreakBegun.Replace("'state':'claimed'", "'state':'pending'")));
+            WindowManager.Instance.CloseAll(RobotsWindowLayer.Popup);
+            LoginRewardsPopup.Show((o, c) => { });
+            StandInEngine.RunFor(0.5f);
+
+            const string popup = "RobotsPopup/LoginRewardsPopup/PresentationSCI/LoginRewardsPopupPresentation(Clone)/";
+            Assert.Equal("DAY 1", Text(popup + "Title"));
+            Assert.Equal("ID_UI_LOGIN_REWARDS_BODY_PENDING_REWARDS", Text(popup + "Body/Description"));
+            Assert.False(TestGame.Find(popup + "Buttons/CalendarButton").activeSelf);
+        }
+
+        [Fact]
         public void AnUpcomingRewardShowsTheDaysToItAndThePrize()
         {
             TestGame.Start();
