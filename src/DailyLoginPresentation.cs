@@ -338,14 +338,14 @@ public class DailyLoginPresentation : MonoBehaviour
     {
         if (activeCalendarWidget != null && activeCalendarWidget.grid != null && activeCalendarWidget.grid.isReady)
         {
-            // Blocks input during the fade; if a null check below returns early, the blocker is
-            // never removed.
-            BusyBlockerManager.Instance.AddBlocker(FuseBlockerFlag.UiAnimation);
-
             activeCalendarWidget.ToggleCalendarPanelStatic(false);
 
             if (activeCalendarWidget.grid.uiPanel != null)
             {
+                // Blocks input during the fade; it is removed when the fade ends or stops early,
+                // or when this is destroyed.
+                BusyBlockerManager.Instance.AddBlocker(FuseBlockerFlag.UiAnimation, this);
+
                 TformUIUtil.FadeOut(
                     activeCalendarWidget.grid.uiPanel,
                     activeCalendarWidget.calendarFadeDuration,
@@ -357,6 +357,7 @@ public class DailyLoginPresentation : MonoBehaviour
                         if (activeCalendarWidget == null || activeCalendarWidget.grid == null || activeCalendarWidget.grid.uiScrollView == null)
                         {
                             EB.Debug.LogError("[RefreshCalendarDisplay] Lost reference to active calendar widget or its Grid or UIScrollView, aborting");
+                            BusyBlockerManager.Instance.RemoveBlocker(FuseBlockerFlag.UiAnimation, this);
                             // This likely means this screen has been destroyed or the calendar has been refreshed.
                             // Err, don't break the UI flow though...
                             return;
@@ -368,6 +369,7 @@ public class DailyLoginPresentation : MonoBehaviour
                         if (activeCalendarWidget.grid.uiPanel == null)
                         {
                             EB.Debug.LogError("[RefreshCalendarDisplay] Lost reference to active calendar widget's UIPanel, aborting");
+                            BusyBlockerManager.Instance.RemoveBlocker(FuseBlockerFlag.UiAnimation, this);
                             // This likely means this screen has been destroyed or the calendar has been refreshed.
                             // Err, don't break the UI flow though...
                             return;
@@ -378,7 +380,7 @@ public class DailyLoginPresentation : MonoBehaviour
                             1f,
                             EB.SafeAction.Wrap(this, () =>
                             {
-                                BusyBlockerManager.Instance.RemoveBlocker(FuseBlockerFlag.UiAnimation);
+                                BusyBlockerManager.Instance.RemoveBlocker(FuseBlockerFlag.UiAnimation, this);
 
                                 // essentially, call Grid instance's method to enable all widgets rather than doing it all when FadeIn does
                                 PlayCurrentDayHighlightAnimation(
@@ -394,6 +396,12 @@ public class DailyLoginPresentation : MonoBehaviour
                     }));
             }
         }
+    }
+
+    private void OnDestroy()
+    {
+        // A fade still running when the popup closes never calls back.
+        BusyBlockerManager.Instance.RemoveBlocker(FuseBlockerFlag.UiAnimation, this);
     }
     #endregion
     #region Animation Management

@@ -77,6 +77,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ClosingTheCalendarDuringItsFadeLetsTouchesThrough()
+        {
+            TestGame.Start(Server(Weekly));
+            StandInEngine.RunFrames(3);
+            Assert.True(BusyBlockerManager.Instance.IsBlocked);
+
+            WindowManager.Instance.CloseAll(RobotsWindowLayer.Popup);
+            StandInEngine.RunFor(1f);
+            Assert.False(BusyBlockerManager.Instance.IsBlocked);
+        }
+
+        [Fact]
         public void WithoutBoardsTheCalendarDoesNotOpen()
         {
             TestGame.Start();
