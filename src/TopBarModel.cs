@@ -36,8 +36,7 @@ public class TopBarModel : ResourceDisplayWidget.IResourceProvider
     }
 
     /// <summary>
-    /// Unsubscribing is also skipped when a manager is no longer Operational, and in that case the
-    /// handlers stay attached.
+    /// Unsubscribes from every manager, Operational or not, so no handler stays attached.
     /// </summary>
     public void DeInit()
     {
@@ -149,13 +148,13 @@ public class TopBarModel : ResourceDisplayWidget.IResourceProvider
     private void UnregisterListeners()
     {
         ResourcesManager resourceManager = Hub.Instance.ResourcesManager;
-        if (resourceManager != null && resourceManager.State == SubSystemState.Operational)
+        if (resourceManager != null)
         {
             resourceManager.OnResourceChange -= OnResourceChange;
         }
 
         LevelRewardsManager levelManager = Hub.Instance.LevelRewardsManager;
-        if (levelManager != null && levelManager.State == SubSystemState.Operational)
+        if (levelManager != null)
         {
             levelManager.OnLevelChange -= OnPlayerLevelChange;
         }
@@ -349,10 +348,13 @@ public class TopBarModel : ResourceDisplayWidget.IResourceProvider
             //max
             if (name == xpResourceName)
             {
-                // The xp maximum always comes from the level span cached earlier, never from the
-                // resource's own Max. This lookup throws if xp was never cached, so CacheResources
-                // must have run first.
-                max = _cachedResourceMaximums[xpResourceName];
+                // The xp maximum comes from the level span cached earlier; until one is cached,
+                // from the resource's own Max, as CacheResources takes it.
+                long levelMax = 0;
+                if (_cachedResourceMaximums.TryGetValue(xpResourceName, out levelMax))
+                {
+                    max = levelMax;
+                }
             }
             else if(_cachedResourceMaximums != null)
             {

@@ -75,6 +75,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void XpThatTheFirstFillLacksShowsWhenItArrives()
+        {
+            // Neither the resources nor the level data name xp at the start.
+            TestGame.Start(Document().Replace(", { \"name\": \"xp\", \"amount\": 1200 }", "").Replace("\"levelRewards\"", "\"noLevelRewards\""));
+
+            TestGame.Serve(Document());
+            Hub.Instance.ResourcesManager.Connect();
+            Assert.Equal("1200", Text(Bar + "Resources/XP/Amount"));
+        }
+
+        [Fact]
         public void OverlayButtonsFollowTheWindowStack()
         {
             bool clicked = false, locked = false;
