@@ -28,6 +28,11 @@ public class MultiUidsScreen : Window {
                 if (Hub.Instance.LoginManager.State == SubSystemState.Connected) {
                     Hub.Instance.LoginManager.AddUid(
                         err => {
+                            if (string.IsNullOrEmpty(err)) {
+                                this.SetupButtonGrid();
+                            } else {
+                                EB.Debug.LogError("AddUid > {0}", err);
+                            }
                         });
                 }
             });
@@ -117,6 +122,9 @@ public class MultiUidsScreen : Window {
             UIEventListener.Get(go).onClick += btn => {
                 if (Hub.Instance.LoginManager.State == SubSystemState.Connected) {
                     Hub.Instance.LoginManager.SwitchUid(uid, err => {
+                        if (!string.IsNullOrEmpty(err)) {
+                            EB.Debug.LogError("SwitchUid > {0}", err);
+                        }
                     });
                 }
             };

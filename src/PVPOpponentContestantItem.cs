@@ -239,6 +239,11 @@ public class PVPOpponentContestantItem : PVPContestantItem
                 if (Hub.Instance.UserProfileManager.SafeIsConnected() == true) {
                     Hub.Instance.UserProfileManager.GetProfile(Hub.Instance.LoginManager.LocalUserId, false, EB.SafeAction.Wrap(this, 
                         (string err, EB.Sparx.UserProfile profile) => {
+                            if (!string.IsNullOrEmpty(err)) {
+                                EB.Debug.LogWarning("User profile error ({0})!", err);
+                                return;
+                            }
+
                             var pp = PVPUtil.CreateFakeUserProfile(_opponent, UserProfile.CreateFromSparx(profile));
                             var popup = new PlayerProfilePopup.Parameters() { ID = id, PlayerProfile = pp };
                             WindowManager.Instance.Open(FuseWindowLayer.Popup, "PlayerProfilePopup", new WindowManager.WindowInitInfo { data = popup });
@@ -750,14 +755,14 @@ public class PVPOpponentContestantItem : PVPContestantItem
     }
 
     /// <summary>
-    /// Counts matchups whose Outcome is LOST, which is a player loss and so an opponent win.
-    /// Returns 0 when no opponent is set.
+    /// Counts the matchups that GetFightResult marks Won for the opponent. Returns 0 when no
+    /// opponent is set.
     /// </summary>
     private int GetOpponentWins() {
         int wins = 0;
         if (_opponent != null) {
             for (int i = 0; i < _opponent.Matchups.Count; ++i) {
-                if (_opponent.Matchups[i].Outcome ==  eBattleResult.LOST) {
+                if (GetFightResult(i) == PVPHeroDetailWidget.FightResultType.Won) {
                     wins++;
                 }
             }

@@ -108,11 +108,11 @@ public class SettingsScreenModel : ISettingsScreenDataProvider {
         }
     }
     public bool IsGlobalChatEnabled() {
-        // Unlike the setters and volume properties, this does not check Profile.Instance for null.
-        return Profile.Instance.IsChatChannelEnabled("global");
+        // With no profile, a chat channel reads as enabled, its default.
+        return Profile.Instance != null ? Profile.Instance.IsChatChannelEnabled("global") : true;
     }
     public bool IsAllianceChatEnabled() {
-        return Profile.Instance.IsChatChannelEnabled("alliance");
+        return Profile.Instance != null ? Profile.Instance.IsChatChannelEnabled("alliance") : true;
     }
     public bool AreAllianceJoinRequestsEnabled() {
         if (global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.InvitesManager != null) {
