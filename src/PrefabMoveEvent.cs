@@ -515,9 +515,9 @@ public class PrefabMoveEvent : MoveEvent, ObjectPool.IOnEvictListener, ObjectPoo
              
         if (constraints.HasConstraints() && !ignoreConstraints)
         {
-            // Constraints act on eulerAngles, which Unity reports in 0 to 360, so constraint
-            // values must use that range.
-            Vector3 eulerAngles = rotation.eulerAngles;
+            // Constraints act on eulerAngles, which Unity reports in 0 to 360; they are wrapped
+            // into -180 to 180 first, so constraint values must use that range.
+            Vector3 eulerAngles = ClampAngles(rotation.eulerAngles);
 
             eulerAngles = constraints.Constrain(eulerAngles);
                     

@@ -113,6 +113,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RotationConstraintsReadASlightlyNegativeAngleAsNegative()
+        {
+            var root = Fighter("Root", Vector3.zero, 0f).transform;
+            var pitchAtMost30 = new CoordinateConstraints { MethodX = ConstraintMethod.Max, Value = new Vector3(30f, 0f, 0f) };
+            Turned(new Vector3(-10f, 0f, 0f), PrefabMoveEvent.GetRotation(new TransformOffset { Space = Space.World, Offset = new Vector3(-10f, 0f, 0f) }, root, root, false, pitchAtMost30, false));
+        }
+
+        [Fact]
         public void SpawnedPrefabFollowsTheOpponentAndIsDestroyedAtStop()
         {
             var self = Fighter("Self", Vector3.zero, 0f);
