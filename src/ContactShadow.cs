@@ -340,14 +340,18 @@ public class ContactShadow: MonoBehaviour
 
     void SetupVehicleShadow()
     {
-        // The vehicle shadow exists only when a vehicle texture is assigned. LateUpdate checks
-        // both the bone and the shadow object before using them.
+        // The vehicle shadow exists only when a vehicle texture is assigned and the rig has a
+        // vehicle bone. LateUpdate checks both the bone and the shadow object before using them.
         if(TextureVehicle == null)
         {
             return;
         }
 
         _VehicleGameObject = EB.Util.GetObjectExactMatch(this.gameObject, "COG");
+        if (_VehicleGameObject == null)
+        {
+            return;
+        }
         _VehicleShadowGameObject = EB.Util.GetObjectExactMatch(this.gameObject, "VehicleShadow");
         if (_VehicleShadowGameObject == null)
         {

@@ -337,6 +337,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void VehicleTextureOnARigWithoutAVehicleBoneLeavesTheOtherShadows()
+        {
+            var shadow = ShadowedFighter();
+            shadow.transform.Find("COG").name = "Hood";
+            shadow.ShowShadows();
+            StandInEngine.RunFrame();
+            Assert.Null(shadow.transform.Find("VehicleShadow"));
+            Assert.Equal(0.75f, Alpha(shadow, "LeftFootShadow"), 3);
+        }
+
+        [Fact]
         public void CopyTakesTheFootHeightLimit()
         {
             var source = new GameObject("Source").AddComponent<ContactShadow>();
