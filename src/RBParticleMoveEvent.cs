@@ -162,10 +162,9 @@ public class RBParticleMoveEvent : PrefabMoveEvent
         {
             _particle.Stop();
             _particle = null;
-            // Only spawned instances that carry a spawner are unspawned here; an instance without
-            // the component stays alive.
-            Unspawn(mode == SequencerMode.Runtime);
         }
+        // Every spawned instance is unspawned here, with or without a spawner.
+        Unspawn(mode == SequencerMode.Runtime);
     }
     #endregion
 
