@@ -119,6 +119,12 @@ namespace Game.Tests
             Assert.Equal("130", Text(cappedTile, "ButtonContainer/PricingButton(Clone)/Price/Quantity"));
             StandInEngine.Touch(Part(cappedTile, "ButtonContainer/PricingButton(Clone)"));
             Assert.Same(items[1].Pricings[0], bought);
+
+            // Stock left today does not bring back the buy button that the held token hid.
+            FlowManager.Instance.FTEFlow = new object();
+            cappedTile.Init(new TFormGachaStoreItem.Config() { storeItem = items[1], box = Hub.Instance.GachaManager.GetBoxForToken("basic") });
+            FlowManager.Instance.FTEFlow = null;
+            Assert.False(Part(cappedTile, "ButtonContainer").activeSelf);
         }
 
         [Fact]

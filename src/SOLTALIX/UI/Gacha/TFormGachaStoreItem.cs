@@ -248,9 +248,9 @@ namespace SOLTALIX.UI.Gacha
             FuseUtil.SafeSetActive(availabilityContainer, false);
 			if (max > 0)
 			{
-                // A capped box hides the buy button once today's stock is used up. This overrides
-                // the visibility set above for the buy button.
-                FuseUtil.SafeSetActive(buttonContainer, current > 0);
+                // A capped box also hides the buy button once today's stock is used up; a button
+                // hidden above stays hidden.
+                FuseUtil.SafeSetActive(buttonContainer, current > 0 && buttonContainer.gameObject.activeSelf);
                 FuseUtil.SafeSetActive(availabilityContainer, true);
 			    FuseUtil.SafeSetActive(currentAvailLabel, true);
                 currentAvailLabel.text = EB.Localizer.Format("ID_UI_STORE_GACHA_CRYSTALS_AVAILABLE_TODAY", current, max);
