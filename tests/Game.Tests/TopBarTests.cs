@@ -168,6 +168,44 @@ namespace Game.Tests
             Assert.Equal(SystemMessagePresentation.MessageDisplayState.Minimized, banner.DisplayState);
         }
 
+        class Announcements : ISystemMessageModel
+        {
+            public List<string> Items = new List<string>();
+
+            public void GetAnnouncements(ref List<string> announcements)
+            {
+                announcements.Clear();
+                announcements.AddRange(Items);
+            }
+        }
+
+        [Fact]
+        public void ASetShownAfterTheBannerHidWhileShowingIsShownInFullBeforeItMinimizes()
+        {
+            TestGame.Start(Document());
+            var banner = TestGame.Find(Bar + "SystemMessage").GetComponent<SystemMessagePresentation>();
+            const string label = Bar + "SystemMessage/DisplayContainer/Contents/SystemMessageLabel";
+            var model = new Announcements();
+            StandInEngine.RunFor(5f);
+            Assert.Equal("Second", Text(label));
+
+            // The list is emptied while "Second" shows, so the banner hides; then a new set comes.
+            banner.Model = model;
+            banner.SetData();
+            StandInEngine.RunFor(4f);
+            Assert.Equal(SystemMessagePresentation.MessageDisplayState.Hidden, banner.DisplayState);
+            model.Items.AddRange(new[] { "One", "Two", "Three" });
+            banner.SetData();
+            var shown = new List<string>();
+            banner.OnDisplayStateChanged = state => { if (state == SystemMessagePresentation.MessageDisplayState.ShowingMessage) shown.Add(Text(label)); };
+            StandInEngine.RunFor(15f);
+            Assert.Equal(SystemMessagePresentation.MessageDisplayState.Minimized, banner.DisplayState);
+            foreach (string text in model.Items)
+            {
+                Assert.Contains(text, shown);
+            }
+        }
+
         [Fact]
         public void DownloadBlockerOverALoadingScreenTakesOverItsSpinner()
         {

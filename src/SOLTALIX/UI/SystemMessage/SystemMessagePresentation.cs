@@ -525,7 +525,9 @@ namespace SOLTALIX.UI.SystemMessage
 			DisplayState = MessageDisplayState.Hidden;
 			_displayContainer.SetActive(false);
 
-			// Hiding resets the player's expand choice and turns auto-hide back on.
+			// Hiding resets the shown count and the player's expand choice, and turns auto-hide
+			// back on.
+			_numAnnouncementsShown = 0;
 			_isExpanded = false;
 			_shouldAutohide = true;
 		}
