@@ -107,8 +107,8 @@ namespace Game.Tests
 
             var root = tab.GetComponent<UIWidget>();
             Assert.Equal(0f, root.alpha);
-            // Set up, the tab already counts as shown: only a forced toggle fades it in.
-            tab.ToggleVisible(true, false, null, true);
+            // Set up, the tab is still hidden: a plain toggle fades it in.
+            tab.ToggleVisible(true, false);
             StandInEngine.RunFrames(2);
             Assert.InRange(root.alpha, 0.01f, 0.99f);
             StandInEngine.RunFor(0.5f);

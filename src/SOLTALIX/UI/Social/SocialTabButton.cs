@@ -285,7 +285,8 @@ namespace SOLTALIX.UI.Social
             // after SetConfig.
             SetButtonArtState(DeselectedState);
 
-            _visible = true;
+            // Follows the root widget, which stays at alpha 0 until ToggleVisible shows it.
+            _visible = _rootWidget != null && _rootWidget.alpha > 0;
 
             // Label anchors and text are set one frame after the icon and art state.
             yield return null;
