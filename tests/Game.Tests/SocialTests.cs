@@ -169,6 +169,9 @@ namespace Game.Tests
             Assert.Equal(-80f, message.position.x, 3);
             Assert.Equal(240f, portrait.position.x, 3);
             Assert.Equal("1 day", model.GetLocalizedElapsedTimeInLargestUnits(false, false));
+
+            model.SetSourceData(new EB.Sparx.ChatItem { uid = new Id(4242), name = "Bumblebee", filtered = "Here", ts = EB.Time.Now });
+            Assert.Equal("now", label("Header/Date").text);
         }
     }
 }

@@ -187,11 +187,11 @@ namespace SOLTALIX.UI.Social.Chat
             // next check treats as "now".
             int elapsedSeconds = now - _sourceData.ts;
 
-            // Two seconds or less returns the key itself, without the "ago" wrapper and without
-            // using either flag.
+            // Two seconds or less returns the localized "now", without the "ago" wrapper and
+            // without using either flag.
             if (elapsedSeconds <= 2)
             {
-                return "ID_FUSE_CHAT_NOW";
+                return EB.Localizer.GetString("ID_FUSE_CHAT_NOW");
             }
 
             int minutesInSeconds = 60;
