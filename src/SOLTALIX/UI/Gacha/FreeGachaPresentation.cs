@@ -143,8 +143,8 @@ namespace SOLTALIX.UI.Gacha
             if (bestFreeBox != null)
             {
                 _container.SetActive(true);
-                // The displayed box is only updated when one exists, so after hiding, the old box
-                // stays cached and the reappearance of the same box is not seen as a change.
+                // Cleared when the tile hides, so the reappearance of the same box is seen as a
+                // change.
                 _displayedBestFreeBox = bestFreeBox;
                 if (_dataBindings == null)
                 {
@@ -158,6 +158,7 @@ namespace SOLTALIX.UI.Gacha
             else
             {
                 _container.SetActive(false);
+                _displayedBestFreeBox = null;
             }
         }
 
