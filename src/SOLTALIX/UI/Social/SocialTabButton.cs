@@ -267,6 +267,7 @@ namespace SOLTALIX.UI.Social
             
             if (_iconLabel != null && !string.IsNullOrEmpty(ActiveConfig.IconSpriteName))
             {
+                _iconLabel.SafeSetActive(true);
                 _iconLabel.text = ActiveConfig.IconSpriteName;
             }
             else
