@@ -107,8 +107,8 @@ namespace Game.Tests
 
             var root = tab.GetComponent<UIWidget>();
             Assert.Equal(0f, root.alpha);
-            // Set up, the tab already counts as shown: only a forced toggle fades it in.
-            tab.ToggleVisible(true, false, null, true);
+            // Set up, the tab is still hidden: a plain toggle fades it in.
+            tab.ToggleVisible(true, false);
             StandInEngine.RunFrames(2);
             Assert.InRange(root.alpha, 0.01f, 0.99f);
             StandInEngine.RunFor(0.5f);
@@ -169,6 +169,9 @@ namespace Game.Tests
             Assert.Equal(-80f, message.position.x, 3);
             Assert.Equal(240f, portrait.position.x, 3);
             Assert.Equal("1 day", model.GetLocalizedElapsedTimeInLargestUnits(false, false));
+
+            model.SetSourceData(new EB.Sparx.ChatItem { uid = new Id(4242), name = "Bumblebee", filtered = "Here", ts = EB.Time.Now });
+            Assert.Equal("now", label("Header/Date").text);
         }
     }
 }

@@ -267,6 +267,7 @@ namespace SOLTALIX.UI.Social
             
             if (_iconLabel != null && !string.IsNullOrEmpty(ActiveConfig.IconSpriteName))
             {
+                _iconLabel.SafeSetActive(true);
                 _iconLabel.text = ActiveConfig.IconSpriteName;
             }
             else
@@ -285,7 +286,8 @@ namespace SOLTALIX.UI.Social
             // after SetConfig.
             SetButtonArtState(DeselectedState);
 
-            _visible = true;
+            // Follows the root widget, which stays at alpha 0 until ToggleVisible shows it.
+            _visible = _rootWidget != null && _rootWidget.alpha > 0;
 
             // Label anchors and text are set one frame after the icon and art state.
             yield return null;
