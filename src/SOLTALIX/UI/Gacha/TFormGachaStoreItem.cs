@@ -250,7 +250,7 @@ namespace SOLTALIX.UI.Gacha
 			{
                 // A capped box also hides the buy button once today's stock is used up; a button
                 // hidden above stays hidden.
-                FuseUtil.SafeSetActive(buttonContainer, current > 0 && buttonContainer.gameObject.activeSelf);
+                FuseUtil.SafeSetActive(buttonContainer, current > 0 && FuseUtil.SafeIsActive(buttonContainer));
                 FuseUtil.SafeSetActive(availabilityContainer, true);
 			    FuseUtil.SafeSetActive(currentAvailLabel, true);
                 currentAvailLabel.text = EB.Localizer.Format("ID_UI_STORE_GACHA_CRYSTALS_AVAILABLE_TODAY", current, max);
