@@ -131,7 +131,7 @@ public class PrefabMoveEvent : MoveEvent, ObjectPool.IOnEvictListener, ObjectPoo
         }
         else if (Prefab != null)
         {
-            _instance = (GameObject)GameObject.Instantiate(Prefab);
+            _instance = GameObject.Instantiate(Prefab);
         }
         else if (editMode)
         {
