@@ -294,8 +294,7 @@ public class BattleArbiterCinematicSpecialState : BattleArbiterState
         }
 
         // Returns null when the prefab has no TFormMatineeStage.
-        TFormMatineeStage stage = matineeStageGameObj.GetComponent<TFormMatineeStage>();
-        return stage;
+        return matineeStageGameObj.GetComponent<TFormMatineeStage>();
     }
 
     // ------------------------------------------------------------

@@ -110,9 +110,8 @@ public class RBParticleMoveEvent : PrefabMoveEvent
     private void Emit(MoveSequencer target)
     {
         Vector3 offset = Vector3.zero;
-        OffsetType offsetType = OffsetMethod;
         
-        switch(offsetType)
+        switch(OffsetMethod)
         {
             case OffsetType.Knockback:
 

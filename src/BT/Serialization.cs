@@ -46,8 +46,7 @@ namespace BT
             SOLTALIX.MoveEditor.MoveSerialization.RegisterSerializationCallbacks();
 
             object deserializedData = JSON.Parse(json);
-            Node root = Serialization.DeserializeNode(deserializedData, null, includeMutedNodes);
-            return root;
+            return Serialization.DeserializeNode(deserializedData, null, includeMutedNodes);
         }
 
         private static NodeData SerializeNode(Node node)
