@@ -51,7 +51,7 @@ public class ContactShadow: MonoBehaviour
     GameObject _HipShadowGameObject = null;
     Mesh _HipShadowMesh = null;
     Renderer _HipShadowRenderer;
-    MeshFilter _HipShadowMeshRenderer;
+    MeshFilter _HipShadowMeshFilter;
     Material _HipShadowMaterial = null;
     #endregion
 
@@ -122,7 +122,7 @@ public class ContactShadow: MonoBehaviour
     GameObject _VehicleShadowGameObject = null;
     Mesh _VehicleShadowMesh = null;
     Renderer _VehicleShadowRenderer;
-    MeshFilter _VehicleShadowMeshRenderer;
+    MeshFilter _VehicleShadowMeshFilter;
     Material _VehicleShadowMaterial = null;
     #endregion
 
@@ -220,10 +220,10 @@ public class ContactShadow: MonoBehaviour
             return;
         }
 
-        if (_HipShadowMeshRenderer != null)
+        if (_HipShadowMeshFilter != null)
         {
             // Detaches the mesh from the filter before the object goes away.
-            _HipShadowMeshRenderer.sharedMesh = null;
+            _HipShadowMeshFilter.sharedMesh = null;
         }
 
         // Destroy cannot be used outside play mode, so edit-mode teardown falls back to
@@ -301,7 +301,7 @@ public class ContactShadow: MonoBehaviour
         }
 
         // Create components
-        _HipShadowMeshRenderer = _HipShadowGameObject.GetComponent<MeshFilter>();
+        _HipShadowMeshFilter = _HipShadowGameObject.GetComponent<MeshFilter>();
 
         // Apply material
         if (_HipShadowMaterial == null)
@@ -322,17 +322,17 @@ public class ContactShadow: MonoBehaviour
         _HipShadowMaterial.SetVector("_Scale", scalev4);
 
         // Set Materials
-        _HipShadowRenderer = _HipShadowMeshRenderer.GetComponent<Renderer>();
+        _HipShadowRenderer = _HipShadowMeshFilter.GetComponent<Renderer>();
         _HipShadowRenderer.material = _HipShadowMaterial;
 
         // Setup mesh data if it doesn't exist
-        if (_HipShadowMeshRenderer.sharedMesh == null)
+        if (_HipShadowMeshFilter.sharedMesh == null)
         {
             // The mesh is created only if the filter has none. Later calls rewrite the same mesh
             // in place.
-            _HipShadowMeshRenderer.sharedMesh = new Mesh();
+            _HipShadowMeshFilter.sharedMesh = new Mesh();
         }
-        _HipShadowMesh = _HipShadowMeshRenderer.sharedMesh;
+        _HipShadowMesh = _HipShadowMeshFilter.sharedMesh;
 
         // Must run after _Flipped is settled, because the UV layout depends on it.
         UpdateBasicMesh(_HipShadowMesh, true);
@@ -378,7 +378,7 @@ public class ContactShadow: MonoBehaviour
         }
 
         // Create components
-        _VehicleShadowMeshRenderer = _VehicleShadowGameObject.GetComponent<MeshFilter>();
+        _VehicleShadowMeshFilter = _VehicleShadowGameObject.GetComponent<MeshFilter>();
 
         // Apply material
         if (_VehicleShadowMaterial == null)
@@ -396,15 +396,15 @@ public class ContactShadow: MonoBehaviour
         _VehicleShadowMaterial.SetVector("_Scale", scalev4);
 
         // Set Materials
-        _VehicleShadowRenderer = _VehicleShadowMeshRenderer.GetComponent<Renderer>();
+        _VehicleShadowRenderer = _VehicleShadowMeshFilter.GetComponent<Renderer>();
         _VehicleShadowRenderer.material = _VehicleShadowMaterial;
 
         // Setup mesh data if it doesn't exist
-        if (_VehicleShadowMeshRenderer.sharedMesh == null)
+        if (_VehicleShadowMeshFilter.sharedMesh == null)
         {
-            _VehicleShadowMeshRenderer.sharedMesh = new Mesh();
+            _VehicleShadowMeshFilter.sharedMesh = new Mesh();
         }
-        _VehicleShadowMesh = _VehicleShadowMeshRenderer.sharedMesh;
+        _VehicleShadowMesh = _VehicleShadowMeshFilter.sharedMesh;
 
         UpdateBasicMesh(_VehicleShadowMesh, true);
     }
