@@ -200,8 +200,8 @@ namespace BT
         {
             // _nodeCount counts nodes entered in the last frame, so MaxEx is the largest number of
             // nodes visited in a single frame, not the largest number of open nodes.
-            this._maxOpenNodes = Mathf.Max(this._maxOpenNodes, this._nodeCount);
-            GUILayout.Label("Execution Stack: (Open Nodes = " + this._openNodes.Count + ", MaxEx = " + this._maxOpenNodes + ")");
+            this._maxNodeCount = Mathf.Max(this._maxNodeCount, this._nodeCount);
+            GUILayout.Label("Execution Stack: (Open Nodes = " + this._openNodes.Count + ", MaxEx = " + this._maxNodeCount + ")");
 
             StringBuilder builder = new StringBuilder();
             bool hasRunningNode = false;
@@ -271,7 +271,7 @@ namespace BT
 
         private int _nodeCount;
         private int _errorCount;
-        private int _maxOpenNodes;
+        private int _maxNodeCount;
 
         private bool _logDebugInfo;
 
