@@ -13,7 +13,7 @@ public enum HitResultFlags
 	/// Invulnerable is IgnoreDamage plus IgnoreHitReaction, so a test for Invulnerable needs both
 	/// bits, and either one alone also overlaps it.
 	/// </summary>
-	Invulnerable = (1 << 3) | (1 << 4),
+	Invulnerable = IgnoreDamage | IgnoreHitReaction,
 	Crit = (1 << 5),
 	PerfectBlock = (1 << 6),
 	LastHit = (1 << 7),
