@@ -122,8 +122,7 @@ namespace SOLTALIX.UI.Social
 
             // The model is added as a component on the manager's own object, so it is destroyed
             // together with the manager.
-            SocialStateModelBase model = this.gameObject.AddComponent(t) as SocialStateModelBase;
-            return model;
+            return this.gameObject.AddComponent(t) as SocialStateModelBase;
         }
 
         void Awake()
