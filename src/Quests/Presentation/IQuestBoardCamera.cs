@@ -9,6 +9,6 @@ namespace Quests.Presentation
 	public interface IQuestBoardCamera
 	{
 		void SetTarget(QuestPlayerController target, bool snap);
-		void SetTravelling(bool flag, bool force = false);
+		void SetTravelling(bool travelling, bool force = false);
 	}
 }
