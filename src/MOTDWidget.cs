@@ -269,7 +269,7 @@ public class MOTDWidget : MonoBehaviour
 
 	private GameObject CreateScrollViewItem(GameObject original, int i, Transform attachTransform)
 	{
-		GameObject copy = GameObject.Instantiate(original) as GameObject;
+		GameObject copy = GameObject.Instantiate(original);
 		copy.name = original.name + "_" + i;
 		Transform transform = copy.transform;
 		transform.parent = attachTransform;

@@ -368,7 +368,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
             _heroDetailItems.Add(hero);
 
             // Instantiate displayed hero portrait
-            var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity);
             var portrait = portraitObj.GetComponent<HeroPortrait>();
             portrait.SetEnabledItems(HeroPortrait.Items.None);
             portrait.data = heroes[i];
@@ -436,7 +436,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
         _heroDetailItems.Add(hdw1);
 
         // Add HeroPortrait widget
-        var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity);
         var portrait = portraitObj.GetComponent<HeroPortrait>();
         hdw1.SetPortrait(portrait.gameObject);
 
@@ -471,7 +471,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                 var hdw2 = CreateHeroDetailWidget(h);
                 _heroDetailItems.Add(hdw2);
 
-                var unknownPortraitObj = GameObject.Instantiate(_heroPortraitUnknownPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                var unknownPortraitObj = GameObject.Instantiate(_heroPortraitUnknownPrefab, Vector3.zero, Quaternion.identity);
                 hdw2.SetPortrait(unknownPortraitObj);
 
                 var hp = unknownPortraitObj.FindComponent<UITextureRef>();
@@ -546,7 +546,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                 }
 
                 // Instantiate displayed hero portrait
-                var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity);
                 var portrait = portraitObj.GetComponent<HeroPortrait>();
                 portrait.data = heroes[i];
                 item.SetPortrait(portrait.gameObject);

@@ -148,7 +148,7 @@ public class PaymentCardPeriodItem : DynamicScrollSizeWidget, IGridItem
 			_statusObjects[index].SafeSetActive(true);
 			return _statusObjects[index];
 		}
-		GameObject statusGO = GameObject.Instantiate(_statusPrefab) as GameObject;
+		GameObject statusGO = GameObject.Instantiate(_statusPrefab);
 		if (index < _statusObjects.Count && _statusObjects[index] == null)
 		{
 			_statusObjects[index] = statusGO;
