@@ -23,7 +23,7 @@ public class ChampionItemUseConfirmationModel : IChampionItemUseConfirmationMode
 
     public void OnValueChanged(NumberInputBox inputBox)
     {
-        currentItemUseCount = (int) inputBox.value;
+        currentItemUseCount = inputBox.value;
 
         // Clamps the count to the owned quantity. For example, entering 12 with 5 owned resets the
         // box to 5, and the reset is bracketed so it is not treated as user input; the stored count

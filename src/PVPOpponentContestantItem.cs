@@ -828,7 +828,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                     frame.color = _easyColor;
                 }
             }else {
-                float ratio = (float)enemyTotalRating / (float)playerTotalHeroRating;
+                float ratio = enemyTotalRating / (float)playerTotalHeroRating;
 
                 string difficultyStr = "ID_UI_PVP_DIFFICULTY_EASY";
                 Color difficultyCol = _easyColor;

@@ -103,7 +103,7 @@ public class SettingsScreenModel : ISettingsScreenDataProvider {
     public void GetSupportUrl(EB.Action<string, string> cb) {
         // The callback is never invoked unless LoginManager has reached Initialized, so callers
         // must not wait on it for a reply.
-        if (global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.LoginManager != null && ((global::EB.Sparx.SubSystem)global::EB.Sparx.Hub.Instance.LoginManager).State == global::EB.Sparx.SubSystemState.Initialized) {
+        if (global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.LoginManager != null && global::EB.Sparx.Hub.Instance.LoginManager.State == global::EB.Sparx.SubSystemState.Initialized) {
             global::EB.Sparx.Hub.Instance.LoginManager.GetSupportUrl(cb);
         }
     }
@@ -142,12 +142,12 @@ public class SettingsScreenModel : ISettingsScreenDataProvider {
         if (global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.InvitesManager != null) {
             // The result callback is null; the wrapper only blocks UI with BlockingCommunication
             // while the privacy update is in flight.
-            global::EB.Sparx.Hub.Instance.InvitesManager.UpdatePrivacy("friend_join", enabled, true, global::BlockingUiAction.Wrap<string, global::EB.Sparx.InvitesManager>((UnityEngine.MonoBehaviour)null, global::FuseBlockerFlag.BlockingCommunication, (EB.Action<string, global::EB.Sparx.InvitesManager>)null));
+            global::EB.Sparx.Hub.Instance.InvitesManager.UpdatePrivacy("friend_join", enabled, true, global::BlockingUiAction.Wrap<string, global::EB.Sparx.InvitesManager>(null, global::FuseBlockerFlag.BlockingCommunication, null));
         }
     }
     public void SetAllianceJoinRequestsEnabled(bool enabled) {
         if (global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.InvitesManager != null) {
-            global::EB.Sparx.Hub.Instance.InvitesManager.UpdatePrivacy("alliance_join", enabled, true, global::BlockingUiAction.Wrap<string, global::EB.Sparx.InvitesManager>((UnityEngine.MonoBehaviour)null, global::FuseBlockerFlag.BlockingCommunication, (EB.Action<string, global::EB.Sparx.InvitesManager>)null));
+            global::EB.Sparx.Hub.Instance.InvitesManager.UpdatePrivacy("alliance_join", enabled, true, global::BlockingUiAction.Wrap<string, global::EB.Sparx.InvitesManager>(null, global::FuseBlockerFlag.BlockingCommunication, null));
         }
     }
 }
