@@ -118,8 +118,7 @@ public class LoginRewardsPopupPresentation : MonoBehaviour
         {
             if (calendarDayData != null)
             {
-                var localizedText1 = EB.Localizer.GetLocalizedUpperCase(EB.Localizer.Format("ID_UI_COMMON_DAY_FORMAT", new object[] { calendarDayData.calendarDay }));
-                _titleLabel.text = localizedText1;
+                _titleLabel.text = EB.Localizer.GetLocalizedUpperCase(EB.Localizer.Format("ID_UI_COMMON_DAY_FORMAT", new object[] { calendarDayData.calendarDay }));
             }
             else
             {

@@ -65,8 +65,7 @@ public class SettingsScreenModel : ISettingsScreenDataProvider {
         return false;
     }
     public bool IsLoggedInGoogle() {
-        bool flag = true;
-        return global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.GooglePlayGamesManager != null && global::EB.Sparx.Hub.Instance.GooglePlayGamesManager.IsLoggedIn == flag;
+        return global::EB.Sparx.Hub.Instance != null && global::EB.Sparx.Hub.Instance.GooglePlayGamesManager != null && global::EB.Sparx.Hub.Instance.GooglePlayGamesManager.IsLoggedIn;
     }
     public bool IsPlayServicesAvailable() {
         return global::GooglePlayGames.Android.External.AndroidClient.IsPlayServicesAvailable();
