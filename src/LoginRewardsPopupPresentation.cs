@@ -125,44 +125,44 @@ public class LoginRewardsPopupPresentation : MonoBehaviour
                 _titleLabel.text = "ID_UI_REWARDS";
             }
         }
-        string s = string.Empty;
-        // flag is never set to true here, so the alert branch below is not reached from this
+        string bodyText = string.Empty;
+        // showAsAlert is never set to true here, so the alert branch below is not reached from this
         // method.
-        bool flag = false;
+        bool showAsAlert = false;
         if (calendarDayData != null)
         {
             switch (calendarDayData.rewardState)
             {
                 case GameLoginRewardsUtils.RewardState.kClaimed:
-                    s = "ID_UI_LOGIN_REWARDS_BODY_ALREADY_CLAIMED";
+                    bodyText = "ID_UI_LOGIN_REWARDS_BODY_ALREADY_CLAIMED";
                     break;
                 case GameLoginRewardsUtils.RewardState.kMissed:
-                    s = "ID_UI_LOGIN_REWARDS_BODY_MISSED_REWARD";
+                    bodyText = "ID_UI_LOGIN_REWARDS_BODY_MISSED_REWARD";
                     break;
                 case GameLoginRewardsUtils.RewardState.kPending:
-                    s = "ID_UI_LOGIN_REWARDS_BODY_PENDING_REWARDS";
+                    bodyText = "ID_UI_LOGIN_REWARDS_BODY_PENDING_REWARDS";
                     break;
             }
         }
-        // An empty s means there is no day data or the state matched no case; in that case the
+        // An empty bodyText means there is no day data or the state matched no case; in that case the
         // body text and the alert are both hidden.
-        if (string.IsNullOrEmpty(s))
+        if (string.IsNullOrEmpty(bodyText))
         {
             FuseUtil.SafeSetActive(_bodyTextContainer, false);
             FuseUtil.SafeSetActive(_alertAligner, false);
         }
-        else if (flag)
+        else if (showAsAlert)
         {
             FuseUtil.SafeSetActive(_descriptionLabel, false);
             FuseUtil.SafeSetActive(_alertAligner, true);
             if (_alertLabel != null)
-                _alertLabel.text = s;
+                _alertLabel.text = bodyText;
         }
         else
         {
             FuseUtil.SafeSetActive(_descriptionLabel, true);
             if (FuseUtil.SafeIsActive(_descriptionLabel))
-                _descriptionLabel.text = s;
+                _descriptionLabel.text = bodyText;
             FuseUtil.SafeSetActive(_alertAligner, false);
         }
         FuseUtil.SafeSetActive(_calendarButtonContainer, false);
