@@ -48,8 +48,8 @@ public interface IEditTeamData
     int GetAvailableBotsCount ();
     bool CheckForBaseBot(HeroData data);
     /// <summary>
-    /// p receives a bool result and the hero that was affected.
+    /// onComplete receives a bool result and the hero that was affected.
     /// </summary>
-    void RemoveFromBase(HeroData data, EB.Action<bool, HeroData> p);
+    void RemoveFromBase(HeroData data, EB.Action<bool, HeroData> onComplete);
     bool CheckForInvalidHero(HeroData data);
 }

@@ -12,7 +12,7 @@ public interface IHeroConsumablesModel
 	/// </summary>
 	void Init(int currentHeroIndex);
 	List<GameStoreInventoryItem> GenerateItemDisplayList(String mode);
-	IList GetItemDisplayList(BCGHelper.SortFilterParams dummy);
+	IList GetItemDisplayList(BCGHelper.SortFilterParams sortFilterParams);
 	TeamData GetActiveTeam();
 	HeroData GetCurrentHero();
 	void SetCurrentHero(HeroData heroData, EB.Action<int> onPlayerHeroUpdated);

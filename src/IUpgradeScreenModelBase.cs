@@ -20,8 +20,8 @@ public interface IUpgradeScreenModelBase {
     #endregion
 
     #region general upgrades
-    IList GetUpgradeItems(BCGHelper.SortFilterParams a1);
-    IList GetForgeItems(BCGHelper.SortFilterParams a1);
+    IList GetUpgradeItems(BCGHelper.SortFilterParams sortFilterParams);
+    IList GetForgeItems(BCGHelper.SortFilterParams sortFilterParams);
     bool ItemClicked(IGridItem tile);
     bool IsTileSelected(IGridItem tile);
     bool CanForge { get; }
