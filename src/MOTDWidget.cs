@@ -291,10 +291,10 @@ public class MOTDWidget : MonoBehaviour
 		}
 	}
 
-	protected virtual int MOTDItemSortByPos(TransformersMOTDItem a1, TransformersMOTDItem a2)
+	protected virtual int MOTDItemSortByPos(TransformersMOTDItem item1, TransformersMOTDItem item2)
 	{
-		float val1 = a1.transform.localPosition.x;
-		float val2 = a2.transform.localPosition.x;
+		float val1 = item1.transform.localPosition.x;
+		float val2 = item2.transform.localPosition.x;
 		if (val1 < val2) return -1;
 		if (val1 > val2) return 1;
 		return 0;

@@ -146,9 +146,9 @@ namespace Game.Tests
         // A carousel that keeps its slots from right to left.
         class RightToLeftCarousel : MOTDWidget
         {
-            protected override int MOTDItemSortByPos(TransformersMOTDItem a1, TransformersMOTDItem a2)
+            protected override int MOTDItemSortByPos(TransformersMOTDItem item1, TransformersMOTDItem item2)
             {
-                return base.MOTDItemSortByPos(a2, a1);
+                return base.MOTDItemSortByPos(item2, item1);
             }
         }
 
