@@ -335,15 +335,15 @@ public class MOTDWidget : MonoBehaviour
 
         	if (index >= 0 && index < numModels)
         	{
-	        	TransformersMOTDItem model = _motdItems[i];
+	        	TransformersMOTDItem item = _motdItems[i];
 				MOTDTemplate data = Model.Items[index];
 
-				if (model.AssignedData != data)
+				if (item.AssignedData != data)
 				{
-					model.SetData(data);
+					item.SetData(data);
 				}
 
-				UpdateSelectedStates(model);
+				UpdateSelectedStates(item);
 			}
 			else
 			{
