@@ -375,8 +375,8 @@ public class PVPOpponentContestantItem : PVPContestantItem
             portrait.alpha = 0.01f;
 
             // Mirror portraits if this is RTL
-            var text = portrait.gameObject.FindComponent<UITextureRef>();
-            if (text != null) {
+            var texture = portrait.gameObject.FindComponent<UITextureRef>();
+            if (texture != null) {
                 
                 var pvpWindow = gameObject.FindComponentUpwards<Window>();
                 if (pvpWindow != null) {
@@ -385,7 +385,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                         mirror = true;
                     }
 
-                    text.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
+                    texture.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
                 }
             }
 
@@ -474,9 +474,9 @@ public class PVPOpponentContestantItem : PVPContestantItem
                 var unknownPortraitObj = GameObject.Instantiate(_heroPortraitUnknownPrefab, Vector3.zero, Quaternion.identity);
                 hdw2.SetPortrait(unknownPortraitObj);
 
-                var hp = unknownPortraitObj.FindComponent<UITextureRef>();
-                if (hp != null) {
-                    hp.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
+                var texture = unknownPortraitObj.FindComponent<UITextureRef>();
+                if (texture != null) {
+                    texture.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
                 }
 
                 var input = unknownPortraitObj.FindComponent<BasicInputHandler>();
