@@ -271,10 +271,10 @@ public class MOTDWidget : MonoBehaviour
 	{
 		GameObject copy = GameObject.Instantiate(original);
 		copy.name = original.name + "_" + i;
-		Transform transform = copy.transform;
-		transform.parent = attachTransform;
-		transform.localScale = Vector3.one;
-		transform.localPosition = original.transform.localPosition;
+		Transform copyTransform = copy.transform;
+		copyTransform.parent = attachTransform;
+		copyTransform.localScale = Vector3.one;
+		copyTransform.localPosition = original.transform.localPosition;
 		return copy;
 	}
 

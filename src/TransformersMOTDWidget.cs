@@ -218,8 +218,8 @@ public class TransformersMOTDWidget : MOTDWidget
 			{
 				// The full display is created lazily on first use and then reused; the drag
 				// handler is subscribed only once, at creation.
-				GameObject gameObject = NGUITools.AddChild(_fullDisplaySpawnPoint, _fullDisplayPrefab);
-				_motdFullDisplay = Util.FindComponent<TransformersMOTDFullDisplay>(gameObject);
+				GameObject fullDisplayObject = NGUITools.AddChild(_fullDisplaySpawnPoint, _fullDisplayPrefab);
+				_motdFullDisplay = Util.FindComponent<TransformersMOTDFullDisplay>(fullDisplayObject);
 				if (_motdFullDisplay != null)
 				{
 					_motdFullDisplay.OnDragged += OnFullDisplayDragged;
