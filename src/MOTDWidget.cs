@@ -269,12 +269,12 @@ public class MOTDWidget : MonoBehaviour
 
 	private GameObject CreateScrollViewItem(GameObject original, int i, Transform attachTransform)
 	{
-		GameObject copy = GameObject.Instantiate(original) as GameObject;
+		GameObject copy = GameObject.Instantiate(original);
 		copy.name = original.name + "_" + i;
-		Transform transform = copy.transform;
-		transform.parent = attachTransform;
-		transform.localScale = Vector3.one;
-		transform.localPosition = original.transform.localPosition;
+		Transform copyTransform = copy.transform;
+		copyTransform.parent = attachTransform;
+		copyTransform.localScale = Vector3.one;
+		copyTransform.localPosition = original.transform.localPosition;
 		return copy;
 	}
 
@@ -291,10 +291,10 @@ public class MOTDWidget : MonoBehaviour
 		}
 	}
 
-	protected virtual int MOTDItemSortByPos(TransformersMOTDItem a1, TransformersMOTDItem a2)
+	protected virtual int MOTDItemSortByPos(TransformersMOTDItem item1, TransformersMOTDItem item2)
 	{
-		float val1 = a1.transform.localPosition.x;
-		float val2 = a2.transform.localPosition.x;
+		float val1 = item1.transform.localPosition.x;
+		float val2 = item2.transform.localPosition.x;
 		if (val1 < val2) return -1;
 		if (val1 > val2) return 1;
 		return 0;
@@ -335,15 +335,15 @@ public class MOTDWidget : MonoBehaviour
 
         	if (index >= 0 && index < numModels)
         	{
-	        	TransformersMOTDItem model = _motdItems[i];
+	        	TransformersMOTDItem item = _motdItems[i];
 				MOTDTemplate data = Model.Items[index];
 
-				if (model.AssignedData != data)
+				if (item.AssignedData != data)
 				{
-					model.SetData(data);
+					item.SetData(data);
 				}
 
-				UpdateSelectedStates(model);
+				UpdateSelectedStates(item);
 			}
 			else
 			{

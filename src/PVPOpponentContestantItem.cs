@@ -368,15 +368,15 @@ public class PVPOpponentContestantItem : PVPContestantItem
             _heroDetailItems.Add(hero);
 
             // Instantiate displayed hero portrait
-            var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity);
             var portrait = portraitObj.GetComponent<HeroPortrait>();
             portrait.SetEnabledItems(HeroPortrait.Items.None);
             portrait.data = heroes[i];
             portrait.alpha = 0.01f;
 
             // Mirror portraits if this is RTL
-            var text = portrait.gameObject.FindComponent<UITextureRef>();
-            if (text != null) {
+            var texture = portrait.gameObject.FindComponent<UITextureRef>();
+            if (texture != null) {
                 
                 var pvpWindow = gameObject.FindComponentUpwards<Window>();
                 if (pvpWindow != null) {
@@ -385,7 +385,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                         mirror = true;
                     }
 
-                    text.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
+                    texture.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
                 }
             }
 
@@ -436,7 +436,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
         _heroDetailItems.Add(hdw1);
 
         // Add HeroPortrait widget
-        var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity);
         var portrait = portraitObj.GetComponent<HeroPortrait>();
         hdw1.SetPortrait(portrait.gameObject);
 
@@ -471,12 +471,12 @@ public class PVPOpponentContestantItem : PVPContestantItem
                 var hdw2 = CreateHeroDetailWidget(h);
                 _heroDetailItems.Add(hdw2);
 
-                var unknownPortraitObj = GameObject.Instantiate(_heroPortraitUnknownPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                var unknownPortraitObj = GameObject.Instantiate(_heroPortraitUnknownPrefab, Vector3.zero, Quaternion.identity);
                 hdw2.SetPortrait(unknownPortraitObj);
 
-                var hp = unknownPortraitObj.FindComponent<UITextureRef>();
-                if (hp != null) {
-                    hp.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
+                var texture = unknownPortraitObj.FindComponent<UITextureRef>();
+                if (texture != null) {
+                    texture.flip = mirror == true ? UIBasicSprite.Flip.Horizontally : UIBasicSprite.Flip.Nothing;
                 }
 
                 var input = unknownPortraitObj.FindComponent<BasicInputHandler>();
@@ -546,7 +546,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                 }
 
                 // Instantiate displayed hero portrait
-                var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                var portraitObj = GameObject.Instantiate(_heroPortraitPrefab, Vector3.zero, Quaternion.identity);
                 var portrait = portraitObj.GetComponent<HeroPortrait>();
                 portrait.data = heroes[i];
                 item.SetPortrait(portrait.gameObject);
@@ -828,7 +828,7 @@ public class PVPOpponentContestantItem : PVPContestantItem
                     frame.color = _easyColor;
                 }
             }else {
-                float ratio = (float)enemyTotalRating / (float)playerTotalHeroRating;
+                float ratio = enemyTotalRating / (float)playerTotalHeroRating;
 
                 string difficultyStr = "ID_UI_PVP_DIFFICULTY_EASY";
                 Color difficultyCol = _easyColor;
