@@ -30,10 +30,7 @@ namespace EB.Sparx
                 _fragments = Counts(Dot.Object("fragments", data, new Hashtable()));
                 _tokens = Counts(Dot.Object("tokens", data, new Hashtable()));
                 FuseUtil.SafeInvoke(DataChanged);
-                if (FragmentsChanged != null)
-                {
-                    FragmentsChanged(new Dictionary<string, int>(_fragments));
-                }
+                FuseUtil.SafeInvoke(FragmentsChanged, new Dictionary<string, int>(_fragments));
             });
         }
 

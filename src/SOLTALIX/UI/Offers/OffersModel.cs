@@ -126,10 +126,7 @@ namespace SOLTALIX.UI.Offers
                         }
                     }
                 }
-                if (OnOffersUpdated != null)
-                {
-                    OnOffersUpdated();
-                }
+                FuseUtil.SafeInvoke(OnOffersUpdated);
             }
         }
     }
