@@ -223,7 +223,7 @@ namespace Game.Tests
             TestGame.Start(Document());
             WindowManager.Instance.Open(FuseWindowLayer.Loading, "LoadingScreen");
             StandInEngine.RunFor(0.5f);
-            var blocker = NGUITools.AddChild(WindowManager.Instance.GetUiRoot(), Resources.Load<GameObject>("UI/FuseODRBlocker/TformODRBlocker")).transform;
+            var blocker = TestGame.AddToUi<SOLTALIX.UI.FuseODRBlocker.TformODRBlockerPresentation>("UI/FuseODRBlocker/TformODRBlocker").transform;
             StandInEngine.RunFrames(2);
             var loadingSpinner = TestGame.Find("Loading/LoadingScreen/LoadingSpinner");
             Assert.True(blocker.Find("Background").gameObject.activeSelf);
